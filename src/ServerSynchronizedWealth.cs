@@ -1,0 +1,400 @@
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+using System.Security.Cryptography;
+using Boomlagoon.JSON;
+using ObscuredTypes;
+
+
+/// <summary>
+/// Player resources, timed enchants and the last heart refill time, sent to the server. Each
+/// Push/PopMemberName pair must stay balanced around the field it names.
+/// </summary>
+public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>, PlayerWealth
+{
+    
+    public DictionaryFixed<WealthType, pint> Resources;
+    public DictionaryFixed<WealthType, WealthEnchant> enchants = new DictionaryFixed<WealthType, WealthEnchant>();
+    public DateTime lastHeartIncrease;
+    
+    /// <summary>
+    /// A new wealth starts with the configured starting rubies and full lives.
+    /// </summary>
+    public ServerSynchronizedWealth()
+    {
+        Resources = new DictionaryFixed<WealthType, pint>();
+        Resources[WealthType.RUBIES] = The.rubySetup.StartingRubies();
+        Resources[WealthType.LIVES] = The.rubySetup.MaxLives;
+        lastHeartIncrease = DateTime.UtcNow;
+    }
+
+	public static ServerSynchronizedWealth Deserialize(string s)
+	{
+		return DeserializeJson(JsonObject.Parse(s));
+	}
+
+    public static ServerSynchronizedWealth DeserializeJson(JsonObject source)
+    {
+        if (source == null)
+        {
+            return null;
+        }
+        ServerSynchronizedWealth ret = new ServerSynchronizedWealth();
+
+        PintHelper.PushMemberName("Resources");
+        {
+            JsonObject t = source.GetObject("Resources");
+            if (t != null)
+            {
+                ret.Resources = new DictionaryFixed<WealthType, pint>();
+                foreach (KeyValuePair<string, JSONValue> p in t)
+                {
+                    // Keys that fail to parse become RUBIES, so a bad key can overwrite the RUBIES
+                    // entry.
+                    WealthType k = WealthType.RUBIES;
+                    try
+                    {
+                        var value = Utils.DecodeEncodedNonAsciiCharacters(p.Key);
+                        if (value != string.Empty)
+                        {
+                            k = (WealthType)Enum.Parse(typeof(WealthType), value);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogError("Enum parse error " + e);
+                    }
+                    PintHelper.PushMemberName(k.ToString());
+                    pint v = pint.Parse(p.Value);
+                    PintHelper.PopMemberName();
+                    ret.Resources.Add(k, v);
+                }
+            }
+        }
+        PintHelper.PopMemberName();
+        PintHelper.PushMemberName("enchants");
+        {
+            JsonObject t = source.GetObject("enchants");
+            if (t != null)
+            {
+                ret.enchants = new DictionaryFixed<WealthType, WealthEnchant>();
+                foreach (KeyValuePair<string, JSONValue> p in t)
+                {
+                    WealthType k = WealthType.RUBIES;
+                    try
+                    {
+                        var value = Utils.DecodeEncodedNonAsciiCharacters(p.Key);
+                        if (value != string.Empty)
+                        {
+                            k = (WealthType)Enum.Parse(typeof(WealthType), value);
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogError("Enum parse error " + e);
+                    }
+                    PintHelper.PushMemberName(k.ToString());
+                    WealthEnchant v = WealthEnchant.DeserializeJson(p.Value.Obj);
+                    PintHelper.PopMemberName();
+                    ret.enchants.Add(k, v);
+                }
+            }
+        }
+        PintHelper.PopMemberName();
+        PintHelper.PushMemberName("lastHeartIncrease");
+        {
+            if (!string.IsNullOrEmpty(source.GetString("lastHeartIncrease")))
+            {
+                try
+                {
+                    ret.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"));
+                }
+                catch (FormatException)
+                {
+                    Debug.Log("Wrong date format: " + source.GetString("lastHeartIncrease"));
+                }
+            }
+        }
+        PintHelper.PopMemberName();
+
+		// LastHeartIncrease is a property over the same field, so the capitalized key, when
+		// present, overrides the lowercase one.
+		PintHelper.PushMemberName("LastHeartIncrease");
+		{
+			if (!string.IsNullOrEmpty(source.GetString("LastHeartIncrease")))
+			{
+				try
+				{
+					ret.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"));
+				}
+				catch (FormatException)
+				{
+					Debug.Log("Wrong date format: " + source.GetString("LastHeartIncrease"));
+				}
+			}
+		}
+		PintHelper.PopMemberName();
+        // Runs after all fields are set.
+        ret.OnDeserialized();
+        return ret;
+
+    }
+
+    public override string Serialize()
+    {
+        return SerializeJson().ToString();
+    }
+
+    public JsonObject SerializeJson()
+    {
+        JsonObject sb = new JsonObject();
+        sb.Add("_t", new JSONValue("ServerSynchronizedWealth"));
+
+        PintHelper.PushMemberName("Resources");
+        {
+            if (Resources != null)
+            {
+                var jsonObject = new JsonObject();
+                foreach (KeyValuePair<WealthType, pint> item in Resources)
+                {
+                    PintHelper.PushMemberName(item.Key.ToString());
+                    jsonObject.Add(item.Key.ToString(), new JSONValue(item.Value.EncryptForSave()));
+                    PintHelper.PopMemberName();
+                }
+                sb.Add("Resources", new JSONValue(jsonObject));
+            }
+        }
+        PintHelper.PopMemberName();
+        PintHelper.PushMemberName("enchants");
+        {
+            if (enchants != null)
+            {
+                JsonObject Resources = new JsonObject();
+                foreach (KeyValuePair<WealthType, WealthEnchant> item in enchants)
+                {
+                    PintHelper.PushMemberName(item.Key.ToString());
+                    if (item.Value != null)
+                    {
+                        Resources.Add(item.Key.ToString(), item.Value.SerializeJson());
+                    }
+                    PintHelper.PopMemberName();
+                }
+                sb.Add("enchants", new JSONValue(Resources));
+            }
+        }
+        PintHelper.PopMemberName();
+        PintHelper.PushMemberName("lastHeartIncrease");
+        {
+            if (lastHeartIncrease != default(DateTime))
+            {
+                // The time is stored with the default DateTime.ToString, which depends on the
+                // current culture, and read back with DateTime.Parse.
+                sb.Add("lastHeartIncrease", new JSONValue(lastHeartIncrease.ToString()));
+            }
+        }
+        PintHelper.PopMemberName();
+
+		PintHelper.PushMemberName("LastHeartIncrease");
+		{
+			if (LastHeartIncrease != default(DateTime))
+			{
+				sb.Add("LastHeartIncrease", new JSONValue(LastHeartIncrease.ToString()));
+			}
+		}
+		PintHelper.PopMemberName();
+        return sb;
+    }
+
+    public bool Fits(WealthType resourceType, int value)
+    {
+        if (!Resources.ContainsKey(resourceType)) {
+            return false;
+        }
+
+        if (Resources[resourceType] < value)
+            return false;
+
+        return true;
+    }
+
+    /// <summary>
+    /// Nothing changes when the resource is missing or too small. The transaction type is not used.
+    /// </summary>
+    public bool Consume(WealthType resourceType, int value, TransactionType type) {
+        if (!Resources.ContainsKey(resourceType)) {
+            return false;
+        }
+
+        if (Resources[resourceType] < value)
+            return false;
+
+        Resources[resourceType] -= value;
+        return true;
+    }
+
+    public int Get(WealthType resourceType) {
+        pint val;
+        if (Resources.TryGetValue(resourceType, out val))
+            return val;
+    
+        return 0;
+    }
+
+    /// <summary>
+    /// Lives are capped at MaxLives here, but other resources are stored as given.
+    /// </summary>
+    public void Set(WealthType resourceType, int amount)
+    {
+        if (resourceType == WealthType.LIVES)
+        {
+            amount = Mathf.Min(The.rubySetup.MaxLives, amount);
+        }
+
+        Resources[resourceType] = amount;
+    }
+
+
+    public bool HasEnchant(WealthType itemType)
+    {
+        if (!enchants.ContainsKey(itemType))
+        {
+            return false;
+        }
+        if (enchants[itemType].Expired())
+        {
+            return false;
+        }
+        return true;
+    }
+
+    public void GiveEnchant(WealthType itemType)
+    {
+        // Add is used, not assignment, so giving an enchant that already exists depends on how
+        // DictionaryFixed handles duplicate keys.
+        enchants.Add(itemType, new WealthEnchant());
+    }
+
+    public void GiveEnchant(WealthType itemType, TimeSpan expiresIn)
+    {
+        enchants.Add(itemType, new WealthEnchant(expiresIn));
+    }
+
+    public void RemoveEnchant(WealthType itemType)
+    {
+        enchants.Remove(itemType);       
+    }
+
+    public DateTime LastHeartIncrease
+    {
+        get { return lastHeartIncrease; }
+        set { lastHeartIncrease = value; }
+    }
+
+    /// <summary>
+    /// A missing resource starts from 0. The result is capped for lives only; txType and when are
+    /// not used.
+    /// </summary>
+    public void AddLocally(WealthType resourceType, int amount, TransactionType txType, DateTime when) {
+        if (!Resources.ContainsKey(resourceType)) {
+            Resources.Add(resourceType, 0);
+        }
+
+        int newValue = (int) Resources[resourceType] + amount;
+       
+        if (resourceType == WealthType.LIVES)
+        {
+            newValue = Mathf.Min(The.rubySetup.MaxLives, newValue);
+        }
+
+        Resources[resourceType] = newValue;
+    }
+
+
+ }
+
+/// <summary>
+/// A resource enchant. A null expiration means it never expires.
+/// </summary>
+public class WealthEnchant
+{
+    public DateTime? expirationTime;
+
+    public WealthEnchant(TimeSpan expiresIn)
+    {
+        // Uses local time, and Expired compares against local time as well.
+        expirationTime = DateTime.Now.Add(expiresIn);
+    }
+
+    public WealthEnchant()
+    {
+    }
+
+	public static WealthEnchant Deserialize(string s)
+	{
+		return DeserializeJson(JsonObject.Parse(s));
+	}
+
+    public static WealthEnchant DeserializeJson(JsonObject source)
+    {
+        if (source == null)
+        {
+            return null;
+        }
+        WealthEnchant ret = new WealthEnchant();
+
+        // A key whose value is empty or unparsable leaves expiration null, which makes the enchant
+        // permanent.
+        if (source.ContainsKey("expirationTime"))
+        {
+            {
+                if (!string.IsNullOrEmpty(source.GetString("expirationTime")))
+                {
+                    try
+                    {
+                        ret.expirationTime = DateTime.Parse(source.GetString("expirationTime"));
+                    }
+                    catch (FormatException)
+                    {
+                        Debug.Log("Wrong date format: " + source.GetString("expirationTime"));
+                    }
+                }
+            }
+        }
+        else
+        {
+            ret.expirationTime = null;
+        }
+        return ret;
+
+    }
+
+    public string Serialize()
+    {
+        return SerializeJson().ToString();
+    }
+
+    public JsonObject SerializeJson()
+    {
+        JsonObject sb = new JsonObject();
+        sb.Add("_t", new JSONValue("WealthEnchant"));
+
+        if (expirationTime != null && expirationTime != default(DateTime))
+        {
+            sb.Add("expirationTime", new JSONValue(expirationTime.ToString()));
+        }
+
+        return sb;
+    }
+
+    public bool CanExpire()
+    {
+        return expirationTime != null;
+    }
+
+    public bool Expired()
+    {
+        return CanExpire() && expirationTime < DateTime.Now;
+    }
+
+}
