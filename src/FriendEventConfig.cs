@@ -1,4 +1,3 @@
-using ProductConstants;
 using UnityEngine;
 
 /// <summary>

@@ -97,7 +97,7 @@ public static class GlobalLogic
 	{
 		// Ruby bonuses are credited here only when the partner config keeps wealth locally. Every
 		// other reward type is always processed.
-		if (bonusResponse.rewardType == RewardHelper.RewardType.RUBIES)
+		if (bonusResponse.rewardType == RewardType.RUBIES)
 		{
 			if (The.partnerSetup.currentPartnerConfig.localWealth)
 			{
@@ -416,13 +416,13 @@ public static class GlobalLogic
 		{
 			int rubyRewardForMissionEveryWin = The.rubySetup.GetRubyRewardForMissionEveryWin(level.Campaign, level.Index);
 			Wealth.Add(WealthType.RUBIES, rubyRewardForMissionEveryWin, TransactionType.BonusIncome);
-			SmallItemPopup.ShowPopup(Icons.Ruby, string.Format(Localization.Get("RewardEveryWin"), rubyRewardForMissionEveryWin + " [ruby]"), null, 3f);
+			SmallItemPopup.ShowPopup(Icons.Ruby, string.Format(Localization.Get("RewardEveryWin"), rubyRewardForMissionEveryWin + " [ruby]"), null);
 			UnityEngine.Debug.Log("RewardEveryWin " + rubyRewardForMissionEveryWin);
 			if (justCompleted)
 			{
 				int rubyRewardForMissionOnce = The.rubySetup.GetRubyRewardForMissionOnce(level.Campaign, level.Index);
 				Wealth.Add(WealthType.RUBIES, rubyRewardForMissionOnce, TransactionType.BonusIncome);
-				SmallItemPopup.ShowPopup(Icons.Ruby, string.Format(Localization.Get("RewardOnce"), rubyRewardForMissionOnce + " [ruby]"), null, 3f);
+				SmallItemPopup.ShowPopup(Icons.Ruby, string.Format(Localization.Get("RewardOnce"), rubyRewardForMissionOnce + " [ruby]"), null);
 				UnityEngine.Debug.Log("RewardOnce " + rubyRewardForMissionOnce);
 			}
 		}

@@ -1,6 +1,5 @@
 using System;
 
-using ProductConstants;
 using UnityEngine;
 
 /// <summary>

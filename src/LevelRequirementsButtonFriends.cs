@@ -41,6 +41,6 @@ public class LevelRequirementsButtonFriends : LevelRequirementsButton {
     }
 
     void InviteFriends() {
-        InviteFriendsPopup.ShowPopup(autoClose: false);
+        InviteFriendsPopup.ShowPopup(random: false);
     }
 }

@@ -1,4 +1,3 @@
-using ProductConstants;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using ProductConstants;
 using UnityEngine;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Boomlagoon.JSON;
-using Facebook.MiniJSON;
 using System.Linq;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System;
 using Boomlagoon.JSON;
-using Facebook.MiniJSON;
 using UnityEngine;
 
 /// <summary>

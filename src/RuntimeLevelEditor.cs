@@ -289,19 +289,19 @@ public class RuntimeLevelEditor : MonoBehaviour
     {
         The.editorGui.StringField("LevelAuthor", ref author, x =>
 	    {
-	        Utils.LimitLength(x, 40);
+	        x = Utils.LimitLength(x, 40);
             return x;
 	    });
 
         The.editorGui.StringField("LevelAuthorEmail", ref authorEmail, x =>
         {
-            Utils.LimitLength(x, 50);
+            x = Utils.LimitLength(x, 50);
             return x;
         });
 
         The.editorGui.StringField("LevelDescription", ref description, x =>
         {
-            Utils.LimitLength(x, 200);
+            x = Utils.LimitLength(x, 200);
             return x;
         });
 

@@ -4,7 +4,6 @@ using System.Text;
 using UnityEngine;
 using System.Security.Cryptography;
 using Boomlagoon.JSON;
-using ObscuredTypes;
 
 
 /// <summary>

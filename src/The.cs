@@ -421,3 +421,32 @@ public class SpellSetup : SpellSetupAbstract
                               };
     }
 }
+
+/// <summary>
+/// The game's services and current state, reachable from everywhere.
+/// </summary>
+public static class The
+{
+    public static Setup setup;
+    public static CampaignSetupAbstract campaignSetup;
+    public static SpellSetupAbstract spellSetup;
+    public static RubySetup rubySetup;
+    public static BonusSetup bonusSetup;
+    public static PartnerSetup partnerSetup;
+    public static LanguageSetup languageSetup;
+    public static PaymentService paymentService;
+    public static ProgressAbstract progress;
+    public static GameKind gameKind;
+    public static GameLogicAbstract gameLogicAbstract;
+    public static LevelConfigAbstract levelAbstract;
+    public static ScenesLogic scenesLogic;
+    public static EditorGui editorGui;
+
+    public static ProjectConfig config
+    {
+        get
+        {
+            return GlobalSetup.projectConfig;
+        }
+    }
+}

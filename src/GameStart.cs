@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// The game's first object: creates the game's classes and sets them going.
+/// </summary>
+public class GameStart : MonoBehaviour
+{
+	void Awake()
+	{
+		GlobalSetup.CheckProjectSettings();
+		// GAME_PARTNER chooses another partner than the settings file's.
+		string partner = Environment.GetEnvironmentVariable("GAME_PARTNER");
+		if (!string.IsNullOrEmpty(partner))
+		{
+			The.config.partner = partner;
+		}
+		The.setup = new GameSetup();
+		The.campaignSetup = new CampaignSetup();
+		The.spellSetup = new SpellSetup();
+		The.rubySetup = new RubySetup();
+		The.bonusSetup = new BonusSetup();
+		The.partnerSetup = new PartnerSetup();
+		The.languageSetup = new LanguageSetup();
+		The.scenesLogic = new ScenesLogic();
+		The.editorGui = new EditorGui();
+
+		Saves.LoadSaveOrCreateNew();
+		Wealth.Load();
+
+		// The popup prefabs: a placeholder of every popup.
+		PrefabConfig prefabs = (PrefabConfig)Placeholder.Create(typeof(PrefabConfig));
+		prefabs.Popups = new System.Collections.Generic.List<IngamePopup>();
+		foreach (Type type in typeof(IngamePopup).Assembly.GetTypes())
+		{
+			if (type.IsSubclassOf(typeof(IngamePopup)) && !type.IsAbstract)
+			{
+				prefabs.Popups.Add((IngamePopup)Placeholder.CreatePrefab(type));
+			}
+		}
+		PrefabLibrary.config = prefabs;
+
+		// The shipped levels, from the level files under Resources.
+		AllLevels allLevels = (AllLevels)Placeholder.CreatePrefab(typeof(AllLevels));
+		allLevels.Levels = new System.Collections.Generic.List<LevelConfigAbstract>();
+		foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "Resources", "Levels"), "*.json"))
+		{
+			allLevels.Levels.Add(GlobalLogic.CreateLevelFromJson(File.ReadAllText(file)));
+		}
+		The.config.allLevelsPrefab = allLevels;
+		AllLevels.InitializeLevels();
+
+		if (The.config.partner == "KAKAO")
+		{
+			StatisticCollector.Register(new KakaoStatisticReporter());
+		}
+		GameInit.ReportGameInit();
+		IntegrationCallbacks.OnProgressReady = GlobalLogic.ShowGiftsAndBonusesPopup;
+		Integration.Init();
+	}
+
+	void Update()
+	{
+		AllLevels.instance.Cheats();
+	}
+}

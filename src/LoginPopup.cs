@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Asks the player to log in; the close button is hidden when login is mandatory.
+/// </summary>
+public class LoginPopup : IngamePopup
+{
+    public UIButton loginButton;
+
+    private Action onLoggedIn;
+
+    public static void ShowPopup(Action onLoggedIn, bool loginMandatory)
+    {
+        LoginPopup popup = (LoginPopup)PrefabLibrary.GetPreloadedPopup(typeof(LoginPopup));
+        popup.onLoggedIn = onLoggedIn;
+        if (popup.CloseButton != null)
+        {
+            NGUITools.SetActive(popup.CloseButton.gameObject, !loginMandatory);
+        }
+        EventDelegate.Set(popup.loginButton.onClick, popup.Login);
+        popup.StartAnimation();
+    }
+
+    private void Login()
+    {
+        The.paymentService.Auth(The.paymentService.GetClientId());
+        Close();
+        if (onLoggedIn != null)
+        {
+            onLoggedIn();
+        }
+    }
+}

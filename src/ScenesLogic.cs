@@ -1,0 +1,94 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves between the map and levels. The scenes are not drawn: each load is printed.
+/// </summary>
+public class ScenesLogic
+{
+	bool gameScene;
+
+	public bool IsGameScene()
+	{
+		return gameScene;
+	}
+
+	public void LoadLevel(LevelConfigAbstract level)
+	{
+		The.gameKind = GameKind.Campaign;
+		Load(level);
+	}
+
+	public void LoadEditorLevel(LevelConfigAbstract level)
+	{
+		The.gameKind = GameKind.Editor;
+		Load(level);
+	}
+
+	/// <summary>
+	/// Starts the current level again with a new game logic.
+	/// </summary>
+	public void Replay()
+	{
+		Load(The.levelAbstract);
+	}
+
+	/// <summary>
+	/// Leaves the level for the map of its campaign.
+	/// </summary>
+	public void QuitGame()
+	{
+		Campaign campaign = The.levelAbstract != null ? The.levelAbstract.Campaign : Campaign.None;
+		DestroyGameLogic();
+		The.levelAbstract = null;
+		LoadMap(campaign);
+	}
+
+	public void LoadMap(Campaign campaign)
+	{
+		gameScene = false;
+		Debug.Log("Scene load: Map " + campaign);
+	}
+
+	/// <summary>
+	/// Plays the first level, in campaign and index order, that is not completed, among the levels
+	/// AllLevels gave the campaigns.
+	/// </summary>
+	public void LoadIncompletedLevel()
+	{
+		foreach (CampaignConfig config in The.campaignSetup.Campaigns.Values)
+		{
+			foreach (LevelConfigAbstract level in config.Levels)
+			{
+				if (!ProgressLogic.IsLevelCompleted(level))
+				{
+					LoadLevel(level);
+					return;
+				}
+			}
+		}
+		Debug.Log("Every level is completed");
+	}
+
+	public void SetCampaignGameType()
+	{
+		The.gameKind = GameKind.Campaign;
+	}
+
+	void Load(LevelConfigAbstract level)
+	{
+		DestroyGameLogic();
+		The.levelAbstract = level;
+		The.gameLogicAbstract = new GameObject("GameLogic").AddComponent<GameLogic>();
+		gameScene = true;
+		Debug.Log("Scene load: Game " + level.Name);
+	}
+
+	void DestroyGameLogic()
+	{
+		if (The.gameLogicAbstract != null)
+		{
+			Object.Destroy(The.gameLogicAbstract.gameObject);
+		}
+		The.gameLogicAbstract = null;
+	}
+}

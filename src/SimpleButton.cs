@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Base of the plain buttons that handle their own click.
+/// </summary>
+public class SimpleButton : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// The level-won result.
+/// </summary>
+public class WinLevelPopup : IngamePopup
+{
+}

@@ -1,0 +1,143 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    /// <summary>
+    /// Runs the game in this process as the host example does: a fresh prefs folder, the game's
+    /// statics as they were before its first start, and a server stand-in on a free port.
+    /// </summary>
+    public class GameRun : IDisposable
+    {
+        static Dictionary<FieldInfo, object> initial;
+
+        public readonly string folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        public readonly Host.Commands host = new Host.Commands();
+        public LobbyServer server;
+        public StringWriter output;
+        int port;
+
+        public GameRun()
+        {
+            Directory.CreateDirectory(folder);
+            Environment.SetEnvironmentVariable("GAME_PREFS_DIR", folder);
+            Environment.SetEnvironmentVariable("GAME_PARTNER", null);
+            if (initial == null)
+            {
+                initial = new Dictionary<FieldInfo, object>();
+                foreach (FieldInfo field in StaticFields())
+                {
+                    initial[field] = Copy(field.GetValue(null));
+                }
+            }
+        }
+
+        static IEnumerable<FieldInfo> StaticFields()
+        {
+            foreach (Type type in typeof(GameStart).Assembly.GetTypes())
+            {
+                if (type.ContainsGenericParameters) continue;
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                {
+                    if (!field.IsLiteral && !field.IsInitOnly) yield return field;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Puts back the statics of a game that never ran; collections are made anew with their first
+        /// contents.
+        /// </summary>
+        static void ResetStatics()
+        {
+            foreach (KeyValuePair<FieldInfo, object> pair in initial)
+            {
+                pair.Key.SetValue(null, Copy(pair.Value));
+            }
+        }
+
+        static object Copy(object value)
+        {
+            if (value is IDictionary)
+            {
+                IDictionary copy = (IDictionary)Activator.CreateInstance(value.GetType());
+                foreach (DictionaryEntry entry in (IDictionary)value) copy.Add(entry.Key, entry.Value);
+                return copy;
+            }
+            if (value is IList && !(value is Array))
+            {
+                IList copy = (IList)Activator.CreateInstance(value.GetType());
+                foreach (object item in (IList)value) copy.Add(item);
+                return copy;
+            }
+            return value;
+        }
+
+        /// <summary>
+        /// Starts the server stand-in with the given data (JSON) before the game starts.
+        /// </summary>
+        public void Serve(string data)
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            string file = Path.Combine(folder, "server.json");
+            File.WriteAllText(file, data);
+            server = new LobbyServer(port, file);
+        }
+
+        /// <summary>
+        /// Starts the game (again, when it ran before: the prefs file is kept) and runs its first
+        /// frames.
+        /// </summary>
+        public void Start(string partner = null, float seconds = 0.5f)
+        {
+            PlayerPrefs.Save();
+            PlayerLoop.Reset();
+            ResetStatics();
+            Environment.SetEnvironmentVariable("GAME_PARTNER", partner);
+            ProjectConfig config = (Resources.Load("ProjectConfig", typeof(Transform)) as Transform).GetComponent<ProjectConfig>();
+            if (server != null)
+            {
+                config.lobbyServerAddress = config.levelsServerAddress = string.Format("http://127.0.0.1:{0}/", port);
+            }
+            output = new StringWriter();
+            Console.SetOut(output);
+            host.Start();
+            Host.Commands.Wait(seconds);
+        }
+
+        /// <summary>
+        /// Runs host commands and gives what they printed.
+        /// </summary>
+        public string Run(params string[] lines)
+        {
+            output.GetStringBuilder().Clear();
+            foreach (string line in lines)
+            {
+                host.Run(line);
+            }
+            return output.ToString();
+        }
+
+        public void Dispose()
+        {
+            Console.SetOut(new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true });
+            if (server != null) server.Dispose();
+            PlayerLoop.Reset();
+            try { Directory.Delete(folder, true); } catch (IOException) { }
+        }
+    }
+}
