@@ -88,7 +88,8 @@ public static class UIUtils
         GameObject ghost = NGUITools.AddChild(go.transform.parent.gameObject, go);
         ghost.transform.localPosition = go.transform.localPosition;
         ghost.transform.localScale = go.transform.localScale;
-        TweenScale.Begin(ghost, time, go.transform.localScale * scale);
+        // The copy keeps none of the original's tween callbacks.
+        TweenScale.Begin(ghost, time, go.transform.localScale * scale).onFinished.Clear();
         TweenAlpha fade = TweenAlpha.Begin(ghost, time, 0f);
         EventDelegate.Set(fade.onFinished, delegate { NGUITools.Destroy(ghost); });
     }

@@ -97,7 +97,7 @@ namespace Host
                         Call(words[0], words.Skip(1).ToList());
                         break;
                     case "set":
-                        Set(words[0], words[1]);
+                        Set(words[0], words.Count > 1 ? words[1] : null);
                         break;
                     case "add":
                         Component c = Placeholder.Create(FindType(words[0]));
@@ -184,6 +184,9 @@ namespace Host
             UnityEngine.Object found = UnityEngine.Object.FindObjectOfType(type);
             if (found == null)
             {
+                // The game's objects that are not components, such as The.scenesLogic.
+                FieldInfo held = typeof(The).GetFields().FirstOrDefault(f => f.FieldType == type && f.GetValue(null) != null);
+                if (held != null) return held.GetValue(null);
                 throw new Exception("no live " + type.Name);
             }
             return found;
@@ -233,7 +236,12 @@ namespace Host
                 }
                 if (i == parts.Length - 1)
                 {
-                    if (member is FieldInfo)
+                    if (value == null)
+                    {
+                        // Without a value the member's value is printed.
+                        Console.WriteLine("= " + Describe(member is FieldInfo ? ((FieldInfo)member).GetValue(target) : ((PropertyInfo)member).GetValue(target)));
+                    }
+                    else if (member is FieldInfo)
                     {
                         FieldInfo field = (FieldInfo)member;
                         field.SetValue(target, Convert(value, field.FieldType));
