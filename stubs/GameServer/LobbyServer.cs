@@ -128,12 +128,15 @@ namespace GameServer
             throw new Exception("Unknown request " + path);
         }
 
+        /// <summary>
+        /// The player of that uid; a player seen for the first time is added.
+        /// </summary>
         JObject Player(string uid)
         {
             JObject player = (JObject)data["players"][uid];
             if (player == null)
             {
-                throw new Exception("Unknown player " + uid);
+                data["players"][uid] = player = new JObject { { "name", uid } };
             }
             return player;
         }
@@ -145,10 +148,7 @@ namespace GameServer
         JObject Auth(string uid)
         {
             bool newAccount = data["players"][uid] == null;
-            if (newAccount)
-            {
-                data["players"][uid] = new JObject { { "name", uid } };
-            }
+            Player(uid);
             JObject answer = new JObject
             {
                 { "_t", "PlayerInfoResponse" },
