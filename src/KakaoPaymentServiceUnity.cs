@@ -419,8 +419,7 @@ public class KakaoPaymentServiceUnity : ProxyPaymentService
 		Debug.Log ("Friend invited:" + uid);
 		DateTime st = DateTime.Now;
 		long timestamp = st.Ticks;
-		// Dictionary.Add throws if this uid has already been invited.
-		The.progress.InvitedFriends.Add (uid, new FriendInvitation (timestamp, uid));
+		The.progress.InvitedFriends [uid] = new FriendInvitation (timestamp, uid);
 		Saves.SaveProgress ();
 		InviteFriendStat.ReportFriendInvited (uid, Friends.GetFriendsCount (), The.progress.InvitedFriends.Count);
 		InviteEventButton.SyncAll ();

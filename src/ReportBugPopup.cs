@@ -26,7 +26,7 @@ public class ReportBugPopup : IngamePopup
         {
             // Passes client uid, device, OS, OS release and game version as query parameters. They
             // are not URL-encoded.
-            Application.OpenURL("http://static.support-portal.example/games/faq.php" + string.Format("?consultCn={0}&consultUserPinId=&device={1}&osType={2}&osVersion={3}&gameVersion={4}", new object[]
+            Application.OpenURL(The.config.faqUrl + string.Format("?consultCn={0}&consultUserPinId=&device={1}&osType={2}&osVersion={3}&gameVersion={4}", new object[]
 	        {
 		        Auth.GetClientUid(),
 		        SystemInfo.deviceModel,
