@@ -4,6 +4,7 @@ using UnityEngine;
 /// <summary>
 /// Counts down in real time and shows the time left in the UILabel of its object.
 /// </summary>
+[RequireComponent(typeof(UILabel))]
 public class CountDown : MonoBehaviour
 {
     /// <summary>

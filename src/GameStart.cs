@@ -40,6 +40,7 @@ public class GameStart : MonoBehaviour
 			}
 		}
 		PrefabLibrary.config = prefabs;
+		AddCampaignButtons((CampaignSelectionScreen)prefabs.Popups.Find(p => p is CampaignSelectionScreen));
 
 		// The shipped levels, from the level files under Resources.
 		AllLevels allLevels = (AllLevels)Placeholder.CreatePrefab(typeof(AllLevels));
@@ -58,6 +59,24 @@ public class GameStart : MonoBehaviour
 		GameInit.ReportGameInit();
 		IntegrationCallbacks.OnProgressReady = GlobalLogic.ShowGiftsAndBonusesPopup;
 		Integration.Init();
+	}
+
+	/// <summary>
+	/// The campaign selection screen's prefab holds one button a campaign, in campaign order.
+	/// </summary>
+	static void AddCampaignButtons(CampaignSelectionScreen screen)
+	{
+		screen.campaignButtonList = new System.Collections.Generic.List<CampaignSelectionButton>();
+		foreach (Campaign campaign in The.campaignSetup.Campaigns.Keys)
+		{
+			CampaignSelectionButton button = (CampaignSelectionButton)Placeholder.CreatePrefab(typeof(CampaignSelectionButton));
+			Destroy(button.campaignSelectionScreen.gameObject);
+			button.campaignSelectionScreen = screen;
+			button.campaign = campaign;
+			button.name = "Campaign" + campaign;
+			button.transform.SetParent(screen.transform, false);
+			screen.campaignButtonList.Add(button);
+		}
 	}
 
 	void Update()

@@ -55,6 +55,7 @@ public class SmallItemPopup:IngamePopup
             // closes the popup before the action runs.
             if (!string.IsNullOrEmpty(confirmLabel) && confirmAction != null)
             {
+                NGUITools.SetActive(ConfirmButton.gameObject, true);
                 ConfirmLabel.text = confirmLabel;
                 EventDelegate.Set(ConfirmButton.onClick, delegate()
                                                        {                                                     

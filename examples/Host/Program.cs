@@ -46,6 +46,8 @@ namespace Host
 
         public void Start()
         {
+            // The scene's camera, as every Unity scene has one.
+            new GameObject("Main Camera").AddComponent<Camera>();
             new GameObject("GameStart").AddComponent<GameStart>();
             Frame();
         }
@@ -284,6 +286,7 @@ namespace Host
                 return AutoJsonDecoder.DeserializeJson(json, json.GetString("_t"));
             }
             if (typeof(Delegate).IsAssignableFrom(type)) return null;
+            if (type == typeof(GameObject)) return FindObject(text);
             return System.Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
         }
 
@@ -405,6 +408,7 @@ namespace Host
             if (input != null) line.Append(" input=\"" + input.value + "\"");
             if (go.transform.parent == null)
             {
+                if (go.transform.position != Vector3.zero) line.Append(" at " + go.transform.position);
                 line.Append(" [" + string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name)) + "]");
             }
             return line.ToString();
