@@ -85,6 +85,11 @@ public class CampaignUnlockPopup : IngamePopup
 				levelRequirements = The.campaignSetup.GetCampaign(currentCampaign).levelRequirements;
 			}
 		}
+		if (levelRequirements.IsRuby())
+		{
+			rubyPanelName.text = string.Format(Localization.Get("rubyPanelName"), Wealth.Get(WealthType.RUBIES), levelRequirements.GetRuby());
+			rubyPanelDescr.text = string.Format(Localization.Get("rubyPanelDescr"), levelRequirements.GetRuby());
+		}
 		if (levelRequirements.IsFriends())
 		{
 			friendsPanelName.text = string.Format(Localization.Get("friendsPanelName"), Friends.GetFriendsCount(), levelRequirements.GetFriends());

@@ -122,8 +122,8 @@ public class qfloat : lfloat
 }
 
 /// <summary>
-/// Over the indexes fromIndex..toIndex (both included): linear from a at fromIndex to b at
-/// toIndex; 0 outside them.
+/// Over the indexes fromIndex..toIndex (both included): a at fromIndex, growing by b at each
+/// index after it (for example 0 and 2.6 from index 1 give 62.4 at index 25); 0 outside them.
 /// </summary>
 public class Curve
 {
@@ -132,7 +132,7 @@ public class Curve
 	public float a;
 	public float b;
 
-	public Curve(int fromIndex, int toIndex, float value) : this(fromIndex, toIndex, value, value)
+	public Curve(int fromIndex, int toIndex, float value) : this(fromIndex, toIndex, value, 0f)
 	{
 	}
 
@@ -150,10 +150,6 @@ public class Curve
 		{
 			return 0f;
 		}
-		if (toIndex == fromIndex)
-		{
-			return a;
-		}
-		return a + (b - a) * ((float)index - fromIndex) / ((float)toIndex - fromIndex);
+		return a + b * ((float)index - fromIndex);
 	}
 }

@@ -222,6 +222,13 @@ namespace Host
             for (int i = 1; i < parts.Length; i++)
             {
                 MemberInfo member = type.GetMember(parts[i], BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).FirstOrDefault();
+                if (member == null && target is IDictionary && i < parts.Length - 1)
+                {
+                    // an entry of a dictionary by its key, e.g. The.campaignSetup.campaigns.SecondCampaign
+                    target = ((IDictionary)target)[Convert(parts[i], type.GetGenericArguments()[0])];
+                    type = target.GetType();
+                    continue;
+                }
                 if (member == null)
                 {
                     throw new Exception("no member " + parts[i] + " in " + type.Name);
