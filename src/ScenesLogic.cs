@@ -21,6 +21,12 @@ public class ScenesLogic
 	public void LoadEditorLevel(LevelConfigAbstract level)
 	{
 		The.gameKind = GameKind.Editor;
+		// The level's scene replaces the editor's.
+		RuntimeLevelEditor editor = Object.FindObjectOfType<RuntimeLevelEditor>();
+		if (editor != null)
+		{
+			Object.Destroy(editor.gameObject);
+		}
 		Load(level);
 	}
 
@@ -33,13 +39,20 @@ public class ScenesLogic
 	}
 
 	/// <summary>
-	/// Leaves the level for the map of its campaign.
+	/// Leaves the level for the map of its campaign, or for the editor when the level came from it.
 	/// </summary>
 	public void QuitGame()
 	{
 		Campaign campaign = The.levelAbstract != null ? The.levelAbstract.Campaign : Campaign.None;
 		DestroyGameLogic();
 		The.levelAbstract = null;
+		if (The.gameKind == GameKind.Editor)
+		{
+			gameScene = false;
+			Debug.Log("Scene load: Editor");
+			new GameObject("RuntimeLevelEditor").AddComponent<RuntimeLevelEditor>();
+			return;
+		}
 		LoadMap(campaign);
 	}
 
