@@ -32,9 +32,9 @@ public class AskMassGiftPopup : IngamePopup {
 
     public static void ShowPopup(GiftType giftType = GiftType.GIFT) {
         var giftPopup = (AskMassGiftPopup)PrefabLibrary.GetPreloadedPopup(typeof(AskMassGiftPopup));
+        giftPopup.StartAnimation();
         giftPopup.UpdateFriendList();
         giftPopup.giftType = giftType;
-        giftPopup.StartAnimation();
     }
 
     protected override void ManualStart() {

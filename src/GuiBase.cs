@@ -44,39 +44,16 @@ public static class GuiBase
     }
 
     /// <summary>
-    /// Puts the first gift and every other gift not yet in the mailbox into the mailbox, showing a
-    /// notice for each one after another, then runs onClose.
+    /// Puts the gift into the mailbox and shows a notice for it, then runs onClose; the caller goes
+    /// on with the next gift of the list.
     /// </summary>
-    public static void GiftResponsePopups(GiftResponse first, List<GiftResponse> all, Action onClose)
+    public static void GiftResponsePopups(GiftResponse gift, List<GiftResponse> all, Action onClose)
     {
-        List<GiftResponse> gifts = new List<GiftResponse>();
-        gifts.Add(first);
-        foreach (GiftResponse gift in all)
-        {
-            if (gift != first && !MailBox.Contains(gift))
-            {
-                gifts.Add(gift);
-            }
-        }
-        ShowGift(gifts, 0, onClose);
-    }
-
-    private static void ShowGift(List<GiftResponse> gifts, int index, Action onClose)
-    {
-        if (index >= gifts.Count)
-        {
-            if (onClose != null)
-            {
-                onClose();
-            }
-            return;
-        }
-        GiftResponse gift = gifts[index];
         MailBox.Add(gift);
         UpdateResourceListeners(ResourceType.Mail, "Gift added to mailbox");
         FriendInfo sender = Friends.GetFriendInfo(gift.uid);
         string text = string.Format(Localization.Get("Gift" + gift.type), sender != null ? sender.GetFullName() : gift.uid, gift.data);
-        SmallItemPopup.ShowPopup(GiftIcon(gift.type), text, delegate { ShowGift(gifts, index + 1, onClose); });
+        SmallItemPopup.ShowPopup(GiftIcon(gift.type), text, onClose);
     }
 
     private static Icons GiftIcon(GiftType type)

@@ -30,13 +30,15 @@ public class IngamePopup : MonoBehaviour
         {
             popups.Add(this);
         }
-        if (CloseButton != null)
-        {
-            EventDelegate.Set(CloseButton.onClick, Close);
-        }
         if (!awakened)
         {
             awakened = true;
+            // Set once: a close that shows this popup again must not find a new delegate in the
+            // list that is running, which would close it at once.
+            if (CloseButton != null)
+            {
+                EventDelegate.Set(CloseButton.onClick, Close);
+            }
             ManualAwake();
         }
         ManualStart();

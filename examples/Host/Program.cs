@@ -44,6 +44,9 @@ namespace Host
     {
         public const float Step = 1f / 30f;
 
+        // The objects made by `add`: `show` lists their children too.
+        static readonly List<GameObject> added = new List<GameObject>();
+
         public void Start()
         {
             new GameObject("GameStart").AddComponent<GameStart>();
@@ -101,6 +104,7 @@ namespace Host
                         break;
                     case "add":
                         Component c = Placeholder.Create(FindType(words[0]));
+                        added.Add(c.gameObject);
                         Console.WriteLine("added " + c.gameObject.name);
                         break;
                     case "click":
@@ -374,6 +378,7 @@ namespace Host
             foreach (GameObject go in PlayerLoop.Objects.Where(o => o.transform.parent == null && o.GetComponent<IngamePopup>() == null))
             {
                 Console.WriteLine("object " + Line(go));
+                if (added.Contains(go)) ShowTree(go.transform, 1);
             }
             foreach (string shown in GUIHost.Shown)
             {
@@ -403,6 +408,8 @@ namespace Host
             if (toggle != null) line.Append(" toggle=" + toggle.value);
             UIInput input = go.GetComponent<UIInput>();
             if (input != null) line.Append(" input=\"" + input.value + "\"");
+            UIButton button = go.GetComponent<UIButton>();
+            if (button != null && !button.isEnabled) line.Append(" (disabled)");
             if (go.transform.parent == null)
             {
                 line.Append(" [" + string.Join(", ", go.GetComponents<Component>().Where(c => !(c is Transform)).Select(c => c.GetType().Name)) + "]");

@@ -1,0 +1,281 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class RewardsTests : IDisposable
+    {
+        const string Players = "\"players\":{\"kakao-user-1\":{},\"friend-1\":{\"name\":\"Mina\"},\"friend-2\":{\"name\":\"Joon\"}}";
+        const string TwoFriends = "friend-1:Mina:app,friend-2:Joon:app";
+
+        static GameRun Kakao(string friends, string data = "")
+        {
+            Environment.SetEnvironmentVariable("KAKAO_FRIENDS", friends);
+            KakaoNativeExtension.Reset();
+            GameRun run = new GameRun();
+            run.Serve("{" + Players + data + "}");
+            run.Start("KAKAO", 1f);
+            return run;
+        }
+
+        public void Dispose()
+        {
+            Environment.SetEnvironmentVariable("KAKAO_FRIENDS", null);
+            KakaoNativeExtension.Reset();
+        }
+
+        static JToken GiftsFor(GameRun run, string uid)
+        {
+            return run.server.Data["gifts"][uid];
+        }
+
+        static BonusResponse Bonus(BonusType bonusType, RewardType rewardType, int amount, string booster = null)
+        {
+            return new BonusResponse { id = "b", bonusType = bonusType, rewardType = rewardType, amount = amount, booster = booster };
+        }
+
+        [Fact]
+        public void RubyBonusShowsItsPopupWithTheIconText()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start();
+                string shown = run.Run("call RewardHelper.ShowPopup {\"_t\":\"BonusResponse\",\"id\":\"b1\",\"bonusType\":\"ONE_TIME\",\"rewardType\":\"RUBIES\",\"amount\":5} null", "show");
+                Assert.Contains("popup BonusPopupRuby", shown);
+                Assert.Contains("5 [ruby]", shown);
+            }
+        }
+
+        [Theory]
+        [InlineData(BonusType.PER_DAY_CHAINED, RewardType.LIFE, "DailyBonusPopup")]
+        [InlineData(BonusType.VIP, RewardType.BOOSTER, "SmallItemPopup")]
+        [InlineData(BonusType.PER_DAY, RewardType.GOLD, "BonusPopupGold")]
+        public void ShowPopupPicksThePopupOfTheBonus(BonusType bonusType, RewardType rewardType, string popup)
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start();
+                RewardHelper.ShowPopup(Bonus(bonusType, rewardType, 2, "Killer"), null);
+                Assert.Equal(popup, IngamePopup.popups.Single().GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void ProcessPaysLivesAndBoostersButNotGoldStarsOrItems()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start();
+                Wealth.Consume(WealthType.LIVES, 2, TransactionType.LifeGift);
+                RewardHelper.Process(RewardType.LIFE, 1, null, null);
+                RewardHelper.Process(RewardType.BOOSTER, 2, "Killer", null);
+                RewardHelper.Process(RewardType.GOLD, 50, null, null);
+                RewardHelper.Process(RewardType.STARS, 5, null, null);
+                RewardHelper.Process(RewardType.ITEM, 1, null, "RubyRing");
+                Assert.Equal(4, Wealth.Get(WealthType.LIVES));
+                Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
+                Assert.Equal(2, GlobalLogic.GetBoosterCount(SpellKind.Killer));
+                Assert.False(Wealth.HasArtifact(ArtifactKind.RubyRing));
+            }
+        }
+
+        [Fact]
+        public void LoginBonusThenEachGiftThenTheMassGiftRequest()
+        {
+            using (GameRun run = Kakao(TwoFriends,
+                ",\"bonuses\":{\"kakao-user-1\":[{\"_t\":\"BonusResponse\",\"id\":\"b1\",\"bonusType\":\"ONE_TIME\",\"rewardType\":\"RUBIES\",\"amount\":5}]}" +
+                ",\"gifts\":{\"kakao-user-1\":[{\"_t\":\"GiftResponse\",\"id\":\"g1\",\"uid\":\"friend-1\",\"type\":\"LIFE\"},{\"_t\":\"GiftResponse\",\"id\":\"g2\",\"uid\":\"friend-2\",\"type\":\"GIFT\"}]}"))
+            {
+                Assert.Contains("popup BonusPopupRuby", run.Run("show"));
+                Assert.Equal(25, Wealth.Get(WealthType.RUBIES));
+                Assert.Contains("Mina sent you a life", run.Run("click CloseButton", "show"));
+                Assert.Contains("Joon asks you for a life", run.Run("click CloseButton", "show"));
+                Assert.Contains("popup SendMassGiftPopup", run.Run("click CloseButton", "show"));
+                Assert.DoesNotContain("popup", run.Run("click CloseButton", "show"));
+                Assert.Equal(2, MailBox.Count());
+                Assert.Equal(0, Friends.GiftCount());
+            }
+        }
+
+        [Fact]
+        public void RubyBonusIsCreditedOnlyWithLocalWealth()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start();
+                Auth.loginData = new PlayerInfoResponse { bonuses = new List<BonusResponse> { Bonus(BonusType.ONE_TIME, RewardType.RUBIES, 5), Bonus(BonusType.ONE_TIME, RewardType.RUBIES, 7) } };
+                The.partnerSetup.currentPartnerConfig.localWealth = false;
+                GlobalLogic.ShowGiftsAndBonusesPopup();
+                Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
+                The.partnerSetup.currentPartnerConfig.localWealth = true;
+                run.Run("click CloseButton");
+                Assert.Equal(27, Wealth.Get(WealthType.RUBIES));
+            }
+        }
+
+        [Fact]
+        public void GiftAlreadyInTheMailboxIsNotShownAgainNorInAGameScene()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start();
+                GiftResponse gift = new GiftResponse { id = "g1", uid = "friend-1", type = GiftType.LIFE };
+                MailBox.Add(gift);
+                Friends.SetGifts(new List<GiftResponse> { gift, new GiftResponse { id = "g2", uid = "friend-1", type = GiftType.LIFE } });
+                The.scenesLogic.LoadLevel(The.config.allLevelsPrefab.Levels[0]);
+                GlobalLogic.ShowGiftsAndBonusesPopup();
+                Assert.Equal(2, Friends.GiftCount());
+                The.scenesLogic.QuitGame();
+                GlobalLogic.ShowGiftsAndBonusesPopup();
+                Assert.Empty(IngamePopup.popups);
+                Assert.Equal(1, Friends.GiftCount());
+            }
+        }
+
+        [Fact]
+        public void MailboxAcceptPaysLivesMessagesAndAnswersRequests()
+        {
+            using (GameRun run = Kakao(TwoFriends))
+            {
+                Wealth.Consume(WealthType.LIVES, 2, TransactionType.LifeGift);
+                MailBox.Add(new GiftResponse { id = "g1", uid = "friend-1", type = GiftType.LIFE });
+                MailBox.Add(new GiftResponse { id = "g2", uid = "friend-2", type = GiftType.GIFT });
+                MailBox.Add(new GiftResponse { id = "g3", uid = "friend-1", type = GiftType.MESSAGE, data = "{\"items\":[{\"type\":\"RUBIES\",\"amount\":3,\"item\":\"\"}]}" });
+                string shown = run.Run("call MailBoxPopup.ShowPopup", "show");
+                Assert.Contains("label=\"+1\"", shown);
+                Assert.Contains("Please send me a life", shown);
+                Assert.Contains("Have to check at least one gift!", run.Run("click acceptButton", "show"));
+                run.Run("click CloseButton", "toggle selectAllButton", "click acceptButton", "wait 0.2");
+                Assert.Equal(4, Wealth.Get(WealthType.LIVES));
+                Assert.Equal(23, Wealth.Get(WealthType.RUBIES));
+                Assert.Equal(0, MailBox.Count());
+                Assert.Empty(IngamePopup.popups);
+                Assert.Equal("LIFE", (string)GiftsFor(run, "friend-2")[0]["type"]);
+            }
+        }
+
+        [Fact]
+        public void DeclineRejectsARequestButSendsNothingForAnExpiredOne()
+        {
+            using (GameRun run = Kakao(TwoFriends))
+            {
+                MailBoxButton row = (MailBoxButton)Placeholder.Create(typeof(MailBoxButton));
+                row.SetItem(new MailboxItem("old", GiftType.GIFT, "friend-1", null, Utils.UnixTimeMillis() - 1));
+                Host.Commands.Click(row.close.gameObject);
+                row.SetItem(new MailboxItem("new", GiftType.UNLOCK, "friend-2", null, Utils.UnixTimeMillis() + 60000));
+                Host.Commands.Click(row.close.gameObject);
+                run.Run("wait 0.2");
+                Assert.Null(GiftsFor(run, "friend-1"));
+                Assert.Equal("REJECT", (string)GiftsFor(run, "friend-2")[0]["type"]);
+            }
+        }
+
+        [Fact]
+        public void AskForKeysConfirmsByNameAndSendsTheRequests()
+        {
+            using (GameRun run = Kakao("friend-1:Mina:app"))
+            {
+                string shown = run.Run("call AskMassKeysPopup.ShowPopup UNLOCK", "click sendGiftsButton", "show");
+                Assert.Contains("Send a request to Mina?", shown);
+                run.Run("click ConfirmButton", "wait 0.2");
+                Assert.Equal("UNLOCK", (string)GiftsFor(run, "friend-1")[0]["type"]);
+                Assert.Contains("Pick at least one friend", run.Run("click CloseButton", "call AskMassGiftPopup.ShowPopup GIFT", "toggle selectAll", "click sendGiftsButton", "click ConfirmButton", "show"));
+            }
+        }
+
+        [Fact]
+        public void AskingWithNoFriendOffersInvitesAndCloses()
+        {
+            using (GameRun run = Kakao(""))
+            {
+                AskMassGiftPopup.ShowPopup();
+                Assert.Equal("GiftNotSentInvitePopup", IngamePopup.popups.Single().GetType().Name);
+            }
+        }
+
+        [Fact]
+        public void InviteListsTenFriendsAndRecordsTheInvitations()
+        {
+            string friends = string.Join(",", Enumerable.Range(1, 12).Select(i => "inv-" + i + ":Pal" + i));
+            using (GameRun run = Kakao(friends))
+            {
+                InviteFriendsPopup.ShowPopup();
+                string shown = run.Run("show");
+                Assert.Equal(10, shown.Split('\n').Count(l => l.Contains("Pal")));
+                Assert.Contains("Invited 0 friends, next reward at 10", shown);
+                run.Run("click inviteAllButton");
+                Assert.Equal(10, The.progress.GetInvitedFriendsCount());
+                Assert.Contains("InvitedFriends", PlayerPrefs.GetString("progress"));
+            }
+        }
+
+        [Fact]
+        public void InviteWithoutThePopupQueuesTheSimpleOne()
+        {
+            using (GameRun run = Kakao("inv-1:Pal"))
+            {
+                PrefabLibrary.config.Popups.RemoveAll(p => p is InviteFriendsPopup);
+                InviteFriendsPopup.ShowPopup();
+                InviteFriendsSimplePopup popup = (InviteFriendsSimplePopup)IngamePopup.popups.Single();
+                Host.Commands.Click(popup.inviteButtons.button.gameObject);
+                Assert.Equal(1, The.progress.GetInvitedFriendsCount());
+            }
+        }
+
+        [Fact]
+        public void InviteRewardIsPaidOnceEnoughFriendsAreInvited()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start();
+                InviteEventButton button = (InviteEventButton)Placeholder.Create(typeof(InviteEventButton));
+                button.eventType = BonusKind.VipBonusRubies;
+                InviteEventButton.SyncAll();
+                Assert.False(button.button.isEnabled);
+                Assert.Equal("+10", button.eventRubyObject.rubyAmount.text);
+                for (int i = 0; i < 50; i++) The.progress.InvitedFriends["f" + i] = new FriendInvitation(0, "f" + i);
+                InviteEventButton.SyncAll();
+                Assert.True(button.button.isEnabled && button.check.activeSelf);
+                run.Run("click button", "click button");
+                Assert.Equal(30, Wealth.Get(WealthType.RUBIES));
+                Assert.False(button.button.isEnabled);
+                Assert.True(button.check.activeSelf);
+            }
+        }
+
+        [Fact]
+        public void DailyBonusButtonShowsTheChainedBonusOfItsDay()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Start();
+                DailyBonusButton prefab = (DailyBonusButton)Placeholder.Create(typeof(DailyBonusButton));
+                prefab.day = 4;
+                DailyBonusButton button = UnityEngine.Object.Instantiate(prefab.gameObject).GetComponent<DailyBonusButton>();
+                Assert.Equal("2 Killer", button.label.text);
+                Assert.Equal("2", button.labelCount.text);
+                Assert.Equal("BoosterKiller", button.icon.spriteName);
+            }
+        }
+
+        [Fact]
+        public void GiftCardIsActivatedThroughTheServer()
+        {
+            using (GameRun run = new GameRun())
+            {
+                run.Serve("{\"giftcards\":{\"WELCOME\":{\"_t\":\"BonusResponse\",\"id\":\"c1\",\"bonusType\":\"ONE_TIME\",\"rewardType\":\"RUBIES\",\"amount\":10}}}");
+                run.Start();
+                string shown = run.Run("call GiftCardPopup.ShowPopup null", "type message WELCOME", "call GiftCardPopup.ActivateGiftCard", "wait 0.2", "show");
+                Assert.Contains("popup BonusPopupRuby", shown);
+                Assert.DoesNotContain("popup GiftCardPopup", shown);
+                Assert.Equal(30, Wealth.Get(WealthType.RUBIES));
+                Assert.Contains("popup MultipleGiftSentPopup", run.Run("click CloseButton", "call MultipleGiftSentPopup.ShowPopup null", "show"));
+                Assert.DoesNotContain("popup", run.Run("click CloseButton", "show"));
+            }
+        }
+    }
+}
