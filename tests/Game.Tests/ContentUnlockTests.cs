@@ -111,7 +111,7 @@ namespace Game.Tests
             LevelProgress before = new LevelProgress(100);
             before.completionTime = Utils.GetUnixTime() - 24 * 3600 + 2;
             ProgressLogic.GetCampaignProgress(Campaign.FirstCampaign).levelProgress[24] = before;
-            UILabel label = Popup<LevelUnlockPopup>().buttonTime.timeCountdown.gameObject.AddComponent<UILabel>();
+            UILabel label = Popup<LevelUnlockPopup>().buttonTime.timeCountdown.GetComponent<UILabel>();
             run.Run("call LevelUnlockPopup.ShowPopup " + Level25 + " null null");
             Assert.Matches("00:0[12]", label.text);
             Assert.Contains("Virtual sync", run.Run("wait 3"));
