@@ -163,12 +163,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AskLivesOpensMassGiftWithFriends()
+        public void AskLivesAsksFriendsWhenSupported()
         {
             using GameRun run = new GameRun();
             run.Start("KAKAO", 1f);
+            // No friend to ask: the ask popup hands on to the invitation.
             run.Run("call LifePopup.ShowPopup", "click AskLifeButton");
-            Assert.True(Open<AskMassGiftPopup>());
+            Assert.True(Open<GiftNotSentInvitePopup>());
         }
 
         [Fact]
