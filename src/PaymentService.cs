@@ -9,11 +9,6 @@ using UnityEngine;
 /// </summary>
 public abstract class PaymentService : MonoBehaviour
 {
-	/// <summary>
-	/// Only a test sets this: the billing then answers paid.
-	/// </summary>
-	public static bool testPaid;
-
 	protected string userId;
 
 	/// <summary>
@@ -199,20 +194,11 @@ public abstract class PaymentService : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asks the billing: it answers unpaid and nothing is granted, unless a test set testPaid.
+	/// Asks the billing, a stand-in for the store: it answers unpaid and nothing is granted.
 	/// </summary>
 	public virtual void Purchase (PurchaseKind type)
 	{
-		if (!testPaid) {
-			Debug.Log ("Purchase " + type + ": not paid");
-			return;
-		}
-		Debug.Log ("Purchase " + type + ": paid");
-		if (type == PurchaseKind.premium_account) {
-			Wealth.GiveEnchant (WealthType.PREMIUM_ACCOUNT);
-		} else {
-			Wealth.Add (WealthType.RUBIES, Payments.GetItemValue (type), TransactionType.Purchase);
-		}
+		Debug.Log ("Purchase " + type + ": not paid");
 	}
 }
 

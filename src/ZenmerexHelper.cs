@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Ads and event hits. Ads are shown only when the game's Setup wants them and the player has
+/// Ads and event hits, a plain stand-in for the ad and analytics service: an ad shown and an event
+/// hit are printed. Ads are shown only when the game's Setup wants them and the player has
 /// not bought them off; a fullscreen ad at most once in FullscreenAdInterval seconds.
 /// </summary>
 public static class ZenmerexHelper
