@@ -75,7 +75,7 @@ namespace Game.Tests
         {
             using GameRun run = new GameRun();
             run.Start();
-            run.Run("set GlobalSetup.projectConfig.skin JuiceFuitPop2", "call LevelUnlockPopup.ShowPopup " + Level25 + " null null");
+            run.Run("set GlobalSetup.projectConfig.skin " + GameRun.GatingSkins()[1], "call LevelUnlockPopup.ShowPopup " + Level25 + " null null");
             LevelUnlockPopup popup = Popup<LevelUnlockPopup>();
             Assert.Equal("Keys: 0 of 3", popup.buttonKeys.keyAmount.text);
             Assert.Equal("9", popup.buttonKeys.PriceButton.text);
@@ -94,7 +94,7 @@ namespace Game.Tests
             using GameRun run = new GameRun();
             run.Start();
             Assert.False(The.campaignSetup.GetRequirement(Campaign.FirstCampaign, 25).IsKeys());
-            The.config.skin = "JuiceFuitPopKorean";
+            The.config.skin = GameRun.GatingSkins()[0];
             LevelRequirements gate = The.campaignSetup.GetRequirement(Campaign.FirstCampaign, 50);
             Assert.Equal(3, gate.GetKeys());
             Assert.Equal(24, gate.hours);
@@ -108,7 +108,7 @@ namespace Game.Tests
         {
             using GameRun run = new GameRun();
             run.Start();
-            The.config.skin = "JuiceFuitPop2";
+            The.config.skin = GameRun.GatingSkins()[1];
             LevelProgress before = new LevelProgress(100);
             before.completionTime = Utils.GetUnixTime() - 24 * 3600 + 2;
             ProgressLogic.GetCampaignProgress(Campaign.FirstCampaign).levelProgress[24] = before;

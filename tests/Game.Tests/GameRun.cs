@@ -85,6 +85,23 @@ namespace Game.Tests
         }
 
         /// <summary>
+        /// The two skins that CampaignSetup.GetRequirement gates levels under, read from its code in
+        /// their order there; the first also keeps a table of one campaign.
+        /// </summary>
+        public static string[] GatingSkins()
+        {
+            MethodInfo method = typeof(CampaignSetup).GetMethod("GetRequirement");
+            byte[] il = method.GetMethodBody().GetILAsByteArray();
+            List<string> skins = new List<string>();
+            for (int i = 0; i + 4 < il.Length; i++)
+            {
+                // ldstr with a user string token
+                if (il[i] == 0x72 && il[i + 4] == 0x70) skins.Add(method.Module.ResolveString(BitConverter.ToInt32(il, i + 1)));
+            }
+            return skins.ToArray();
+        }
+
+        /// <summary>
         /// Starts the server stand-in with the given data (JSON) before the game starts.
         /// </summary>
         public void Serve(string data)

@@ -283,7 +283,7 @@ namespace Game.Tests
                 Assert.Equal(0.1f, setup.GetDynamicDifficultyBonus(Campaign.SecondCampaign, 3));
                 Assert.Equal(10f, setup.GetDynamicDifficultyFailInterval(Campaign.Update, 30));
                 Assert.Equal(0f, setup.GetDynamicDifficultyFailInterval(Campaign.None, 1));
-                The.config.skin = "JuiceFuitPopKorean";
+                The.config.skin = GameRun.GatingSkins()[0];
                 Assert.Equal(new[] { Campaign.FirstCampaign }, setup.Campaigns.Keys);
                 Assert.Equal(4f, setup.GetDynamicDifficultyFailInterval(Campaign.FirstCampaign, 60));
             }

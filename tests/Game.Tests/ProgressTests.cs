@@ -49,7 +49,7 @@ namespace Game.Tests
             Assert.Equal(3, ProgressLogic.GetTotalStars());
             Assert.Equal(2, ProgressLogic.GetMaxUnlockedLevelAndCampaign().levelIndex);
             Assert.Equal(UnlockState.Locked, ProgressLogic.GetCampaignUnlockState(Campaign.SecondCampaign));
-            The.config.skin = "JuiceFuitPop2";
+            The.config.skin = GameRun.GatingSkins()[1];
             ProgressLogic.AddKeys(2, Campaign.FirstCampaign, 25);
             Assert.Equal(1, ProgressLogic.GetRemainingKeys(Campaign.FirstCampaign, 25));
         }

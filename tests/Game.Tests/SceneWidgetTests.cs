@@ -221,7 +221,7 @@ namespace Game.Tests
         {
             using (GameRun run = Started())
             {
-                run.Run("set The.config.skin JuiceFuitPopKorean");
+                run.Run("set The.config.skin " + GameRun.GatingSkins()[0]);
                 string said = run.Run("call CampaignSelectionScreen.ShowPopup FirstCampaign");
                 Assert.Contains("Scene load: Map FirstCampaign", said);
                 Assert.Empty(IngamePopup.popups);
