@@ -46,13 +46,12 @@ public class LevelRequirements
 	}
 
 	/// <summary>
-	/// True when the player meets every requirement for the level at index. An artifact
-	/// requirement is not checked here: buying the artifact (Wealth.BuyArtifactForRubies) is what
-	/// opens the campaign.
+	/// True when the player holds the artifact asked for (bought with Wealth.BuyArtifactForRubies),
+	/// whatever else is asked, or meets every other requirement for the level at index.
 	/// </summary>
 	public bool Fits(Campaign campaign, int index)
 	{
-		return (!IsRuby() || Wealth.Get(WealthType.RUBIES) >= rubies)
+		return (IsArtifact() && Wealth.HasArtifact(artifact)) || (!IsRuby() || Wealth.Get(WealthType.RUBIES) >= rubies)
 			&& (!IsFriends() || Friends.GetFriendsCount() >= friends)
 			&& (!IsStars() || ProgressLogic.GetTotalStars() >= stars)
 			&& (!IsKeys() || ProgressLogic.GetKeys(campaign, index) >= keys)

@@ -179,7 +179,7 @@ public class CampaignUnlockPopup : IngamePopup
 		{
 			EventDelegate.Set(BuyCampaignButton.onClick, delegate
 			{
-				BuyCampaign();
+				BuyCampaign(ClosePopupAndRecheck);
 			});
 		}
 		if (RubyButton != null)

@@ -78,7 +78,8 @@ public class EditorGui
 }
 
 /// <summary>
-/// Sends editor levels to the server for publishing. error holds the last failure's text.
+/// Sends editor levels to the server for publishing; without a level nothing is sent. error holds
+/// the last failure's text.
 /// </summary>
 public static class ServerLevels
 {
@@ -88,6 +89,10 @@ public static class ServerLevels
 
 	public static void Publish(LevelConfigAbstract level)
 	{
+		if (level == null)
+		{
+			return;
+		}
 		sending = true;
 		error = string.Empty;
 		Server.SendPostRequest(new LevelDoneRequest(level.Serialize()), r =>

@@ -113,11 +113,17 @@ public static class Friends
 	}
 
 	/// <summary>
-	/// Sends a gift (or a request for one) to each friend; the partner may also message them.
+	/// Sends a gift (or a request for one) to each friend, who is not asked for that type again this
+	/// session; the partner may also message them.
 	/// </summary>
 	public static void GiveGiftRequest (List<FriendInfo> list, GiftType type)
 	{
 		SendGiftRequest ("give", list, type, null);
+		foreach (FriendInfo f in list) {
+			if (f != null) {
+				f.requested.Add (type);
+			}
+		}
 		if (The.paymentService != null) {
 			The.paymentService.NotifyRequestType (list, type, null);
 		}

@@ -16,9 +16,17 @@ public class GameSetup : Setup
 		}
 	}
 
+	/// <summary>
+	/// A new save holds every booster at 0.
+	/// </summary>
 	public override ProgressAbstract CreateDefaultSave()
 	{
-		return new Progress();
+		Progress progress = new Progress();
+		foreach (SpellKind spellKind in Enum.GetValues(typeof(SpellKind)))
+		{
+			progress.Boosters[spellKind] = 0;
+		}
+		return progress;
 	}
 
 	public override ProgressAbstract DeserializeProgress(string json)

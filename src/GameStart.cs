@@ -56,8 +56,9 @@ public class GameStart : MonoBehaviour
 		{
 			StatisticCollector.Register(new KakaoStatisticReporter());
 		}
-		GameInit.ReportGameInit();
-		IntegrationCallbacks.OnProgressReady = GlobalLogic.ShowGiftsAndBonusesPopup;
+		// The login stat is reported once the player is signed in.
+		IntegrationCallbacks.OnProgressReady = GameInit.ReportGameInit;
+		IntegrationCallbacks.OnProgressReady += GlobalLogic.ShowGiftsAndBonusesPopup;
 		Integration.Init();
 	}
 

@@ -286,7 +286,7 @@ public static class GlobalLogic
 				num2 = maxUnlockedLevelAndCampaign.GetTotalIndex();
 			}
 		}
-		PurchaseItemStat.ReportPurchaseItem(spellKind.ToString(), num2, i, num, Wealth.Get(WealthType.RUBIES) - boosterPrice, boosterPrice, Wealth.Get(WealthType.RUBIES));
+		PurchaseItemStat.ReportPurchaseItem(spellKind.ToString(), num2, i, num, Wealth.Get(WealthType.RUBIES) + boosterPrice, -boosterPrice, Wealth.Get(WealthType.RUBIES));
 		ZenmerexHelper.SendEventHit("Booster", spellKind.ToString(), "Bought", 1);
 	}
 

@@ -41,9 +41,7 @@ public static class Integration
 		UnityEngine.Object.DontDestroyOnLoad (go);
 		PaymentService service;
 		if (The.config.partner == "KAKAO") {
-			KakaoPaymentServiceUnity kakao = go.AddComponent<KakaoPaymentServiceUnity> ();
-			kakao.paymentService = go.AddComponent<KakaoAndroidPlayStoreUnauthorized> ();
-			service = kakao;
+			service = AddKakao (go.AddComponent<KakaoAndroidPlayStoreUnauthorized> ());
 		} else {
 			service = go.AddComponent<NopayPaymentService> ();
 		}
@@ -55,6 +53,16 @@ public static class Integration
 		}
 		service.Init (GlobalSetup.deviceID);
 		IntegrationCallbacks.OnPaymentSystemInit.Invoke ();
+	}
+
+	/// <summary>
+	/// A Kakao sign-in in front of the store, which takes over when the sign-in fails.
+	/// </summary>
+	public static KakaoPaymentServiceUnity AddKakao (PaymentService store)
+	{
+		KakaoPaymentServiceUnity kakao = store.gameObject.AddComponent<KakaoPaymentServiceUnity> ();
+		kakao.paymentService = store;
+		return kakao;
 	}
 
 	/// <summary>

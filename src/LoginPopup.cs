@@ -2,7 +2,8 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// Asks the player to log in; the close button is hidden when login is mandatory.
+/// Asks the player to log in: its button starts a new Kakao sign-in in front of the current
+/// store. The close button is hidden when login is mandatory.
 /// </summary>
 public class LoginPopup : IngamePopup
 {
@@ -24,7 +25,8 @@ public class LoginPopup : IngamePopup
 
     private void Login()
     {
-        The.paymentService.Auth(The.paymentService.GetClientId());
+        The.paymentService = Integration.AddKakao(The.paymentService);
+        The.paymentService.Init(GlobalSetup.deviceID);
         Close();
         if (onLoggedIn != null)
         {

@@ -31,6 +31,7 @@ public class NopayPaymentService : StandalonePaymentService
 		Integration.OnAuthorizationSuccessSaveReady ();
 
 		OnAuthorized ();
+		IntegrationCallbacks.OnProgressReady.Invoke ();
 	}
 
 	public override void InviteFriends (List<FriendInfo> friendList)

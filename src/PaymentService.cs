@@ -60,13 +60,13 @@ public abstract class PaymentService : MonoBehaviour
 		global::Auth.SetReady ();
 		Integration.OnAuthorizationSuccessSaveReady ();
 		OnAuthorized ();
+		IntegrationCallbacks.OnProgressReady.Invoke ();
 	}
 
 	public virtual void OnAuthorized ()
 	{
 		global::Auth.authorized = true;
 		Debug.Log ("Authorized: " + GetClientId ());
-		IntegrationCallbacks.OnProgressReady.Invoke ();
 	}
 
 	public virtual string GetClientId ()

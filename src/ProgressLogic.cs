@@ -166,8 +166,17 @@ public static class ProgressLogic
 		return new CampaignLevelIndex(campaign, index);
 	}
 
+	/// <summary>
+	/// Loads the campaign's map when it is open; else shows its unlock popup, which starts it again
+	/// once it opens.
+	/// </summary>
 	public static void StartCampaign(Campaign campaign)
 	{
+		if (!IsOpen(GetCampaignUnlockState(campaign)))
+		{
+			CampaignUnlockPopup.ShowPopup(campaign, () => StartCampaign(campaign), null, true);
+			return;
+		}
 		The.scenesLogic.LoadMap(campaign);
 	}
 

@@ -12,8 +12,16 @@ public class ScenesLogic
 		return gameScene;
 	}
 
+	/// <summary>
+	/// Plays the level, or asks for a login first while the payment service does not let play.
+	/// </summary>
 	public void LoadLevel(LevelConfigAbstract level)
 	{
+		if (!The.paymentService.CanPlay())
+		{
+			LoginPopup.ShowPopup(null, true);
+			return;
+		}
 		The.gameKind = GameKind.Campaign;
 		Load(level);
 	}

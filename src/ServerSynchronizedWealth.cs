@@ -8,7 +8,8 @@ using Boomlagoon.JSON;
 
 /// <summary>
 /// Player resources, timed enchants and the last heart refill time, sent to the server. Each
-/// Push/PopMemberName pair must stay balanced around the field it names.
+/// Push/PopMemberName pair must stay balanced around the field it names. The artifacts bought are
+/// kept here too, so a new wealth holds none.
 /// </summary>
 public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>, PlayerWealth
 {
@@ -16,6 +17,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
     public DictionaryFixed<WealthType, pint> Resources;
     public DictionaryFixed<WealthType, WealthEnchant> enchants = new DictionaryFixed<WealthType, WealthEnchant>();
     public DateTime lastHeartIncrease;
+    public List<ArtifactKind> artifacts = new List<ArtifactKind>();
     
     /// <summary>
     /// A new wealth starts with the configured starting rubies and full lives.
@@ -134,6 +136,14 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			}
 		}
 		PintHelper.PopMemberName();
+        JSONArray artifacts = source.GetArray("artifacts");
+        if (artifacts != null)
+        {
+            foreach (JSONValue artifact in artifacts)
+            {
+                ret.artifacts.Add((ArtifactKind)Enum.Parse(typeof(ArtifactKind), artifact.Str));
+            }
+        }
         // Runs after all fields are set.
         ret.OnDeserialized();
         return ret;
@@ -202,6 +212,12 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			}
 		}
 		PintHelper.PopMemberName();
+        JSONArray artifactList = new JSONArray();
+        foreach (ArtifactKind artifact in artifacts)
+        {
+            artifactList.Add(new JSONValue(artifact.ToString()));
+        }
+        sb.Add("artifacts", new JSONValue(artifactList));
         return sb;
     }
 
@@ -282,6 +298,16 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
     public void RemoveEnchant(WealthType itemType)
     {
         enchants.Remove(itemType);       
+    }
+
+    public bool HasArtifact(ArtifactKind artifact)
+    {
+        return artifacts.Contains(artifact);
+    }
+
+    public void GiveArtifact(ArtifactKind artifact)
+    {
+        artifacts.Add(artifact);
     }
 
     public DateTime LastHeartIncrease

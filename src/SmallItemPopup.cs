@@ -44,6 +44,11 @@ public class SmallItemPopup:IngamePopup
             }
             NGUITools.SetActive(PopupName.gameObject, false);
         }
+        else
+        {
+            if (HeaderPanel != null) NGUITools.SetActive(HeaderPanel.gameObject, true);
+            NGUITools.SetActive(PopupName.gameObject, true);
+        }
 
         if (PopupName != null) PopupName.text = popupHeader;
 

@@ -146,17 +146,12 @@ public static class Bonuses
 
 public static class LanguageUtils
 {
-	/// <summary>The unit's name for amount: the key's plural form (key + "s") unless amount is 1.</summary>
+	/// <summary>
+	/// The unit's name for amount: the key's plural form (key + "s") unless amount is 1 or the
+	/// plural is missing.
+	/// </summary>
 	public static string GetUnits(int amount, string key)
 	{
-		if (amount != 1)
-		{
-			string plural = Localization.Get(key + "s");
-			if (plural != key + "s")
-			{
-				return plural;
-			}
-		}
-		return Localization.Get(key);
+		return Localization.Get(amount != 1 && Localization.Exists(key + "s") ? key + "s" : key);
 	}
 }

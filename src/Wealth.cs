@@ -22,6 +22,10 @@ public interface PlayerWealth
 
 	void RemoveEnchant (WealthType itemType);
 
+	bool HasArtifact (ArtifactKind artifact);
+
+	void GiveArtifact (ArtifactKind artifact);
+
 	DateTime LastHeartIncrease { get; set; }
 
 	void AddLocally (WealthType resourceType, int amount, TransactionType txType, DateTime when);
@@ -141,21 +145,21 @@ public static class Wealth
 	}
 
 	/// <summary>
-	/// Pays the price and keeps the artifact (see HasArtifact).
+	/// Pays the price and keeps the artifact with the wealth (see HasArtifact).
 	/// </summary>
 	public static bool BuyArtifactForRubies (int price, ArtifactKind artifact)
 	{
 		if (!Consume (WealthType.RUBIES, price, TransactionType.ConvertRubies)) {
 			return false;
 		}
-		PlayerPrefs.SetInt ("artifact_" + artifact, 1);
-		PlayerPrefs.Save ();
+		W.GiveArtifact (artifact);
+		SaveCurrentState ();
 		return true;
 	}
 
 	public static bool HasArtifact (ArtifactKind artifact)
 	{
-		return PlayerPrefs.GetInt ("artifact_" + artifact) == 1;
+		return W.HasArtifact (artifact);
 	}
 
 	/// <summary>

@@ -334,9 +334,17 @@ namespace Host
             return found;
         }
 
+        /// <summary>
+        /// Clicks as NGUI does: a disabled button takes no click.
+        /// </summary>
         public static void Click(GameObject go)
         {
             UIButton button = go.GetComponent<UIButton>();
+            if (button != null && !button.isEnabled)
+            {
+                Console.WriteLine("button " + go.name + " is disabled");
+                return;
+            }
             if (button != null)
             {
                 EventDelegate.Execute(button.onClick);

@@ -22,18 +22,26 @@ namespace Game.Tests
         {
             using GameRun run = new GameRun();
             run.Start();
-            Wealth.Set(WealthType.RUBIES, 60);
-            run.Run(Second + "rubies 30", Second + "stars 5", Second + "friends 2", Second + "artifact UnlockerRuby",
+            CompleteFirstCampaign();
+            Wealth.Set(WealthType.RUBIES, 70);
+            run.Run(Second + "rubies 30", Second + "stars 8", Second + "friends 2", Second + "artifact UnlockerRuby",
                 "call CampaignUnlockPopup.ShowPopup SecondCampaign null null");
             CampaignUnlockPopup popup = Popup<CampaignUnlockPopup>();
-            Assert.Equal("Rubies: 60 of 30", popup.rubyPanelName.text);
+            Assert.Equal("Rubies: 70 of 30", popup.rubyPanelName.text);
             Assert.Equal("Friends: 0 of 2", popup.friendsPanelName.text);
-            Assert.Equal("Stars: 0 of 5", popup.starPanelName.text);
+            Assert.Equal("Stars: 0 of 8", popup.starPanelName.text);
             Assert.Equal("Unlock now for 50 [ruby]", popup.buyCampaignsDescr.text);
+            Assert.Equal(UnlockState.RequirementsNotMet, ProgressLogic.GetCampaignUnlockState(Campaign.SecondCampaign));
+            // The unlocker opens the campaign whatever else it asks for, until the account is reset.
             run.Run("click BuyCampaignButton");
-            Assert.Equal(10, Wealth.Get(WealthType.RUBIES));
-            Assert.True(Wealth.HasArtifact(ArtifactKind.UnlockerRuby));
-            run.Run("click BuyCampaignButton");
+            Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
+            Assert.Equal(UnlockState.RequirementsMetUnlocked, ProgressLogic.GetCampaignUnlockState(Campaign.SecondCampaign));
+            Assert.False(Open<CampaignUnlockPopup>());
+            run.Run("call Saves.ResetAccount");
+            Assert.False(Wealth.HasArtifact(ArtifactKind.UnlockerRuby));
+            Assert.Equal(UnlockState.Locked, ProgressLogic.GetCampaignUnlockState(Campaign.SecondCampaign));
+            Wealth.Set(WealthType.RUBIES, 10);
+            run.Run("call CampaignUnlockPopup.ShowPopup SecondCampaign null null", "click BuyCampaignButton");
             Assert.True(Open<BuyScreenNew>());
             Assert.Contains("Scene load: Game Puzzle01", run.Run("click StarsButton"));
         }

@@ -117,9 +117,9 @@ namespace Game.Tests
 
         /// <summary>
         /// Starts the game (again, when it ran before: the prefs file is kept) and runs its first
-        /// frames.
+        /// frames; a null partner is the settings file's.
         /// </summary>
-        public void Start(string partner = null, float seconds = 0.5f)
+        public void Start(string partner = "NOPAY", float seconds = 0.5f)
         {
             PlayerPrefs.Save();
             PlayerLoop.Reset();

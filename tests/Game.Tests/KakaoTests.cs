@@ -83,6 +83,19 @@ namespace Game.Tests
             Assert.True(store.CanLoginWithKakao());
             Assert.False(store.CanLoginWithGoogle() || store.CanLoginWithFacebook() || store.CanLoginWithOk());
             Assert.Contains("text label=\"" + Localization.Get("KAServerErrorInvalidGrant") + "\"", run.Run("show"));
+
+            // No play without a login; the login button asks Kakao again.
+            string shown = run.Run("click CloseButton", "call ScenesLogic.LoadLevel 1", "show");
+            Assert.DoesNotContain("Scene load: Game", shown);
+            Assert.Contains("popup LoginPopup", shown);
+            Assert.Contains("CloseButton (inactive)", shown);
+            Environment.SetEnvironmentVariable("KAKAO_FAIL", null);
+            KakaoNativeExtension.Reset();
+            string device = Auth.GetClientUid();
+            shown = run.Run("click loginButton", "wait 0.3");
+            Assert.Contains("Received user:Player uid:kakao-user-1", shown);
+            Assert.DoesNotContain("/auth?uid=" + device, shown);
+            Assert.True(The.paymentService.CanPlay());
         }
 
         [Fact]
@@ -203,10 +216,11 @@ namespace Game.Tests
         public void GameStatsReachAvocadoWithTheUid()
         {
             StartKakao();
-            Assert.Contains("AvocadoAdapter.log_login(", run.output.ToString());
+            string started = run.output.ToString();
+            Assert.InRange(started.IndexOf("AvocadoAdapter.init("), 0, started.IndexOf("AvocadoAdapter.log_login(kakao-user-1, "));
             string shown = run.Run("wait 0.5", "call DifficultySelectorPopup.ShowPopup 1 null", "click Normal",
                 "call BuySpellPopup.ShowPopup Shuffle false", "call BuySpellPopup.Buy", "call KakaoPaymentServiceUnity.InviteFriend x3");
-            Assert.Contains("AvocadoAdapter.log_item_purchase(kakao-user-1, Shuffle, 1, Shuffle/3/3, 8/D/14)", shown);
+            Assert.Contains("AvocadoAdapter.log_item_purchase(kakao-user-1, Shuffle, 1, Shuffle/3/3, 20/-6/14)", shown);
             Assert.Contains("AvocadoAdapter.log_player_invited(kakao-user-1, x3/2/1, 1)", shown);
         }
 
@@ -220,12 +234,12 @@ namespace Game.Tests
             StartKakao();
             run.Run("wait 0.3");
             var stats = new Dictionary<GameStat, string> {
-                { new LevelStat { win = true, indexTotal = 3, score = 900, stars = 2, startingRubies = 5, deltaRubies = -1, finalRubies = 4 }, "log_level_win(kakao-user-1, 3/900/2, 5/+D/4)" },
-                { new LevelStat { indexTotal = 3, score = 10, startingRubies = 5, finalRubies = 5 }, "log_level_failed(kakao-user-1, 3/10, 5/D/5)" },
-                { new UnregisterStat { maxLevel = 7, goldAmount = 30 }, "log_unregister(kakao-user-1, 7, 30/D/30)" },
-                { new PurchaseEventStat { productId = "rubies_100", orderId = "o1", localizedPrice = "$1", maxLevelIndex = 2, startAmount = 1, deltaAmount = 100, finalAmount = 101 }, "log_payment(kakao-user-1, rubies_100, o1, $1, 2, 1/D/101)" },
-                { new ActivateBooster { indexTotal = 2, boosterName = "Joker", usedAmount = 1, finalAmount = 0, startingRubies = 3, finalRubies = 3 }, "log_item_use(kakao-user-1, 2, Joker/1/0, 3/D/3)" },
-                { new StartLevelStat { level = 2, maxLevel = 3, livesDelta = -1, livesCount = 4, goldStart = 9, goldFinal = 9 }, "log_level_start(kakao-user-1, 2, 3, LIVES/+D/4, 9/D/9)" },
+                { new LevelStat { win = true, indexTotal = 3, score = 900, stars = 2, startingRubies = 5, deltaRubies = -1, finalRubies = 4 }, "log_level_win(kakao-user-1, 3/900/2, 5/-1/4)" },
+                { new LevelStat { indexTotal = 3, score = 10, startingRubies = 5, finalRubies = 5 }, "log_level_failed(kakao-user-1, 3/10, 5/0/5)" },
+                { new UnregisterStat { maxLevel = 7, goldAmount = 30 }, "log_unregister(kakao-user-1, 7, 30/0/30)" },
+                { new PurchaseEventStat { productId = "rubies_100", orderId = "o1", localizedPrice = "$1", maxLevelIndex = 2, startAmount = 1, deltaAmount = 100, finalAmount = 101 }, "log_payment(kakao-user-1, rubies_100, o1, $1, 2, 1/+100/101)" },
+                { new ActivateBooster { indexTotal = 2, boosterName = "Joker", usedAmount = 1, finalAmount = 0, startingRubies = 3, finalRubies = 3 }, "log_item_use(kakao-user-1, 2, Joker/1/0, 3/0/3)" },
+                { new StartLevelStat { level = 2, maxLevel = 3, livesDelta = -1, livesCount = 4, goldStart = 9, goldFinal = 9 }, "log_level_start(kakao-user-1, 2, 3, LIVES/-1/4, 9/0/9)" },
                 { new UnknownStat(), null } };
             foreach (KeyValuePair<GameStat, string> pair in stats)
             {

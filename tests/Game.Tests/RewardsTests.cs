@@ -183,6 +183,9 @@ namespace Game.Tests
                 Assert.Contains("Send a request to Mina?", shown);
                 run.Run("click ConfirmButton", "wait 0.2");
                 Assert.Equal("UNLOCK", (string)GiftsFor(run, "friend-1")[0]["type"]);
+                // Mina was asked for keys: she is not asked again this session.
+                run.Run("click CloseButton", "call AskMassKeysPopup.ShowPopup UNLOCK");
+                Assert.IsType<GiftNotSentInvitePopup>(IngamePopup.popups.Last());
                 Assert.Contains("Pick at least one friend", run.Run("click CloseButton", "call AskMassGiftPopup.ShowPopup GIFT", "toggle selectAll", "click sendGiftsButton", "click ConfirmButton", "show"));
             }
         }
@@ -236,6 +239,8 @@ namespace Game.Tests
                 button.eventType = BonusKind.VipBonusRubies;
                 InviteEventButton.SyncAll();
                 Assert.False(button.button.isEnabled);
+                run.Run("click button");
+                Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
                 Assert.Equal("+10", button.eventRubyObject.rubyAmount.text);
                 for (int i = 0; i < 50; i++) The.progress.InvitedFriends["f" + i] = new FriendInvitation(0, "f" + i);
                 InviteEventButton.SyncAll();
@@ -256,7 +261,7 @@ namespace Game.Tests
                 DailyBonusButton prefab = (DailyBonusButton)Placeholder.Create(typeof(DailyBonusButton));
                 prefab.day = 4;
                 DailyBonusButton button = UnityEngine.Object.Instantiate(prefab.gameObject).GetComponent<DailyBonusButton>();
-                Assert.Equal("2 Killer", button.label.text);
+                Assert.Equal("2 Killers", button.label.text);
                 Assert.Equal("2", button.labelCount.text);
                 Assert.Equal("BoosterKiller", button.icon.spriteName);
             }

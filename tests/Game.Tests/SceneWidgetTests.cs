@@ -184,6 +184,10 @@ namespace Game.Tests
                 Assert.Equal(MusicTrackKind.Map, Music.current);
                 run.Run("click CloseButton");
                 Assert.Null(Music.current);
+                // A locked campaign offers its unlock popup instead of its map.
+                string said = run.Run("call CampaignSelectionScreen.ShowPopup Update", "wait 0.1", "click scalePanel");
+                Assert.DoesNotContain("Scene load: Map", said);
+                Assert.Contains(Popup<CampaignUnlockPopup>(), IngamePopup.popups);
             }
         }
 
@@ -242,6 +246,7 @@ namespace Game.Tests
                 bool confirmed = false;
                 SmallItemPopup.ShowPopup("IconGift", "Head", "Text", "Take", () => confirmed = true, "Later");
                 Assert.True(popup.ConfirmButton.gameObject.activeSelf);
+                Assert.True(popup.PopupName.gameObject.activeSelf && popup.HeaderPanel.gameObject.activeSelf);
                 Assert.Equal("Take", popup.ConfirmLabel.text);
                 run.Run("click ConfirmButton");
                 Assert.True(confirmed);

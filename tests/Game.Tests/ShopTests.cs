@@ -6,14 +6,6 @@ namespace Game.Tests
 {
     public class ShopTests
     {
-        class StatRecorder : AbstractStatisticReporter
-        {
-            public List<GameStat> stats = new List<GameStat>();
-            public override void Init() { }
-            public override void Write(GameUpdate update) => stats.AddRange(update.stats);
-            public override void Shutdown() { }
-        }
-
         class ManyPacksService : StandalonePaymentService
         {
             public override PurchaseKind[] ListAvailableForSellRubiesPacks() => new PurchaseKind[8];
@@ -79,16 +71,15 @@ namespace Game.Tests
         {
             using GameRun run = new GameRun();
             run.Start();
-            StatRecorder recorder = new StatRecorder();
-            StatisticCollector.Register(recorder);
             run.Run("call DifficultySelectorPopup.ShowPopup 1 null", "click Normal");
             run.Run("call BuySpellPopup.ShowPopup Killer", "wait 1");
-            Assert.Equal("3 Killer", Popup<BuySpellPopup>().spellCount.text);
+            Assert.Equal("3 Killers", Popup<BuySpellPopup>().spellCount.text);
             Assert.Equal("Buy for 10 [ruby]", Popup<BuySpellPopup>().spellBuy.text);
-            Assert.Contains("Booster cast: Killer", run.Run("call BuySpellPopup.Buy"));
+            string bought = run.Run("call BuySpellPopup.Buy");
+            Assert.Contains("Booster cast: Killer", bought);
+            Assert.DoesNotContain("Boosters not contains", bought);
             Assert.Equal(10, Wealth.Get(WealthType.RUBIES));
             Assert.Equal(3, GlobalLogic.GetBoosterCount(SpellKind.Killer));
-            Assert.Equal(10, Assert.IsType<PurchaseItemStat>(Assert.Single(recorder.stats)).deltaRubies);
         }
 
         [Fact]

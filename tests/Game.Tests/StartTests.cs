@@ -15,7 +15,7 @@ namespace Game.Tests
             using (GameRun run = new GameRun())
             {
                 run.Serve("{}");
-                run.Start(null, 0f);
+                run.Start("NOPAY", 0f);
                 Assert.False(Auth.authorized);
                 string shown = run.Run("wait 0.1", "call Wealth.Get LIVES", "call Wealth.Get RUBIES");
                 Assert.True(Auth.authorized);
@@ -46,10 +46,12 @@ namespace Game.Tests
             using (GameRun run = new GameRun())
             {
                 run.Serve(WaitingForKakaoUser);
-                run.Start("KAKAO", 1f);
+                run.Start(null, 1f);
                 string shown = run.Run("show");
                 Assert.Contains("popup BonusPopupRuby", shown);
                 Assert.Contains("You got 5", shown);
+                // The new account's reset comes before the bonus.
+                Assert.Equal(25, Wealth.Get(WealthType.RUBIES));
                 shown = run.Run("click CloseButton", "wait 0.2", "show");
                 Assert.Contains("popup SmallItemPopup", shown);
                 Assert.Contains("sent you a life", shown);
