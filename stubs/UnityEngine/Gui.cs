@@ -8,15 +8,13 @@ namespace UnityEngine
         public static List<string> Shown = new List<string>();
         static List<string> frame = new List<string>();
         static string clicked, lastLabel;
-        static int selected = -1;
         static Dictionary<string, string> typed = new Dictionary<string, string>();
 
         public static void Click(string label) { clicked = label; }
         public static void Type(string label, string text) { typed[label] = text; }
-        public static void Select(int index) { selected = index; }
 
         internal static void Begin() { frame = new List<string>(); lastLabel = null; }
-        internal static void End() { Shown = frame; clicked = null; selected = -1; typed.Clear(); }
+        internal static void End() { Shown = frame; clicked = null; typed.Clear(); }
         internal static void Reset() { Begin(); End(); }
 
         internal static void Label(string text) { frame.Add("label: " + text); lastLabel = text; }
@@ -45,7 +43,6 @@ namespace UnityEngine
                 frame.Add("grid: " + texts[i] + (i == current ? " *" : ""));
                 if (clicked == texts[i]) { clicked = null; result = i; }
             }
-            if (selected >= 0 && selected < texts.Length) { result = selected; selected = -1; }
             return result;
         }
     }

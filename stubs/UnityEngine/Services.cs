@@ -12,11 +12,8 @@ namespace UnityEngine
         public static void Log(object message) { Console.WriteLine(message == null ? "Null" : message.ToString()); }
         public static void Log(object message, Object context) { Log(message); }
         public static void LogWarning(object message) { Log("Warning: " + message); }
-        public static void LogWarning(object message, Object context) { LogWarning(message); }
         public static void LogError(object message) { Log("Error: " + message); }
-        public static void LogError(object message, Object context) { LogError(message); }
         public static void LogException(Exception exception) { LogError(exception.ToString().Replace(Environment.NewLine, " | ")); }
-        public static void LogException(Exception exception, Object context) { LogException(exception); }
     }
 
     public static class Time
@@ -75,7 +72,6 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; }
     }
 
     public enum RuntimePlatform
@@ -109,13 +105,11 @@ namespace UnityEngine
     {
         public static string deviceModel { get { return Environment.GetEnvironmentVariable("DEVICE_MODEL") ?? "Standalone PC"; } }
         public static string operatingSystem { get { return Environment.GetEnvironmentVariable("DEVICE_OS") ?? Environment.OSVersion.ToString(); } }
-        public static string deviceUniqueIdentifier { get { return Environment.GetEnvironmentVariable("DEVICE_ID") ?? Environment.MachineName.ToLowerInvariant(); } }
     }
 
     public static class PlayerPrefs
     {
         static Dictionary<string, int> ints;
-        static Dictionary<string, float> floats;
         static Dictionary<string, string> strings;
 
         internal static string Folder { get { return Environment.GetEnvironmentVariable("GAME_PREFS_DIR") ?? Directory.GetCurrentDirectory(); } }
@@ -125,14 +119,12 @@ namespace UnityEngine
         {
             if (ints != null) return;
             ints = new Dictionary<string, int>();
-            floats = new Dictionary<string, float>();
             strings = new Dictionary<string, string>();
             if (!File.Exists(FilePath)) return;
             using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(FilePath)))
             {
                 JsonElement e;
                 if (doc.RootElement.TryGetProperty("ints", out e)) ints = JsonSerializer.Deserialize<Dictionary<string, int>>(e.GetRawText());
-                if (doc.RootElement.TryGetProperty("floats", out e)) floats = JsonSerializer.Deserialize<Dictionary<string, float>>(e.GetRawText());
                 if (doc.RootElement.TryGetProperty("strings", out e)) strings = JsonSerializer.Deserialize<Dictionary<string, string>>(e.GetRawText());
             }
         }
@@ -149,24 +141,20 @@ namespace UnityEngine
         }
 
         public static void SetInt(string key, int value) { Load(); Set(ints, key, value); }
-        public static void SetFloat(string key, float value) { Load(); Set(floats, key, value); }
         public static void SetString(string key, string value) { Load(); Set(strings, key, value); }
         public static int GetInt(string key, int defaultValue = 0) { Load(); return Get(ints, key, defaultValue); }
-        public static float GetFloat(string key, float defaultValue = 0f) { Load(); return Get(floats, key, defaultValue); }
         public static string GetString(string key, string defaultValue = "") { Load(); return Get(strings, key, defaultValue); }
-        public static bool HasKey(string key) { Load(); return ints.ContainsKey(key) || floats.ContainsKey(key) || strings.ContainsKey(key); }
-        public static void DeleteKey(string key) { Load(); ints.Remove(key); floats.Remove(key); strings.Remove(key); }
-        public static void DeleteAll() { Load(); ints.Clear(); floats.Clear(); strings.Clear(); }
+        public static void DeleteKey(string key) { Load(); ints.Remove(key); strings.Remove(key); }
 
         public static void Save()
         {
             Load();
             Directory.CreateDirectory(Folder);
-            var all = new Dictionary<string, object> { { "ints", ints }, { "floats", floats }, { "strings", strings } };
+            var all = new Dictionary<string, object> { { "ints", ints }, { "strings", strings } };
             File.WriteAllText(FilePath, JsonSerializer.Serialize(all, new JsonSerializerOptions { WriteIndented = true }));
         }
 
-        internal static void Forget() { ints = null; floats = null; strings = null; }
+        internal static void Forget() { ints = null; strings = null; }
     }
 
     public class AndroidJavaClass : IDisposable

@@ -99,8 +99,6 @@ namespace UnityEngine
 
         static int BigEndian(byte[] b, int at) { return (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3]; }
 
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-
         public void Dispose() { }
     }
 }
