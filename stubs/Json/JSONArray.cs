@@ -16,16 +16,6 @@ namespace Boomlagoon.JSON
 			return value != null && value.Type == JSONValueType.Array ? value.Array : null;
 		}
 
-		public JSONValue this[int index]
-		{
-			get { return values[index]; }
-			set { values[index] = value; }
-		}
-
-		public int Length { get { return values.Count; } }
-
-		public int Count { get { return values.Count; } }
-
 		public void Add(JSONValue value)
 		{
 			values.Add(value);

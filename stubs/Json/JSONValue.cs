@@ -21,7 +21,6 @@ namespace Boomlagoon.JSON
 		private double number;
 		private bool isWhole;
 
-		public double Number { get { return isWhole ? whole : number; } }
 		public long Long { get { return isWhole ? whole : (long)number; } }
 
 		public JSONValue(JSONValueType type) { Type = type; }
@@ -70,24 +69,9 @@ namespace Boomlagoon.JSON
 			Array = array;
 		}
 
-		public JSONValue(JSONValue value)
-		{
-			Type = value.Type;
-			Str = value.Str;
-			Obj = value.Obj;
-			Array = value.Array;
-			Boolean = value.Boolean;
-			whole = value.whole;
-			number = value.number;
-			isWhole = value.isWhole;
-		}
-
 		public static implicit operator JSONValue(string str) { return new JSONValue(str); }
 		public static implicit operator JSONValue(long number) { return new JSONValue(number); }
-		public static implicit operator JSONValue(double number) { return new JSONValue(number); }
-		public static implicit operator JSONValue(bool boolean) { return new JSONValue(boolean); }
 		public static implicit operator JSONValue(JsonObject obj) { return new JSONValue(obj); }
-		public static implicit operator JSONValue(JSONArray array) { return new JSONValue(array); }
 
 		public override string ToString()
 		{

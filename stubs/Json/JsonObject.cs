@@ -16,22 +16,12 @@ namespace Boomlagoon.JSON
 			return value != null && value.Type == JSONValueType.Object ? value.Obj : null;
 		}
 
-		public JSONValue this[string key]
-		{
-			get { return GetValue(key); }
-			set { values[key] = value; }
-		}
-
-		public int Count { get { return values.Count; } }
-
 		public void Add(string key, JSONValue value)
 		{
 			values[key] = value;
 		}
 
 		public bool ContainsKey(string key) { return values.ContainsKey(key); }
-
-		public void Remove(string key) { values.Remove(key); }
 
 		public JSONValue GetValue(string key)
 		{
@@ -43,12 +33,6 @@ namespace Boomlagoon.JSON
 		{
 			JSONValue value = GetValue(key);
 			return value == null ? null : value.Str;
-		}
-
-		public double GetNumber(string key)
-		{
-			JSONValue value = GetValue(key);
-			return value == null ? 0 : value.Number;
 		}
 
 		public long GetLong(string key)

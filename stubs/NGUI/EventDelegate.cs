@@ -13,11 +13,6 @@ public class EventDelegate
 		mCallback = call;
 	}
 
-	public bool isValid
-	{
-		get { return mCallback != null; }
-	}
-
 	public bool Execute()
 	{
 		if (mCallback == null) return false;
@@ -61,36 +56,5 @@ public class EventDelegate
 		list.Clear();
 		list.Add(del);
 		return del;
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-	{
-		return Add(list, callback, false);
-	}
-
-	// Adds the callback unless the list already holds it.
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-	{
-		if (list == null) return null;
-		foreach (EventDelegate d in list)
-			if (d != null && d.mCallback == callback) return d;
-		EventDelegate del = new EventDelegate(callback);
-		del.oneShot = oneShot;
-		list.Add(del);
-		return del;
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null) return false;
-		for (int i = 0; i < list.Count; ++i)
-		{
-			if (list[i] != null && list[i].mCallback == callback)
-			{
-				list.RemoveAt(i);
-				return true;
-			}
-		}
-		return false;
 	}
 }

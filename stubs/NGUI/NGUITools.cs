@@ -5,13 +5,6 @@ public static class NGUITools
 {
 	public static string clipboard { get; set; }
 
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject("GameObject");
-		Place(go, parent);
-		return go;
-	}
-
 	// Clones the prefab under the parent at its origin with unit scale.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
@@ -49,11 +42,6 @@ public static class NGUITools
 	public static void SetActiveSelf(GameObject go, bool state)
 	{
 		if (go != null && go.activeSelf != state) go.SetActive(state);
-	}
-
-	public static bool GetActive(GameObject go)
-	{
-		return go != null && go.activeInHierarchy;
 	}
 
 	public static void Destroy(Object obj)

@@ -73,8 +73,6 @@ public class UIProgressBar : MonoBehaviour
 
 public class UIScrollView : MonoBehaviour
 {
-	// Scrolls back to the start; nothing is scrolled here, so nothing moves.
-	public void ResetPosition() { }
 }
 
 public class UIDragScrollView : MonoBehaviour
@@ -103,9 +101,7 @@ public class UIGrid : MonoBehaviour
 			Transform child = t.GetChild(i);
 			if (hideInactive && !child.gameObject.activeSelf) continue;
 			float z = child.localPosition.z;
-			child.localPosition = arrangement == Arrangement.Horizontal
-				? new Vector3(cellWidth * x, -cellHeight * y, z)
-				: new Vector3(cellWidth * y, -cellHeight * x, z);
+			child.localPosition = new Vector3(cellWidth * x, -cellHeight * y, z);
 			if (++x >= maxPerLine && maxPerLine > 0)
 			{
 				x = 0;

@@ -45,11 +45,7 @@ public abstract class UITweener : MonoBehaviour
 			return;
 		}
 		mFactor += amountPerDelta * delta;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f) mFactor -= Mathf.Floor(mFactor);
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f)
 			{
@@ -76,10 +72,7 @@ public abstract class UITweener : MonoBehaviour
 	public void Sample(float factor, bool isFinished)
 	{
 		float val = Mathf.Clamp01(factor);
-		float pi2 = Mathf.PI * 2f;
-		if (method == Method.EaseIn) val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-		else if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
-		else if (method == Method.EaseInOut) val = val - Mathf.Sin(val * pi2) / pi2;
+		if (method == Method.EaseOut) val = Mathf.Sin(0.5f * Mathf.PI * val);
 		else if (method == Method.BounceIn) val = Bounce(val);
 		else if (method == Method.BounceOut) val = 1f - Bounce(1f - val);
 		OnUpdate(val, isFinished);
@@ -102,15 +95,6 @@ public abstract class UITweener : MonoBehaviour
 	}
 
 	public void PlayForward() { Play(true); }
-
-	public void PlayReverse() { Play(false); }
-
-	public void ResetToBeginning()
-	{
-		mStarted = false;
-		mFactor = mDirection < 0f ? 1f : 0f;
-		Sample(mFactor, false);
-	}
 
 	// Applies the eased factor (0 at `from`, 1 at `to`).
 	protected abstract void OnUpdate(float factor, bool isFinished);

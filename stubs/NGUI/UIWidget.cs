@@ -38,14 +38,6 @@ public class UIAtlas : MonoBehaviour
 			if (s != null && s.name == name) return s;
 		return null;
 	}
-
-	public List<string> GetListOfSprites()
-	{
-		List<string> names = new List<string>();
-		foreach (UISpriteData s in spriteList)
-			if (s != null) names.Add(s.name);
-		return names;
-	}
 }
 
 public class UISprite : UIWidget
