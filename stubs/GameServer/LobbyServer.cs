@@ -37,11 +37,6 @@ namespace GameServer
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
-        public JObject Data
-        {
-            get { lock (sync) return (JObject)data.DeepClone(); }
-        }
-
         public void Dispose()
         {
             listener.Close();
@@ -113,10 +108,6 @@ namespace GameServer
                     return Gifts(uid, body, (string)body["type"] == "UNLOCK" ? "UNLOCK_ACCEPTED" : "LIFE");
                 case "gift/reject":
                     return Gifts(uid, body, "REJECT");
-                case "wealth/info":
-                    return Player(uid)["wealth"] ?? new JObject { { "_t", "ServerSynchronizedWealth" } };
-                case "payment":
-                    return new JObject { { "_t", "Payment" }, { "productId", body["productId"] }, { "paid", false } };
                 case "progress/save":
                     Player(uid)["progress"] = body["progress"];
                     return new JObject { { "_t", "SaveProgressState" }, { "saved", true } };

@@ -7,6 +7,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
 using GameServer;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -113,6 +114,16 @@ namespace Game.Tests
             string file = Path.Combine(folder, "server.json");
             File.WriteAllText(file, data);
             server = new LobbyServer(port, file);
+        }
+
+        /// <summary>
+        /// The server stand-in's data as it keeps it in its file, once the requests in flight are
+        /// answered.
+        /// </summary>
+        public JObject ServerData()
+        {
+            WWW.WaitPending(5000);
+            return JObject.Parse(File.ReadAllText(Path.Combine(folder, "server.json")));
         }
 
         /// <summary>

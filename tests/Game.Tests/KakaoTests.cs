@@ -251,7 +251,7 @@ namespace Game.Tests
             popup.StartAnimation();
             run.Run("type message The level froze", "call ReportBugPopup.CopyUid", "call ReportBugPopup.SendReport", "wait 0.5");
             Assert.Equal("kakao-user-1", NGUITools.clipboard);
-            Assert.Equal("The level froze", (string)run.server.Data["support"].Last["message"]);
+            Assert.Equal("The level froze", (string)run.ServerData()["support"].Last["message"]);
             Assert.DoesNotContain(popup, IngamePopup.popups);
         }
     }

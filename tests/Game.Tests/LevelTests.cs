@@ -172,7 +172,7 @@ namespace Game.Tests
             using (GameRun run = Started("{}"))
             {
                 run.Run("add RuntimeLevelEditor", "gui Create", "type Description Ring", "gui Create level", "gui Publish", "gui Publish level", "wait 0.1");
-                Assert.Contains("\"description\":\"Ring\"", (string)run.server.Data["published"].Single());
+                Assert.Contains("\"description\":\"Ring\"", (string)run.ServerData()["published"].Single());
 
                 Assert.Contains("Scene load: Game Puzzle01 (Ring)", run.Run("gui Play"));
                 Assert.Null(Object.FindObjectOfType<RuntimeLevelEditor>());

@@ -31,7 +31,7 @@ namespace Game.Tests
             run.Start("KAKAO", 1f);
             ProgressLogic.AddKeys(1, Campaign.FirstCampaign, 2);
             run.Run("call Saves.SaveProgressToServer", "wait 0.5");
-            string saved = (string)run.server.Data["players"]["kakao-user-1"]["progress"];
+            string saved = (string)run.ServerData()["players"]["kakao-user-1"]["progress"];
             Assert.Equal(1, Progress.Deserialize(saved).GetCampaignProgress(Campaign.FirstCampaign).GetKeys(2));
         }
 

@@ -30,7 +30,7 @@ namespace Game.Tests
 
         static JToken GiftsFor(GameRun run, string uid)
         {
-            return run.server.Data["gifts"][uid];
+            return run.ServerData()["gifts"][uid];
         }
 
         static BonusResponse Bonus(BonusType bonusType, RewardType rewardType, int amount, string booster = null)
