@@ -19,17 +19,6 @@ public static class RecordJson {
 		return ret;
 	}
 
-	public static void WriteList<T>(JsonObject t, string key, List<T> list, Func<T, JsonObject> write) where T : class {
-		if (list == null) {
-			return;
-		}
-		var array = new JSONArray();
-		foreach (T e in list) {
-			array.Add(new JSONValue(e != null ? write(e) : null));
-		}
-		t.Add(key, new JSONValue(array));
-	}
-
 	public static List<string> ReadStrings(JsonObject source, string key) {
 		JSONArray array = source.GetArray(key);
 		if (array == null) {

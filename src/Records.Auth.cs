@@ -16,10 +16,6 @@ public class AuthRequest : AbstractRequest {
 		this.network = network;
 	}
 
-	public static AuthRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static AuthRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -59,10 +55,6 @@ public class AuthRequestWithData : AuthRequest {
 		this.data = data;
 	}
 
-	public new static AuthRequestWithData Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public new static AuthRequestWithData DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -85,19 +77,6 @@ public class AuthRequestWithData : AuthRequest {
 public class DeviceAuthRequest : AuthRequestWithData {
 	public DeviceAuthRequest() {}
 	public DeviceAuthRequest(string uid, string network, string jsonData) : base(uid, network, jsonData) {}
-
-	public new static DeviceAuthRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
-	public new static DeviceAuthRequest DeserializeJson(JsonObject source) {
-		if (source == null) {
-			return null;
-		}
-		DeviceAuthRequest ret = Read(new DeviceAuthRequest(), source);
-		ret.data = source.GetString("data");
-		return ret;
-	}
 }
 
 /// <summary>
@@ -110,10 +89,6 @@ public class LoginToken {
 
 	public LoginToken() {}
 
-	public static LoginToken Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static LoginToken DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -124,30 +99,13 @@ public class LoginToken {
 		ret.newAccount = source.GetBoolean("newAccount");
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "LoginToken");
-		if (uid != null) t.Add("uid", uid);
-		if (token != null) t.Add("token", token);
-		t.Add("newAccount", new JSONValue(newAccount));
-		return t;
-	}
 }
 
 /// <summary>
 /// Request for the player's info.
 /// </summary>
-public class PlayerInfoRequest : AbstractRequest {
+public class PlayerInfoRequest {
 	public PlayerInfoRequest() {}
-
-	public static PlayerInfoRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
 
 	public static PlayerInfoRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
@@ -155,18 +113,6 @@ public class PlayerInfoRequest : AbstractRequest {
 		}
 		return new PlayerInfoRequest();
 	}
-
-	public override string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "PlayerInfoRequest");
-		return t;
-	}
-
-	public override string url { get { return "player/info"; } }
 }
 
 /// <summary>
@@ -196,20 +142,6 @@ public class PlayerInfoResponse {
 		ret.wealth = ServerSynchronizedWealth.DeserializeJson(source.GetObject("wealth"));
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "PlayerInfoResponse");
-		if (loginToken != null) t.Add("loginToken", loginToken.SerializeJson());
-		RecordJson.WriteList(t, "bonuses", bonuses, b => b.SerializeJson());
-		RecordJson.WriteList(t, "gifts", gifts, g => g.SerializeJson());
-		if (wealth != null) t.Add("wealth", wealth.SerializeJson());
-		return t;
-	}
 }
 
 /// <summary>
@@ -223,10 +155,6 @@ public class AuthorizationInfo {
 	public AuthorizationInfo(string uid, string network) {
 		this.uid = uid;
 		this.network = network;
-	}
-
-	public static AuthorizationInfo Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
 	}
 
 	public static AuthorizationInfo DeserializeJson(JsonObject source) {
@@ -260,26 +188,11 @@ public class ErrorException : Exception {
 		this.message = message;
 	}
 
-	public static ErrorException Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static ErrorException DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
 		}
 		return new ErrorException(source.GetString("message"));
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "Error");
-		if (message != null) t.Add("message", message);
-		return t;
 	}
 }
 
@@ -294,10 +207,6 @@ public class ErrorRequest : AbstractRequest {
 	public ErrorRequest(string message, bool critical) {
 		this.message = message;
 		this.critical = critical;
-	}
-
-	public static ErrorRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
 	}
 
 	public static ErrorRequest DeserializeJson(JsonObject source) {

@@ -49,23 +49,6 @@ public class BonusResponse {
 		ret.artifact = source.GetString("artifact");
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "BonusResponse");
-		if (id != null) t.Add("id", id);
-		t.Add("bonusType", bonusType.ToString());
-		t.Add("rewardType", rewardType.ToString());
-		if (amount != 0) t.Add("amount", (long)amount);
-		if (day != 0) t.Add("day", (long)day);
-		if (booster != null) t.Add("booster", booster);
-		if (artifact != null) t.Add("artifact", artifact);
-		return t;
-	}
 }
 
 /// <summary>
@@ -78,10 +61,6 @@ public class BonusHistory {
 
 	public BonusHistory() {}
 
-	public static BonusHistory Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static BonusHistory DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -91,19 +70,6 @@ public class BonusHistory {
 		ret.receivedAt = source.GetLong("receivedAt");
 		ret.day = (int)source.GetLong("day");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "BonusHistory");
-		t.Add("bonusType", bonusType.ToString());
-		if (receivedAt != 0L) t.Add("receivedAt", receivedAt);
-		if (day != 0) t.Add("day", (long)day);
-		return t;
 	}
 }
 
@@ -115,10 +81,6 @@ public class BonusHistoryHolder {
 
 	public BonusHistoryHolder() {}
 
-	public static BonusHistoryHolder Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static BonusHistoryHolder DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -126,17 +88,6 @@ public class BonusHistoryHolder {
 		var ret = new BonusHistoryHolder();
 		ret.history = RecordJson.ReadList(source, "history", BonusHistory.DeserializeJson) ?? ret.history;
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "BonusHistoryHolder");
-		RecordJson.WriteList(t, "history", history, h => h.SerializeJson());
-		return t;
 	}
 }
 
@@ -157,10 +108,6 @@ public class Reward {
 			artifact != null ? " " + artifact : string.Empty);
 	}
 
-	public static Reward Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static Reward DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -171,10 +118,6 @@ public class Reward {
 		ret.booster = source.GetString("booster");
 		ret.artifact = source.GetString("artifact");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
 	}
 
 	public JsonObject SerializeJson() {
@@ -200,10 +143,6 @@ public class RewardsStatus {
 		return received;
 	}
 
-	public static RewardsStatus Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static RewardsStatus DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -211,10 +150,6 @@ public class RewardsStatus {
 		var ret = new RewardsStatus();
 		ret.received = source.GetBoolean("received");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
 	}
 
 	public JsonObject SerializeJson() {
@@ -234,10 +169,6 @@ public class ReferralRequest : AbstractRequest {
 	public ReferralRequest() {}
 	public ReferralRequest(string code) {
 		this.code = code;
-	}
-
-	public static ReferralRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
 	}
 
 	public static ReferralRequest DeserializeJson(JsonObject source) {

@@ -12,10 +12,6 @@ public class SpecialEvent {
 
 	public SpecialEvent() {}
 
-	public static SpecialEvent Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static SpecialEvent DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -25,19 +21,6 @@ public class SpecialEvent {
 		ret.start = source.GetLong("start");
 		ret.end = source.GetLong("end");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "SpecialEvent");
-		if (id != null) t.Add("id", id);
-		if (start != 0L) t.Add("start", start);
-		if (end != 0L) t.Add("end", end);
-		return t;
 	}
 }
 
@@ -49,10 +32,6 @@ public class ChallengeEvent {
 
 	public ChallengeEvent() {}
 
-	public static ChallengeEvent Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static ChallengeEvent DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -60,17 +39,6 @@ public class ChallengeEvent {
 		var ret = new ChallengeEvent();
 		ret.challenge = Challenge.DeserializeJson(source.GetObject("challenge"));
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "ChallengeEvent");
-		if (challenge != null) t.Add("challenge", challenge.SerializeJson());
-		return t;
 	}
 }
 
@@ -82,10 +50,6 @@ public class VideoAdEvent {
 
 	public VideoAdEvent() {}
 
-	public static VideoAdEvent Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static VideoAdEvent DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -93,17 +57,6 @@ public class VideoAdEvent {
 		var ret = new VideoAdEvent();
 		ret.reward = Reward.DeserializeJson(source.GetObject("reward"));
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "VideoAdEvent");
-		if (reward != null) t.Add("reward", reward.SerializeJson());
-		return t;
 	}
 }
 
@@ -116,10 +69,6 @@ public class LevelsStatus {
 
 	public LevelsStatus() {}
 
-	public static LevelsStatus Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static LevelsStatus DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -128,18 +77,6 @@ public class LevelsStatus {
 		ret.version = (int)source.GetLong("version");
 		ret.count = (int)source.GetLong("count");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "LevelsStatus");
-		if (version != 0) t.Add("version", (long)version);
-		if (count != 0) t.Add("count", (long)count);
-		return t;
 	}
 }
 
@@ -152,10 +89,6 @@ public class CampaignInfo {
 
 	public CampaignInfo() {}
 
-	public static CampaignInfo Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static CampaignInfo DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -166,18 +99,6 @@ public class CampaignInfo {
 		}
 		ret.levels = (int)source.GetLong("levels");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "CampaignInfo");
-		t.Add("campaign", campaign.ToString());
-		if (levels != 0) t.Add("levels", (long)levels);
-		return t;
 	}
 }
 
@@ -190,10 +111,6 @@ public class Artifact {
 
 	public Artifact() {}
 
-	public static Artifact Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static Artifact DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -204,18 +121,6 @@ public class Artifact {
 		}
 		ret.amount = (int)source.GetLong("amount");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "Artifact");
-		t.Add("kind", kind.ToString());
-		if (amount != 0) t.Add("amount", (long)amount);
-		return t;
 	}
 }
 
@@ -229,10 +134,6 @@ public class LevelUpdateInfo {
 
 	public LevelUpdateInfo() {}
 
-	public static LevelUpdateInfo Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static LevelUpdateInfo DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -242,18 +143,5 @@ public class LevelUpdateInfo {
 		ret.version = (int)source.GetLong("version");
 		ret.url = source.GetString("url");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "LevelUpdateInfo");
-		if (bundleId != null) t.Add("bundleId", bundleId);
-		if (version != 0) t.Add("version", (long)version);
-		if (url != null) t.Add("url", url);
-		return t;
 	}
 }

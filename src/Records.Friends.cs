@@ -28,10 +28,6 @@ public class FriendInfo {
 		return string.Format("FriendInfo({0}, {1}, online: {2})", uid, GetFullName(), online);
 	}
 
-	public static FriendInfo Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static FriendInfo DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -44,21 +40,6 @@ public class FriendInfo {
 		ret.online = source.GetBoolean("online");
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "FriendInfo");
-		if (uid != null) t.Add("uid", uid);
-		if (name != null) t.Add("name", name);
-		if (lastName != null) t.Add("lastName", lastName);
-		if (photo != null) t.Add("photo", photo);
-		t.Add("online", new JSONValue(online));
-		return t;
-	}
 }
 
 /// <summary>
@@ -69,10 +50,6 @@ public class FriendInfoResponse {
 
 	public FriendInfoResponse() {}
 
-	public static FriendInfoResponse Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static FriendInfoResponse DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -81,32 +58,17 @@ public class FriendInfoResponse {
 		ret.friend = FriendInfo.DeserializeJson(source.GetObject("friend"));
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "FriendInfoResponse");
-		if (friend != null) t.Add("friend", friend.SerializeJson());
-		return t;
-	}
 }
 
 /// <summary>
 /// Asks for one player's info by uid.
 /// </summary>
-public class GetFriendInfoRequest : AbstractRequest {
+public class GetFriendInfoRequest {
 	public string uid;
 
 	public GetFriendInfoRequest() {}
 	public GetFriendInfoRequest(string uid) {
 		this.uid = uid;
-	}
-
-	public static GetFriendInfoRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
 	}
 
 	public static GetFriendInfoRequest DeserializeJson(JsonObject source) {
@@ -115,19 +77,6 @@ public class GetFriendInfoRequest : AbstractRequest {
 		}
 		return new GetFriendInfoRequest(source.GetString("uid"));
 	}
-
-	public override string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "GetFriendInfoRequest");
-		if (uid != null) t.Add("uid", uid);
-		return t;
-	}
-
-	public override string url { get { return "friends/info"; } }
 }
 
 /// <summary>
@@ -150,17 +99,6 @@ public class GetFriendsResponse {
 		ret.friends = RecordJson.ReadList(source, "friends", FriendInfo.DeserializeJson) ?? ret.friends;
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "GetFriendsResponse");
-		RecordJson.WriteList(t, "friends", friends, f => f.SerializeJson());
-		return t;
-	}
 }
 
 /// <summary>
@@ -180,10 +118,6 @@ public class SyncFriend : AbstractRequest {
 		this.photoUrl = photoUrl;
 		this.country = country;
 		this.language = language;
-	}
-
-	public static SyncFriend Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
 	}
 
 	public static SyncFriend DeserializeJson(JsonObject source) {
@@ -229,10 +163,6 @@ public class SyncFriendsRequest : AbstractRequest {
 		return Server.WrapRequest(request);
 	}
 
-	public static SyncFriendsRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static SyncFriendsRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -275,10 +205,6 @@ public class SyncMyInfoRequest : AbstractRequest {
 		this.language = language;
 	}
 
-	public static SyncMyInfoRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static SyncMyInfoRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -308,14 +234,10 @@ public class SyncMyInfoRequest : AbstractRequest {
 /// <summary>
 /// Asks which of the given social network ids play the game.
 /// </summary>
-public class IsFriendsRegisteredRequest : AbstractRequest {
+public class IsFriendsRegisteredRequest {
 	public List<string> friends = new List<string>();
 
 	public IsFriendsRegisteredRequest() {}
-
-	public static IsFriendsRegisteredRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
 
 	public static IsFriendsRegisteredRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
@@ -325,32 +247,15 @@ public class IsFriendsRegisteredRequest : AbstractRequest {
 		ret.friends = RecordJson.ReadStrings(source, "friends") ?? ret.friends;
 		return ret;
 	}
-
-	public override string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "IsFriendsRegisteredRequest");
-		RecordJson.WriteStrings(t, "friends", friends);
-		return t;
-	}
-
-	public override string url { get { return "friends/registered"; } }
 }
 
 /// <summary>
 /// Asks which of the given friends are online.
 /// </summary>
-public class IsFriendsOnlineRequest : AbstractRequest {
+public class IsFriendsOnlineRequest {
 	public List<string> friends = new List<string>();
 
 	public IsFriendsOnlineRequest() {}
-
-	public static IsFriendsOnlineRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
 
 	public static IsFriendsOnlineRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
@@ -360,19 +265,6 @@ public class IsFriendsOnlineRequest : AbstractRequest {
 		ret.friends = RecordJson.ReadStrings(source, "friends") ?? ret.friends;
 		return ret;
 	}
-
-	public override string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "IsFriendsOnlineRequest");
-		RecordJson.WriteStrings(t, "friends", friends);
-		return t;
-	}
-
-	public override string url { get { return "friends/online"; } }
 }
 
 /// <summary>
@@ -393,10 +285,6 @@ public class GiftRequest : AbstractRequest {
 		this.type = type;
 		this.giftId = giftId;
 		this.data = data;
-	}
-
-	public static GiftRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
 	}
 
 	public static GiftRequest DeserializeJson(JsonObject source) {
@@ -442,10 +330,6 @@ public class GiftResponse {
 
 	public GiftResponse() {}
 
-	public static GiftResponse Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static GiftResponse DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -458,19 +342,5 @@ public class GiftResponse {
 		}
 		ret.data = source.GetString("data");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "GiftResponse");
-		if (id != null) t.Add("id", id);
-		if (uid != null) t.Add("uid", uid);
-		t.Add("type", type.ToString());
-		if (data != null) t.Add("data", data);
-		return t;
 	}
 }

@@ -12,10 +12,6 @@ public class Payment {
 
 	public Payment() {}
 
-	public static Payment Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static Payment DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -25,19 +21,6 @@ public class Payment {
 		ret.paid = source.GetBoolean("paid");
 		ret.price = (int)source.GetLong("price");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "Payment");
-		if (productId != null) t.Add("productId", productId);
-		t.Add("paid", new JSONValue(paid));
-		if (price != 0) t.Add("price", (long)price);
-		return t;
 	}
 }
 
@@ -50,10 +33,6 @@ public class CustomPrice {
 
 	public CustomPrice() {}
 
-	public static CustomPrice Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static CustomPrice DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -62,18 +41,6 @@ public class CustomPrice {
 		ret.productId = source.GetString("productId");
 		ret.price = (int)source.GetLong("price");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "CustomPrice");
-		if (productId != null) t.Add("productId", productId);
-		if (price != 0) t.Add("price", (long)price);
-		return t;
 	}
 }
 
@@ -88,10 +55,6 @@ public class Transaction {
 
 	public Transaction() {}
 
-	public static Transaction Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static Transaction DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -103,20 +66,6 @@ public class Transaction {
 		ret.time = source.GetLong("time");
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "Transaction");
-		t.Add("resource", resource.ToString());
-		if (amount != 0) t.Add("amount", (long)amount);
-		t.Add("type", type.ToString());
-		if (time != 0L) t.Add("time", time);
-		return t;
-	}
 }
 
 /// <summary>
@@ -127,10 +76,6 @@ public class TransactionContainer {
 
 	public TransactionContainer() {}
 
-	public static TransactionContainer Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static TransactionContainer DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -139,30 +84,15 @@ public class TransactionContainer {
 		ret.transactions = RecordJson.ReadList(source, "transactions", Transaction.DeserializeJson) ?? ret.transactions;
 		return ret;
 	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "TransactionContainer");
-		RecordJson.WriteList(t, "transactions", transactions, x => x.SerializeJson());
-		return t;
-	}
 }
 
 /// <summary>
 /// Reports wealth changes to the server.
 /// </summary>
-public class ReportTransactionsRequest : AbstractRequest {
+public class ReportTransactionsRequest {
 	public List<Transaction> transactions = new List<Transaction>();
 
 	public ReportTransactionsRequest() {}
-
-	public static ReportTransactionsRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
 
 	public static ReportTransactionsRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
@@ -172,17 +102,4 @@ public class ReportTransactionsRequest : AbstractRequest {
 		ret.transactions = RecordJson.ReadList(source, "transactions", Transaction.DeserializeJson) ?? ret.transactions;
 		return ret;
 	}
-
-	public override string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "ReportTransactionsRequest");
-		RecordJson.WriteList(t, "transactions", transactions, x => x.SerializeJson());
-		return t;
-	}
-
-	public override string url { get { return "transactions/report"; } }
 }

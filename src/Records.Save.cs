@@ -13,10 +13,6 @@ public class SaveProgressRequest : AbstractRequest {
 		this.progress = progress;
 	}
 
-	public static SaveProgressRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static SaveProgressRequest DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -47,10 +43,6 @@ public class SaveProgressState {
 
 	public SaveProgressState() {}
 
-	public static SaveProgressState Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static SaveProgressState DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -59,18 +51,6 @@ public class SaveProgressState {
 		ret.progress = source.GetString("progress");
 		ret.savedAt = source.GetLong("savedAt");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "SaveProgressState");
-		if (progress != null) t.Add("progress", progress);
-		if (savedAt != 0L) t.Add("savedAt", savedAt);
-		return t;
 	}
 }
 
@@ -83,10 +63,6 @@ public class LevelDoneRequest : AbstractRequest {
 	public LevelDoneRequest() {}
 	public LevelDoneRequest(string level) {
 		this.level = level;
-	}
-
-	public static LevelDoneRequest Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
 	}
 
 	public static LevelDoneRequest DeserializeJson(JsonObject source) {
@@ -119,10 +95,6 @@ public class P {
 
 	public P() {}
 
-	public static P Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static P DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -131,18 +103,6 @@ public class P {
 		ret.progress = source.GetString("progress");
 		ret.time = source.GetLong("time");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "P");
-		if (progress != null) t.Add("progress", progress);
-		if (time != 0L) t.Add("time", time);
-		return t;
 	}
 }
 
@@ -155,10 +115,6 @@ public class W {
 
 	public W() {}
 
-	public static W Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static W DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -167,18 +123,6 @@ public class W {
 		ret.wealth = ServerSynchronizedWealth.DeserializeJson(source.GetObject("wealth"));
 		ret.time = source.GetLong("time");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "W");
-		if (wealth != null) t.Add("wealth", wealth.SerializeJson());
-		if (time != 0L) t.Add("time", time);
-		return t;
 	}
 }
 
@@ -192,10 +136,6 @@ public class SaveTransaction {
 
 	public SaveTransaction() {}
 
-	public static SaveTransaction Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static SaveTransaction DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -205,19 +145,6 @@ public class SaveTransaction {
 		ret.progress = source.GetString("progress");
 		ret.time = source.GetLong("time");
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "SaveTransaction");
-		if (id != null) t.Add("id", id);
-		if (progress != null) t.Add("progress", progress);
-		if (time != 0L) t.Add("time", time);
-		return t;
 	}
 }
 
@@ -229,10 +156,6 @@ public class SaveTransactions {
 
 	public SaveTransactions() {}
 
-	public static SaveTransactions Deserialize(string s) {
-		return DeserializeJson(JsonObject.Parse(s));
-	}
-
 	public static SaveTransactions DeserializeJson(JsonObject source) {
 		if (source == null) {
 			return null;
@@ -240,16 +163,5 @@ public class SaveTransactions {
 		var ret = new SaveTransactions();
 		ret.transactions = RecordJson.ReadList(source, "transactions", SaveTransaction.DeserializeJson) ?? ret.transactions;
 		return ret;
-	}
-
-	public string Serialize() {
-		return SerializeJson().ToString();
-	}
-
-	public JsonObject SerializeJson() {
-		var t = new JsonObject();
-		t.Add("_t", "SaveTransactions");
-		RecordJson.WriteList(t, "transactions", transactions, x => x.SerializeJson());
-		return t;
 	}
 }
