@@ -8,11 +8,6 @@ public class DifficultySelectorPopup : IngamePopup
 {
     public UIButton buttonTemplate;
 
-    /// <summary>
-    /// The difficulty chosen last.
-    /// </summary>
-    public static DifficultyLevel difficulty;
-
     private LevelConfigAbstract level;
 
     public static void ShowPopup(LevelConfigAbstract level, Action onClose)
@@ -30,7 +25,6 @@ public class DifficultySelectorPopup : IngamePopup
 
     private void Choose(DifficultyLevel chosen)
     {
-        difficulty = chosen;
         The.scenesLogic.LoadLevel(level);
         Close();
     }

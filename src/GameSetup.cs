@@ -3,8 +3,8 @@ using Boomlagoon.JSON;
 using UnityEngine;
 
 /// <summary>
-/// The game's Setup: its save, its levels, the servers of the settings, level updates and the
-/// level editor turned on.
+/// The game's Setup: its save, its levels, the servers of the settings and level updates turned
+/// on.
 /// </summary>
 public class GameSetup : Setup
 {
@@ -57,14 +57,6 @@ public class GameSetup : Setup
 	}
 
 	public override bool levelUpdatesEnabled
-	{
-		get
-		{
-			return true;
-		}
-	}
-
-	public override bool editorEnabled
 	{
 		get
 		{

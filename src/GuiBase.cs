@@ -10,17 +10,14 @@ public static class GuiBase
 {
     public static BuyScreenNew paymentWindow;
 
-    private static Camera guiCamera;
-
     private static Queue<Action> popupQueue = new Queue<Action>();
 
     /// <summary>
-    /// The camera that draws the GUI; the main camera when none is set.
+    /// The camera that draws the GUI: the main camera.
     /// </summary>
     public static Camera GuiCamera
     {
-        get { return guiCamera != null ? guiCamera : Camera.main; }
-        set { guiCamera = value; }
+        get { return Camera.main; }
     }
 
     /// <summary>

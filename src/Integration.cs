@@ -124,13 +124,11 @@ public static class IntegrationCallbacks
 	public static Action SyncAllLoginButtons = delegate {};
 	public static Action<string> OnLoginFailed = delegate {};
 	public static Action<string> OnConnectionFailed = delegate {};
-	public static Action<SpellKind> OnBoosterChanged = delegate {};
 
 	/// <summary>
 	/// Tells the booster buttons that the count of this booster changed.
 	/// </summary>
 	public static void UpdateBoosterButton (SpellKind s)
 	{
-		OnBoosterChanged.Invoke (s);
 	}
 }

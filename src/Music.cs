@@ -32,5 +32,4 @@ public static class Music
 [Serializable]
 public class MusicConfig
 {
-    public MusicTrackKind kind;
 }

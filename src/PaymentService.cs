@@ -229,11 +229,6 @@ public class ProxyPaymentService : PaymentService
 	{
 		paymentService.OnFirstRun ();
 	}
-
-	public override bool CanLoginWithOk ()
-	{
-		return paymentService.CanLoginWithOk ();
-	}
 }
 
 /// <summary>
@@ -244,22 +239,8 @@ public class StandalonePaymentService : PaymentService
 }
 
 /// <summary>
-/// The plain store of the Android build, offering the usual logins.
+/// The plain store of the Android build.
 /// </summary>
 public class AndroidPlayStore : PaymentService
 {
-	public override bool CanLoginWithGoogle ()
-	{
-		return true;
-	}
-
-	public override bool CanLoginWithFacebook ()
-	{
-		return true;
-	}
-
-	public override bool CanLoginWithOk ()
-	{
-		return true;
-	}
 }

@@ -10,7 +10,6 @@ public class ShareObject
 	public ShareActionTypes type;
 	public string message;
 	public string imageUrl;
-	public DictionaryFixed<string, string> values;
 	public int CurrentLevelIndex;
 	public int CurrentLevelTotalIndex;
 
@@ -18,7 +17,6 @@ public class ShareObject
 	{
 		this.type = type;
 		this.imageUrl = imagePath;
-		this.values = values;
 		message = Localization.Get("Share" + type);
 		foreach (KeyValuePair<string, string> value in values)
 		{

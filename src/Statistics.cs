@@ -115,14 +115,6 @@ public static class StatisticCollector
 		}
 	}
 
-	public static void Shutdown ()
-	{
-		foreach (AbstractStatisticReporter r in reporters) {
-			r.Shutdown ();
-		}
-		reporters.Clear ();
-	}
-
 	public static void SupportEvent (string message, bool critical)
 	{
 		Server.SendPostRequest (new ErrorRequest () { message = message, critical = critical }, (WWWRequest r) => {

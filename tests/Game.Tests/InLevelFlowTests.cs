@@ -255,9 +255,7 @@ namespace Game.Tests
                 GlobalLogic.ApplyReward(The.levelAbstract);
                 Assert.Equal(24, Wealth.Get(WealthType.RUBIES));
                 ShareObject share = GlobalLogic.GetShareObjectWin(3, DifficultyLevel.Easy);
-                Assert.Equal("1", share.values["levelNumber"]);
-                Assert.Equal("***", share.values["starCount"]);
-                Assert.Equal("A player", share.values["username"]);
+                Assert.Equal("A player completed level 1 with 0 points ***", share.message);
                 Assert.EndsWith("Win/FirstCampaign_3.png", share.imageUrl);
                 Assert.Equal(3, GlobalLogic.GetWorldMapScene(Campaign.ThirdCampaign));
                 The.config.flags.Add(Flag.MULTIPLE_WORLDMAPS);
