@@ -1,5 +1,6 @@
 using System;
 using Xunit;
+using static Game.Tests.GameRun;
 using static Game.Tests.ShopTests;
 
 namespace Game.Tests

@@ -107,13 +107,22 @@ namespace Game.Tests
         /// </summary>
         public void Serve(string data)
         {
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            port = FreePort();
             string file = Path.Combine(folder, "server.json");
             File.WriteAllText(file, data);
             server = new LobbyServer(port, file);
+        }
+
+        /// <summary>
+        /// A port of this machine that nothing listens on.
+        /// </summary>
+        public static int FreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
 
         /// <summary>
@@ -145,6 +154,27 @@ namespace Game.Tests
             Console.SetOut(output);
             host.Start();
             Host.Commands.Wait(seconds);
+        }
+
+        /// <summary>
+        /// Starts the game with partner KAKAO, the Kakao stand-in's friends (id:name[:app],...) and
+        /// failure given; the server stand-in starts with the data unless it runs already.
+        /// </summary>
+        public void StartKakao(string friends, string data, string fail = null, float seconds = 0.5f)
+        {
+            Environment.SetEnvironmentVariable("KAKAO_FRIENDS", friends);
+            Environment.SetEnvironmentVariable("KAKAO_FAIL", fail);
+            KakaoNativeExtension.Reset();
+            if (server == null) Serve(data);
+            Start("KAKAO", seconds);
+        }
+
+        /// <summary>
+        /// The popup of that type that PrefabLibrary keeps, open or not.
+        /// </summary>
+        public static T Popup<T>() where T : IngamePopup
+        {
+            return (T)PrefabLibrary.GetPreloadedPopup(typeof(T));
         }
 
         /// <summary>

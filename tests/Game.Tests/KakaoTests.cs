@@ -24,11 +24,7 @@ namespace Game.Tests
         /// </summary>
         void StartKakao(string fail = null)
         {
-            Environment.SetEnvironmentVariable("KAKAO_FRIENDS", "friend-1:Mina:app,friend-2:Joon:app,x3:Bo");
-            Environment.SetEnvironmentVariable("KAKAO_FAIL", fail);
-            KakaoNativeExtension.Reset();
-            if (run.server == null) run.Serve(Players);
-            run.Start("KAKAO");
+            run.StartKakao("friend-1:Mina:app,friend-2:Joon:app,x3:Bo", Players, fail);
         }
 
         static KakaoPaymentServiceUnity Kakao
@@ -161,10 +157,7 @@ namespace Game.Tests
         {
             using (HttpListener images = new HttpListener())
             {
-                var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-                free.Stop();
+                string address = "http://127.0.0.1:" + GameRun.FreePort() + "/";
                 images.Prefixes.Add(address);
                 images.Start();
                 new Thread(() => {

@@ -14,11 +14,8 @@ namespace Game.Tests
 
         static GameRun Kakao(string friends, string data = "")
         {
-            Environment.SetEnvironmentVariable("KAKAO_FRIENDS", friends);
-            KakaoNativeExtension.Reset();
             GameRun run = new GameRun();
-            run.Serve("{" + Players + data + "}");
-            run.Start("KAKAO", 1f);
+            run.StartKakao(friends, "{" + Players + data + "}", null, 1f);
             return run;
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameRun;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -14,11 +15,6 @@ namespace Game.Tests
             GameRun run = new GameRun();
             run.Start();
             return run;
-        }
-
-        static T Popup<T>() where T : IngamePopup
-        {
-            return (T)PrefabLibrary.GetPreloadedPopup(typeof(T));
         }
 
         [Fact]

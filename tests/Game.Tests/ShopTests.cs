@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Xunit;
+using static Game.Tests.GameRun;
 
 namespace Game.Tests
 {
@@ -18,8 +19,6 @@ namespace Game.Tests
         {
             public override PurchaseKind[] ListAvailableForSellRubiesPacks() => new PurchaseKind[8];
         }
-
-        internal static T Popup<T>() where T : IngamePopup => (T)PrefabLibrary.GetPreloadedPopup(typeof(T));
 
         internal static bool Open<T>() where T : IngamePopup => Popup<T>().gameObject.activeSelf;
 
