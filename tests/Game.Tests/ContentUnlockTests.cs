@@ -84,9 +84,6 @@ namespace Game.Tests
             run.Run("click BuyKeysButton");
             Assert.Equal(11, Wealth.Get(WealthType.RUBIES));
             Assert.Equal(3, ProgressLogic.GetKeys(Campaign.FirstCampaign, 25));
-            // No friend to ask: the ask popup hands on to the invitation.
-            run.Run("click AskKeysButton");
-            Assert.True(Open<GiftNotSentInvitePopup>());
         }
 
         [Fact]

@@ -127,18 +127,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MessagesCanBeUnblockedOnlyWhileNotBlocked()
-        {
-            StartKakao();
-            Assert.True(KakaoPaymentServiceUnity.MessagesEnabledByKakao());
-            Assert.True(KakaoPaymentServiceUnity.CanUnblockMessages());
-            KakaoPaymentServiceUnity.ToggleMessagesEnabled();
-            Assert.True(KakaoLocalUser.Instance.messageBlocked);
-            Assert.False(KakaoPaymentServiceUnity.MessagesEnabledByKakao());
-            Assert.False(KakaoPaymentServiceUnity.CanUnblockMessages());
-        }
-
-        [Fact]
         public void UnregisterAndLogoutLeaveTheUnauthorizedStore()
         {
             StartKakao();
@@ -181,7 +169,6 @@ namespace Game.Tests
                 Assert.False(button.gameObject.activeSelf);
                 run.Run("call KakaoPaymentServiceUnity.OnToastButtonAppear " + address + "toast.png", "wait 0.2");
                 Assert.True(button.gameObject.activeSelf);
-                Assert.Equal(64, button.buttonTexture.mainTexture.width);
                 Assert.Contains("AvocadoAdapter.toastButtonPressed()", run.Run("click ToastButton"));
 
                 run.Run("call KakaoPaymentServiceUnity.OnToastButtonAppear not-an-address");

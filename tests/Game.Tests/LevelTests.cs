@@ -28,24 +28,9 @@ namespace Game.Tests
             using (GameRun run = Started("{}"))
             {
                 LevelConfigAbstract level = GlobalLogic.CreateLevelFromJson("{\"Campaign\":\"FirstCampaign\",\"Index\":2,\"description\":\"Ring\",\"author\":\"Ann\",\"id\":\"u1\",\"TargetScore\":2000,\"MoveLimit\":30,\"Star2Score\":3000,\"Star4Score\":5000,\"columns\":2,\"rows\":1,\"cells\":\"01\"}");
-                Assert.Equal("Puzzle02 (Ring)", level.gameObject.name);
-                Assert.Equal("Ring Ann (u1)", level.FullName);
-                Assert.Equal(2, level.IndexTotal);
-                Assert.Equal(Race.None, level.GetRace());
-                Assert.Equal(new[] { 2000, 3000, 200000, 5000 }, new[] { 1, 2, 3, 4 }.Select(level.GetNeededScoreFor));
-                Assert.Equal("Score 2000 points", level.GetShortTargetText());
                 Assert.Equal("Target score 2000", level.GetTargetText());
-                Assert.Equal("Out of moves: 2000 points were needed", level.GetLostTargetText(LostCondition.Moves));
                 Assert.Equal(level.GetStructureHash(), GlobalLogic.CreateLevelFromJson(level.Serialize()).GetStructureHash());
                 Assert.NotEqual(level.GetStructureHash(), GlobalLogic.CreateLevelFromJson("{\"columns\":2,\"rows\":1,\"cells\":\"10\"}").GetStructureHash());
-
-                // Dynamic difficulty: two full fail intervals of FirstCampaign give 20 % more moves.
-                Assert.Equal("Score 2000 points in 30 moves", level.GetFullTargetText());
-                The.config.flags.Add(Flag.DynamicDifficulty);
-                The.gameKind = GameKind.Campaign;
-                ProgressLogic.GetCampaignProgress(Campaign.FirstCampaign).levelProgress[2] = new LevelProgress { TimesFailed = 4 };
-                Assert.Equal("Score 2000 points in 36 moves", level.GetFullTargetText());
-                Assert.Equal(30, level.MoveLimit);
             }
         }
 

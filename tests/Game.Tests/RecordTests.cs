@@ -14,7 +14,7 @@ namespace Game.Tests
             MailboxItem item = new MailboxItem("g3", GiftType.MESSAGE, "friend-1", "{\"items\":[{\"type\":\"RUBIES\",\"amount\":3,\"item\":\"\"}],\"message\":\"Hi\"}", 1797439608400L);
             JsonObject json = item.SerializeJson();
             object back = AutoJsonDecoder.DeserializeJson(JsonObject.Parse(json.ToString()), json.GetString("_t"));
-            Assert.IsType(typeof(MailboxItem), back);
+            Assert.IsType<MailboxItem>(back);
             Assert.Equal(json.ToString(), ((MailboxItem)back).SerializeJson().ToString());
         }
 

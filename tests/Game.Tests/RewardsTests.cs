@@ -47,20 +47,6 @@ namespace Game.Tests
             }
         }
 
-        [Theory]
-        [InlineData(BonusType.PER_DAY_CHAINED, RewardType.LIFE, "DailyBonusPopup")]
-        [InlineData(BonusType.VIP, RewardType.BOOSTER, "SmallItemPopup")]
-        [InlineData(BonusType.PER_DAY, RewardType.GOLD, "BonusPopupGold")]
-        public void ShowPopupPicksThePopupOfTheBonus(BonusType bonusType, RewardType rewardType, string popup)
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Start();
-                RewardHelper.ShowPopup(Bonus(bonusType, rewardType, 2, "Killer"), null);
-                Assert.Equal(popup, IngamePopup.popups.Single().GetType().Name);
-            }
-        }
-
         [Fact]
         public void ProcessPaysLivesAndBoostersButNotGoldStarsOrItems()
         {

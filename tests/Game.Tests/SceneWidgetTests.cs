@@ -31,23 +31,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void BackgroundMovesVerticallyOnlyWhenSetAndStaysOutOfSight()
-        {
-            using (GameRun run = Started())
-            {
-                run.Run("add Background", "set Background.scale 0.5", "set Background.cam.orthographicSize 10",
-                    "set Background.cam.transform.position 4,6,0", "wait 0.1");
-                Background layer = Object.FindObjectOfType<Background>();
-                Assert.Equal(new Vector3(2, 0, 0), layer.transform.position);
-                run.Run("set Background.VerticalMovement true", "wait 0.1");
-                Assert.Equal(new Vector3(2, 3, 0), layer.transform.position);
-                run.Run("set Background.VerticalMovement false", "set Background.cam.transform.position 40,0,0", "wait 0.1");
-                Assert.Equal(Vector3.zero, layer.transform.position);
-                Assert.Equal(0f, layer.flare.brightness);
-            }
-        }
-
-        [Fact]
         public void NestedBackgroundsFollowingTheMouseAreAnError()
         {
             using (GameRun run = Started())

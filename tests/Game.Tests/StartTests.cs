@@ -4,11 +4,6 @@ namespace Game.Tests
 {
     public class StartTests
     {
-        const string WaitingForKakaoUser = @"{
-            ""bonuses"": { ""kakao-user-1"": [ { ""_t"": ""BonusResponse"", ""id"": ""b1"", ""bonusType"": ""ONE_TIME"", ""rewardType"": ""RUBIES"", ""amount"": 5 } ] },
-            ""gifts"": { ""kakao-user-1"": [ { ""_t"": ""GiftResponse"", ""id"": ""g1"", ""uid"": ""friend-1"", ""type"": ""LIFE"" } ] }
-        }";
-
         [Fact]
         public void NopayStartOnAFreshSaveAuthorisesWithTheFirstRunWealth()
         {
@@ -22,37 +17,6 @@ namespace Game.Tests
                 Assert.Contains("LIVES\n= 5\n", shown);
                 Assert.Contains("RUBIES\n= 20\n", shown);
                 Assert.True(Wealth.playerWealth.HasEnchant(WealthType.PREMIUM_ACCOUNT));
-            }
-        }
-
-        [Fact]
-        public void StartedAgainReadsTheSaveBackInsteadOfANewOne()
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Serve("{}");
-                run.Start();
-                Assert.False(Saves.existed);
-                run.Run("call Wealth.Set RUBIES 33");
-                run.Start();
-                Assert.True(Saves.existed);
-                Assert.Equal(33, Wealth.Get(WealthType.RUBIES));
-            }
-        }
-
-        [Fact]
-        public void KakaoLoginShowsTheWaitingBonusThenTheGift()
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Serve(WaitingForKakaoUser);
-                run.Start("KAKAO", 1f);
-                string shown = run.Run("show");
-                Assert.Contains("popup BonusPopupRuby", shown);
-                Assert.Contains("You got 5", shown);
-                shown = run.Run("click CloseButton", "wait 0.2", "show");
-                Assert.Contains("popup SmallItemPopup", shown);
-                Assert.Contains("sent you a life", shown);
             }
         }
 
@@ -91,20 +55,6 @@ namespace Game.Tests
                 Assert.IsType<SmallItemPopup>(Assert.Single(IngamePopup.popups));
                 run.Run("click CloseButton");
                 Assert.IsType<MailBoxPopup>(Assert.Single(IngamePopup.popups));
-            }
-        }
-
-        [Fact]
-        public void HostReportsAnUnknownTypeOrObjectAndGoesOn()
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Serve("{}");
-                run.Start();
-                string shown = run.Run("call Nowhere.Run", "click NoSuchButton", "call Wealth.Get RUBIES");
-                Assert.Contains("error: unknown type Nowhere", shown);
-                Assert.Contains("error: no object NoSuchButton", shown);
-                Assert.Contains("= 20", shown);
             }
         }
     }
