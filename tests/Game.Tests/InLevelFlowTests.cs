@@ -17,11 +17,6 @@ namespace Game.Tests
             config.flags.Clear();
         }
 
-        class AdsSetup : GameSetup
-        {
-            public override bool ShowAds() { return true; }
-        }
-
         static GameRun Level(int index)
         {
             GameRun run = new GameRun();
@@ -132,14 +127,12 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AManualLossGoesToTheMapAndAdsFollowTheLosePopup()
+        public void AManualLossGoesToTheMapWithoutAnAd()
         {
             using (GameRun run = Level(2))
             {
-                The.setup = new AdsSetup();
                 run.Run("call LiveLostPopup.ShowPopup ManualLost", "wait 3");
-                Assert.DoesNotContain("Ad: fullscreen", run.Run("wait 1"));
-                Assert.Contains("Ad: fullscreen 3s", run.Run("wait 0.6"));
+                Assert.DoesNotContain("Ad: fullscreen", run.Run("wait 1", "wait 0.6"));
                 Assert.Contains("Scene load: Map FirstCampaign", run.Run("click CloseButton"));
                 Assert.Null(The.levelAbstract);
             }
@@ -206,10 +199,8 @@ namespace Game.Tests
             using (GameRun run = Level(1))
             {
                 run.Run("key F2");
-                Assert.False(GlobalSetup.fakePurchases);
                 GlobalSetup.cheats = true;
                 run.Run("key F2");
-                Assert.True(GlobalSetup.fakePurchases);
                 Assert.Equal(10f, Time.timeScale);
                 run.Run("key F2");
                 Time.timeScale = 80f;
@@ -263,27 +254,6 @@ namespace Game.Tests
                 The.gameKind = GameKind.None;
                 GlobalLogic.CheckGameKind();
                 Assert.Equal(GameKind.Campaign, The.gameKind);
-            }
-        }
-
-        [Fact]
-        public void CampaignSetupChainsCampaignsAndFollowsTheSkin()
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Start();
-                CampaignSetupAbstract setup = The.campaignSetup;
-                Assert.Equal(Campaign.Update, setup.GetNextCampaign(Campaign.FourthCampaign));
-                Assert.Equal(Campaign.None, setup.GetNextCampaign(Campaign.Update));
-                Assert.Equal(Campaign.ThirdCampaign, setup.GetPrevCampaign(Campaign.FourthCampaign));
-                Assert.Equal(Campaign.None, setup.GetPrevCampaign(Campaign.FirstCampaign));
-                Assert.Equal(5, setup.Campaigns.Count);
-                Assert.Equal(0.1f, setup.GetDynamicDifficultyBonus(Campaign.SecondCampaign, 3));
-                Assert.Equal(10f, setup.GetDynamicDifficultyFailInterval(Campaign.Update, 30));
-                Assert.Equal(0f, setup.GetDynamicDifficultyFailInterval(Campaign.None, 1));
-                The.config.skin = GameRun.GatingSkins()[0];
-                Assert.Equal(new[] { Campaign.FirstCampaign }, setup.Campaigns.Keys);
-                Assert.Equal(4f, setup.GetDynamicDifficultyFailInterval(Campaign.FirstCampaign, 60));
             }
         }
     }

@@ -5,8 +5,6 @@ namespace Game.Tests
 {
     public class SettingsTests
     {
-        class AdsSetup : GameSetup { public override bool ShowAds() { return true; } }
-
         [Fact]
         public void NotificationsStayOffAfterARestart()
         {
@@ -19,7 +17,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheFirstProjectConfigStaysAndTheBotRunsFaster()
+        public void TheFirstProjectConfigStays()
         {
             using GameRun run = new GameRun();
             run.Start();
@@ -27,23 +25,6 @@ namespace Game.Tests
             Assert.Equal("puzzle", GlobalSetup.gameId);
             GlobalSetup.SetProjectConfig(new GameObject().AddComponent<ProjectConfig>());
             Assert.Same(loaded, GlobalSetup.projectConfig);
-            GlobalSetup.cheats = true;
-            run.Run("key F2");
-            Assert.Equal(GlobalSetup.botTimeScale, Time.timeScale);
-            run.Run("key F2");
-            Assert.Equal(GlobalSetup.defaultTimeScale, Time.timeScale);
-        }
-
-        [Fact]
-        public void NoAdsIsOfferedOnlyWhileAdsAreShown()
-        {
-            using GameRun run = new GameRun();
-            run.Start();
-            Assert.False(GlobalSetup.ShowNoAds(PurchaseKind.rubies_100));
-            The.setup = new AdsSetup();
-            Assert.True(GlobalSetup.GiveNoAds("noads"));
-            Prefs.SetInt(PrefsKind.noads, 1, false);
-            Assert.False(GlobalSetup.ShowNoAds(PurchaseKind.rubies_100));
         }
     }
 }

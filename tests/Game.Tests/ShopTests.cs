@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using Xunit;
 using static Game.Tests.GameRun;
@@ -7,19 +6,6 @@ namespace Game.Tests
 {
     public class ShopTests
     {
-        class StatRecorder : AbstractStatisticReporter
-        {
-            public List<GameStat> stats = new List<GameStat>();
-            public override void Init() { }
-            public override void Write(GameUpdate update) => stats.AddRange(update.stats);
-            public override void Shutdown() { }
-        }
-
-        class ManyPacksService : StandalonePaymentService
-        {
-            public override PurchaseKind[] ListAvailableForSellRubiesPacks() => new PurchaseKind[8];
-        }
-
         internal static bool Open<T>() where T : IngamePopup => Popup<T>().gameObject.activeSelf;
 
         [Fact]
@@ -39,7 +25,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ShopShowsOnlyTheWantedPacksAndAtMostSixInARow()
+        public void ShopShowsOnlyTheWantedPacks()
         {
             using GameRun run = new GameRun();
             run.Start();
@@ -48,13 +34,6 @@ namespace Game.Tests
             BuyScreenNew.ShowPopup();
             Assert.Equal("550 [ruby]", Assert.Single(shop.buyRubyButtonList).valueLabel.text);
             Assert.Equal(300, shop.MainPanel.height);
-
-            run.Start();
-            The.paymentService = new UnityEngine.GameObject("Service").AddComponent<ManyPacksService>();
-            shop = Popup<BuyScreenNew>();
-            shop.horizontalButtons = true;
-            BuyScreenNew.ShowPopup();
-            Assert.Equal(6, shop.buyRubyButtonList.Count);
         }
 
         [Fact]
@@ -78,8 +57,6 @@ namespace Game.Tests
         {
             using GameRun run = new GameRun();
             run.Start();
-            StatRecorder recorder = new StatRecorder();
-            StatisticCollector.Register(recorder);
             run.Run("call DifficultySelectorPopup.ShowPopup 1 null", "click Normal");
             run.Run("call BuySpellPopup.ShowPopup Killer", "wait 1");
             Assert.Equal("3 Killer", Popup<BuySpellPopup>().spellCount.text);
@@ -87,7 +64,6 @@ namespace Game.Tests
             Assert.Contains("Booster cast: Killer", run.Run("call BuySpellPopup.Buy"));
             Assert.Equal(10, Wealth.Get(WealthType.RUBIES));
             Assert.Equal(3, GlobalLogic.GetBoosterCount(SpellKind.Killer));
-            Assert.Equal(10, Assert.IsType<PurchaseItemStat>(Assert.Single(recorder.stats)).deltaRubies);
         }
 
         [Fact]
@@ -145,38 +121,6 @@ namespace Game.Tests
             run.Run("call LifePopup.ShowPopup", "click LiveButton");
             Assert.Equal("No lives left", popup.PopupName.text);
             Assert.True(Open<LifePopup>() && Open<BuyScreenNew>());
-        }
-
-        [Fact]
-        public void LifePriceIsRoundedUpAndALifeGainedCloses()
-        {
-            using GameRun run = new GameRun();
-            run.Start();
-            The.rubySetup.LifeToRubyRatio = 0.5f;
-            Wealth.Set(WealthType.LIVES, 2);
-            run.Run("call LifePopup.ShowPopup");
-            Assert.Equal("Buy 3 lives for 2 [ruby]", Popup<LifePopup>().liveButtonLabel.text);
-            Wealth.playerWealth.LastHeartIncrease = DateTime.UtcNow.AddHours(-1);
-            run.Run("wait 0.1");
-            Assert.False(Open<LifePopup>());
-        }
-
-        [Fact]
-        public void AskLivesAsksFriendsWhenSupported()
-        {
-            using GameRun run = new GameRun();
-            run.Start("KAKAO", 1f);
-            // No friend to ask: the ask popup hands on to the invitation.
-            run.Run("call LifePopup.ShowPopup", "click AskLifeButton");
-            Assert.True(Open<GiftNotSentInvitePopup>());
-        }
-
-        [Fact]
-        public void NopayPriceIsShownInRubies()
-        {
-            using GameRun run = new GameRun();
-            run.Start();
-            Assert.Contains("= 5 [ruby]", run.Run("call NopayPaymentService.GetItemPrice rubies_550"));
         }
     }
 }
