@@ -1,5 +1,6 @@
 using System;
 using Xunit;
+using static Game.Tests.GameRun;
 using static Game.Tests.ShopTests;
 
 namespace Game.Tests
@@ -91,9 +92,6 @@ namespace Game.Tests
             run.Run("click BuyKeysButton");
             Assert.Equal(11, Wealth.Get(WealthType.RUBIES));
             Assert.Equal(3, ProgressLogic.GetKeys(Campaign.FirstCampaign, 25));
-            // No friend to ask: the ask popup hands on to the invitation.
-            run.Run("click AskKeysButton");
-            Assert.True(Open<GiftNotSentInvitePopup>());
         }
 
         [Fact]

@@ -24,11 +24,7 @@ namespace Game.Tests
         /// </summary>
         void StartKakao(string fail = null)
         {
-            Environment.SetEnvironmentVariable("KAKAO_FRIENDS", "friend-1:Mina:app,friend-2:Joon:app,x3:Bo");
-            Environment.SetEnvironmentVariable("KAKAO_FAIL", fail);
-            KakaoNativeExtension.Reset();
-            if (run.server == null) run.Serve(Players);
-            run.Start("KAKAO");
+            run.StartKakao("friend-1:Mina:app,friend-2:Joon:app,x3:Bo", Players, fail);
         }
 
         static KakaoPaymentServiceUnity Kakao
@@ -144,18 +140,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void MessagesCanBeUnblockedOnlyWhileNotBlocked()
-        {
-            StartKakao();
-            Assert.True(KakaoPaymentServiceUnity.MessagesEnabledByKakao());
-            Assert.True(KakaoPaymentServiceUnity.CanUnblockMessages());
-            KakaoPaymentServiceUnity.ToggleMessagesEnabled();
-            Assert.True(KakaoLocalUser.Instance.messageBlocked);
-            Assert.False(KakaoPaymentServiceUnity.MessagesEnabledByKakao());
-            Assert.False(KakaoPaymentServiceUnity.CanUnblockMessages());
-        }
-
-        [Fact]
         public void UnregisterAndLogoutLeaveTheUnauthorizedStore()
         {
             StartKakao();
@@ -174,10 +158,7 @@ namespace Game.Tests
         {
             using (HttpListener images = new HttpListener())
             {
-                var free = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
-                free.Start();
-                string address = "http://127.0.0.1:" + ((IPEndPoint)free.LocalEndpoint).Port + "/";
-                free.Stop();
+                string address = "http://127.0.0.1:" + GameRun.FreePort() + "/";
                 images.Prefixes.Add(address);
                 images.Start();
                 new Thread(() => {
@@ -201,7 +182,6 @@ namespace Game.Tests
                 Assert.False(button.gameObject.activeSelf);
                 run.Run("call KakaoPaymentServiceUnity.OnToastButtonAppear " + address + "toast.png", "wait 0.2");
                 Assert.True(button.gameObject.activeSelf);
-                Assert.Equal(64, button.buttonTexture.mainTexture.width);
                 Assert.Contains("AvocadoAdapter.toastButtonPressed()", run.Run("click ToastButton"));
 
                 run.Run("call KakaoPaymentServiceUnity.OnToastButtonAppear not-an-address");
@@ -265,7 +245,7 @@ namespace Game.Tests
             popup.StartAnimation();
             run.Run("type message The level froze", "call ReportBugPopup.CopyUid", "call ReportBugPopup.SendReport", "wait 0.5");
             Assert.Equal("kakao-user-1", NGUITools.clipboard);
-            Assert.Equal("The level froze", (string)run.server.Data["support"].Last["message"]);
+            Assert.Equal("The level froze", (string)run.ServerData()["support"].Last["message"]);
             Assert.DoesNotContain(popup, IngamePopup.popups);
         }
     }

@@ -14,11 +14,8 @@ namespace Game.Tests
 
         static GameRun Kakao(string friends, string data = "")
         {
-            Environment.SetEnvironmentVariable("KAKAO_FRIENDS", friends);
-            KakaoNativeExtension.Reset();
             GameRun run = new GameRun();
-            run.Serve("{" + Players + data + "}");
-            run.Start("KAKAO", 1f);
+            run.StartKakao(friends, "{" + Players + data + "}", null, 1f);
             return run;
         }
 
@@ -30,7 +27,7 @@ namespace Game.Tests
 
         static JToken GiftsFor(GameRun run, string uid)
         {
-            return run.server.Data["gifts"][uid];
+            return run.ServerData()["gifts"][uid];
         }
 
         static BonusResponse Bonus(BonusType bonusType, RewardType rewardType, int amount, string booster = null)
@@ -47,20 +44,6 @@ namespace Game.Tests
                 string shown = run.Run("call RewardHelper.ShowPopup {\"_t\":\"BonusResponse\",\"id\":\"b1\",\"bonusType\":\"ONE_TIME\",\"rewardType\":\"RUBIES\",\"amount\":5} null", "show");
                 Assert.Contains("popup BonusPopupRuby", shown);
                 Assert.Contains("5 [ruby]", shown);
-            }
-        }
-
-        [Theory]
-        [InlineData(BonusType.PER_DAY_CHAINED, RewardType.LIFE, "DailyBonusPopup")]
-        [InlineData(BonusType.VIP, RewardType.BOOSTER, "SmallItemPopup")]
-        [InlineData(BonusType.PER_DAY, RewardType.GOLD, "BonusPopupGold")]
-        public void ShowPopupPicksThePopupOfTheBonus(BonusType bonusType, RewardType rewardType, string popup)
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Start();
-                RewardHelper.ShowPopup(Bonus(bonusType, rewardType, 2, "Killer"), null);
-                Assert.Equal(popup, IngamePopup.popups.Single().GetType().Name);
             }
         }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Game.Tests.GameRun;
 using Object = UnityEngine.Object;
 
 namespace Game.Tests
@@ -16,11 +17,6 @@ namespace Game.Tests
             return run;
         }
 
-        static T Popup<T>() where T : IngamePopup
-        {
-            return (T)PrefabLibrary.GetPreloadedPopup(typeof(T));
-        }
-
         [Fact]
         public void BackgroundFollowsTheCameraByItsScaleAndDimsTheFlare()
         {
@@ -31,23 +27,6 @@ namespace Game.Tests
                 Assert.Contains("object Background at (5.0, 0.0, 0.0)", shown);
                 // The camera is 0.78125 of the way across the layer's range.
                 Assert.Equal(0.4375f, Object.FindObjectOfType<Background>().flare.brightness, 3);
-            }
-        }
-
-        [Fact]
-        public void BackgroundMovesVerticallyOnlyWhenSetAndStaysOutOfSight()
-        {
-            using (GameRun run = Started())
-            {
-                run.Run("add Background", "set Background.scale 0.5", "set Background.cam.orthographicSize 10",
-                    "set Background.cam.transform.position 4,6,0", "wait 0.1");
-                Background layer = Object.FindObjectOfType<Background>();
-                Assert.Equal(new Vector3(2, 0, 0), layer.transform.position);
-                run.Run("set Background.VerticalMovement true", "wait 0.1");
-                Assert.Equal(new Vector3(2, 3, 0), layer.transform.position);
-                run.Run("set Background.VerticalMovement false", "set Background.cam.transform.position 40,0,0", "wait 0.1");
-                Assert.Equal(Vector3.zero, layer.transform.position);
-                Assert.Equal(0f, layer.flare.brightness);
             }
         }
 

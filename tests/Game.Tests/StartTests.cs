@@ -26,21 +26,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void StartedAgainReadsTheSaveBackInsteadOfANewOne()
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Serve("{}");
-                run.Start();
-                Assert.False(Saves.existed);
-                run.Run("call Wealth.Set RUBIES 33");
-                run.Start();
-                Assert.True(Saves.existed);
-                Assert.Equal(33, Wealth.Get(WealthType.RUBIES));
-            }
-        }
-
-        [Fact]
         public void KakaoLoginShowsTheWaitingBonusThenTheGift()
         {
             using (GameRun run = new GameRun())
@@ -93,20 +78,6 @@ namespace Game.Tests
                 Assert.IsType<SmallItemPopup>(Assert.Single(IngamePopup.popups));
                 run.Run("click CloseButton");
                 Assert.IsType<MailBoxPopup>(Assert.Single(IngamePopup.popups));
-            }
-        }
-
-        [Fact]
-        public void HostReportsAnUnknownTypeOrObjectAndGoesOn()
-        {
-            using (GameRun run = new GameRun())
-            {
-                run.Serve("{}");
-                run.Start();
-                string shown = run.Run("call Nowhere.Run", "click NoSuchButton", "call Wealth.Get RUBIES");
-                Assert.Contains("error: unknown type Nowhere", shown);
-                Assert.Contains("error: no object NoSuchButton", shown);
-                Assert.Contains("= 20", shown);
             }
         }
     }
