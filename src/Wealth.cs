@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public interface PlayerWealth
 {
-	bool Fits (WealthType resourceType, int value);
-
 	bool Consume (WealthType resourceType, int value, TransactionType type);
 
 	int Get (WealthType resourceType);
@@ -19,8 +17,6 @@ public interface PlayerWealth
 	void GiveEnchant (WealthType itemType);
 
 	void GiveEnchant (WealthType itemType, TimeSpan expiresIn);
-
-	void RemoveEnchant (WealthType itemType);
 
 	bool HasArtifact (ArtifactKind artifact);
 

@@ -27,7 +27,6 @@ namespace Game.Tests
             run.Start();
             Wealth.Consume(WealthType.LIVES, 5, TransactionType.LifeLost);
             Assert.False(Wealth.IsLivesOk());
-            Assert.False(Wealth.playerWealth.Fits(WealthType.RUBIES, 21));
             Assert.False(Wealth.ConvertRubiesToLives(21));
             Assert.False(Wealth.BuyArtifactForRubies(21, ArtifactKind.RubyRing));
             Assert.Equal(0, Wealth.Get(WealthType.LIVES));
@@ -38,7 +37,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnEnchantEndsWhenItExpiresOrIsRemoved()
+        public void AnEnchantEndsWhenItExpires()
         {
             using GameRun run = new GameRun();
             run.Start();
@@ -46,8 +45,6 @@ namespace Game.Tests
             Assert.False(Wealth.IsUnlimitedLives());
             Wealth.GiveEnchant(WealthType.UNLIMITED_LIVES);
             Assert.True(Wealth.IsUnlimitedLives());
-            Wealth.playerWealth.RemoveEnchant(WealthType.UNLIMITED_LIVES);
-            Assert.False(Wealth.IsUnlimitedLives());
         }
 
         [Fact]
