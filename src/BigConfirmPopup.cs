@@ -10,6 +10,7 @@ public class BigConfirmPopup : IngamePopup {
     public UILabel ConfirmLabel;
 
     internal Action secondButtonAction;
+    private Vector3? closeButtonPosition;
 
     public static void ShowPopup(string headerText) {
         ShowPopup(headerText, string.Empty, null);
@@ -39,12 +40,15 @@ public class BigConfirmPopup : IngamePopup {
         Header.text = headerText;
 
         // The second button appears only when both text and action are given. Otherwise it is
-        // hidden and the close button moves to x 0, keeping its y.
+        // hidden and the close button moves to x 0, keeping its y; it moves back when the button
+        // shows again.
+        if (closeButtonPosition == null) closeButtonPosition = CloseButton.transform.localPosition;
         if (string.IsNullOrEmpty(secondButtonText) || secondButtonAction == null) {
             NGUITools.SetActiveSelf(ConfirmButton.gameObject, false);
             CloseButton.transform.localPosition = new Vector2(0, CloseButton.transform.localPosition.y);
         } else {
             NGUITools.SetActiveSelf(ConfirmButton.gameObject, true);
+            CloseButton.transform.localPosition = closeButtonPosition.Value;
             ConfirmLabel.text = secondButtonText;
             this.secondButtonAction = secondButtonAction;
             EventDelegate.Set(ConfirmButton.onClick, () => {

@@ -246,6 +246,7 @@ namespace Game.Tests
                 int pressed = 0;
                 BigConfirmPopup.ShowPopup("Again", "Go", () => pressed++);
                 Assert.True(popup.ConfirmButton.gameObject.activeSelf);
+                Assert.Equal(new Vector3(50, -20, 0), popup.CloseButton.transform.localPosition);
                 run.Run("click ConfirmButton");
                 Assert.Equal(1, pressed);
             }
