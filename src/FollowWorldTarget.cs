@@ -14,7 +14,7 @@ public class FollowWorldTarget : MonoBehaviour
             {
                 if (hidden)
                 {
-                    NGUITools.SetActiveSelf(gameObject, true);
+                    NGUITools.SetActiveChildren(gameObject, true);
                     hidden = false;
                 }
 
@@ -23,7 +23,7 @@ public class FollowWorldTarget : MonoBehaviour
             else if (!hidden)
             {
                 hidden = true;
-                NGUITools.SetActiveSelf(gameObject, false);
+                NGUITools.SetActiveChildren(gameObject, false);
             }
 		}
 	}

@@ -44,6 +44,12 @@ public static class NGUITools
 		if (go != null && go.activeSelf != state) go.SetActive(state);
 	}
 
+	// Activates or deactivates the children, leaving the object itself as it is.
+	public static void SetActiveChildren(GameObject go, bool state)
+	{
+		for (int i = 0; i < go.transform.childCount; ++i) go.transform.GetChild(i).gameObject.SetActive(state);
+	}
+
 	public static void Destroy(Object obj)
 	{
 		if (obj != null) Object.Destroy(obj);

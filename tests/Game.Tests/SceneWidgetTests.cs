@@ -71,9 +71,17 @@ namespace Game.Tests
                     "set FollowWorldTarget.target.position 3,2,0", "wait 0.1", "show");
                 Assert.Contains("object FollowWorldTarget at (3.0, 2.0, 0.0)", shown);
                 FollowWorldTarget follower = Object.FindObjectOfType<FollowWorldTarget>();
+                GameObject marker = new GameObject("marker");
+                marker.transform.SetParent(follower.transform, false);
                 follower.target.gameObject.SetActive(false);
                 run.Run("wait 0.1");
-                Assert.False(follower.gameObject.activeSelf);
+                Assert.False(marker.activeInHierarchy);
+                // It shows again, where the target now is, once the target is back.
+                follower.target.position = new Vector3(1, 4, 0);
+                follower.target.gameObject.SetActive(true);
+                run.Run("wait 0.1");
+                Assert.True(marker.activeInHierarchy);
+                Assert.Equal(new Vector3(1, 4, 0), follower.transform.position);
             }
         }
 
