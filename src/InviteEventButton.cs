@@ -86,7 +86,7 @@ public class InviteEventButton : MonoBehaviour
 		    }
 		    else
 		    {
-                if (eventConfig.ConditionCompleted())
+                if (eventConfig != null && eventConfig.ConditionCompleted())
                 {
                     NGUITools.SetActive(check, true);
 				    UIUtils.SetEnabled(button, true);

@@ -218,9 +218,14 @@ namespace Game.Tests
             using (GameRun run = new GameRun())
             {
                 run.Start();
+                // A button whose event has no config stays off and lets the others sync.
+                FriendEventSetup.GetEventConfigs().Remove(BonusKind.TestEvent4);
+                InviteEventButton unset = (InviteEventButton)Placeholder.Create(typeof(InviteEventButton));
+                unset.eventType = BonusKind.TestEvent4;
                 InviteEventButton button = (InviteEventButton)Placeholder.Create(typeof(InviteEventButton));
                 button.eventType = BonusKind.VipBonusRubies;
                 InviteEventButton.SyncAll();
+                Assert.False(unset.button.isEnabled || unset.check.activeSelf);
                 Assert.False(button.button.isEnabled);
                 run.Run("click button");
                 Assert.Equal(20, Wealth.Get(WealthType.RUBIES));
