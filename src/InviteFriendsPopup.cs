@@ -50,6 +50,7 @@ public class InviteFriendsPopup : IngamePopup
             {
                 InviteFriendsPopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof(InviteFriendsPopup)) as InviteFriendsPopup;
                 scriptableObject.SetFriends(friendInfos);
+                scriptableObject.onClose = onClose;
                 scriptableObject.StartAnimation();
             }
             else
@@ -125,9 +126,13 @@ public class InviteFriendsPopup : IngamePopup
     {
         this.friendList = newfriendList;
 
-        // The list is replaced without destroying earlier buttons, so calling this again adds more
-        // buttons next to the old ones.
+        // The buttons and checks of an earlier showing go before the new ones are added.
+        foreach (FriendButton friendButton in friendButtonsList)
+        {
+            NGUITools.Destroy(friendButton.gameObject);
+        }
         friendButtonsList = new List<FriendButton>();
+        checkedFriends.Clear();
 
         int x = 0;
         SyncInvitedCount();

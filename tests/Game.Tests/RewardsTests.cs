@@ -189,6 +189,11 @@ namespace Game.Tests
             string friends = string.Join(",", Enumerable.Range(1, 12).Select(i => "inv-" + i + ":Pal" + i));
             using (GameRun run = Kakao(friends))
             {
+                // The caller's close action runs on close; showing again replaces the buttons.
+                bool closed = false;
+                InviteFriendsPopup.ShowPopup(() => closed = true);
+                run.Run("click CloseButton");
+                Assert.True(closed);
                 InviteFriendsPopup.ShowPopup();
                 string shown = run.Run("show");
                 Assert.Equal(10, shown.Split('\n').Count(l => l.Contains("Pal")));
