@@ -23,7 +23,7 @@ public class LevelUnlockPopup : IngamePopup
     private void UpdateRubiesAndFriends()
     {
 	    UnlockState levelUnlockState = ProgressLogic.GetLevelUnlockState(currentLevelConfig);
-        if ((levelUnlockState == UnlockState.RequirementsNotMet) || (levelUnlockState == UnlockState.RequirementsMet))
+        if ((levelUnlockState == UnlockState.RequirementsNotMet) || (levelUnlockState == UnlockState.Locked))
         {
             SetTextes();
         }
