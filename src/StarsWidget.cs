@@ -183,6 +183,9 @@ public class StarsWidget : MonoBehaviour {
                 case 3:
                     currentStatus = "medal-gold";
                     break;
+                case 4:
+                    currentStatus = "medal-platinum";
+                    break;
             }
             SetSpriteColor(star, Color.white, currentStatus);
         } else {

@@ -171,6 +171,11 @@ namespace Game.Tests
                 string lit = run.Run("wait 2");
                 Assert.Equal(new[] { "Got star:1", "Got star:2", "Got star:3" }, lit.Split('\n').Where(l => l.StartsWith("Got star")).Select(l => l.Trim()));
                 Assert.Equal("2100", widget.scoreLabel.text);
+                // The fourth medal lit in turn is the platinum one, as when shown at once.
+                widget.SetLevelConfig(The.levelAbstract, 2600, true);
+                widget.StartAnimation();
+                run.Run("wait 2.5");
+                Assert.Equal("medal-platinum", widget.star4.spriteName);
                 LevelConfigAbstract timed = GlobalLogic.CreateLevelFromJson("{\"_t\":\"LevelConfig\",\"Campaign\":\"FirstCampaign\",\"Index\":9,\"TimeLimit\":200}");
                 widget.timeScore = true;
                 widget.SetLevelConfig(timed, 75);
