@@ -32,9 +32,9 @@ public class AskMassGiftPopup : IngamePopup {
 
     public static void ShowPopup(GiftType giftType = GiftType.GIFT) {
         var giftPopup = (AskMassGiftPopup)PrefabLibrary.GetPreloadedPopup(typeof(AskMassGiftPopup));
+        giftPopup.giftType = giftType;
         giftPopup.StartAnimation();
         giftPopup.UpdateFriendList();
-        giftPopup.giftType = giftType;
     }
 
     protected override void ManualStart() {
@@ -96,11 +96,14 @@ public class AskMassGiftPopup : IngamePopup {
     /// </summary>
     internal void UpdateFriendList() {
         ResetRandomFriends();
+        // Only the friends shown now start checked.
+        checkedFriends.Clear();
         if (friendButtonsList != null && friendButtonsList.Count > 0) {
             Debug.Log("friend list not empty!");
             foreach (var item in friendButtonsList) {
                 item.SetFriendInfo(GetRandomFriend());
                 item.Reset();
+                if (item.friendInfo != null) CheckboxCallback(item.friendInfo, true);
             }
         } else if (existingFriendsPanel.transform.childCount > 0) {
             Debug.Log("Children found, but list is empty");
@@ -110,6 +113,8 @@ public class AskMassGiftPopup : IngamePopup {
                 friendButtonsList.Add(item);
                 item.Reset();
                 item.SetFriendInfo(GetRandomFriend());
+                item.CheckboxCallback(CheckboxCallback);
+                if (item.friendInfo != null) CheckboxCallback(item.friendInfo, true);
                 x++;
             }
         } else {

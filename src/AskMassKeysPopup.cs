@@ -13,9 +13,9 @@ public class AskMassKeysPopup : AskMassGiftPopup {
     public static new void ShowPopup(GiftType giftType = GiftType.UNLOCK) {
         if (PopupExists()) {
             var giftPopup = (AskMassKeysPopup)PrefabLibrary.GetPreloadedPopup(typeof(AskMassKeysPopup));
+            giftPopup.giftType = giftType;
             giftPopup.StartAnimation();
             giftPopup.UpdateFriendList();
-            giftPopup.giftType = giftType;
         } else {
             Debug.LogWarning("AskMassKeysPopup not exists! Showing - AskMassGiftPopup :////");
             AskMassGiftPopup.ShowPopup(giftType);

@@ -174,6 +174,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AskingAgainChecksOnlyTheFriendsShownForItsType()
+        {
+            using (GameRun run = Kakao(TwoFriends))
+            {
+                run.Run("call AskMassGiftPopup.ShowPopup GIFT");
+                AskMassGiftPopup popup = GameRun.Popup<AskMassGiftPopup>();
+                popup.existingFriendsPanel.GetComponentsInChildren<FriendButton>().Single(b => b.friendInfo.uid == "friend-2").checkbox.value = false;
+                Assert.Contains("Send a request to Mina?", run.Run("click sendGiftsButton", "show"));
+                run.Run("click ConfirmButton", "wait 0.2");
+                GameRun.Popup<SmallItemPopup>().Close();
+                // Mina was asked: the next showing lists Joon alone, and only Joon is asked.
+                Assert.Contains("Send a request to Joon?", run.Run("call AskMassGiftPopup.ShowPopup GIFT", "click sendGiftsButton", "show"));
+                run.Run("click ConfirmButton", "wait 0.2");
+                GameRun.Popup<SmallItemPopup>().Close();
+                Assert.Single(GiftsFor(run, "friend-1"));
+                // Both can still be sent lives.
+                string shown = run.Run("call AskMassGiftPopup.ShowPopup LIFE", "show");
+                Assert.Same(popup, IngamePopup.popups.Last());
+                Assert.Contains("label=\"Mina\"", shown);
+                Assert.Contains("label=\"Joon\"", shown);
+                popup.Close();
+
+                // A button already under the panel is used, checked, and its checkbox counts.
+                AskMassKeysPopup keys = GameRun.Popup<AskMassKeysPopup>();
+                FriendButton placed = NGUITools.AddChild(keys.existingFriendsPanel, keys.extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
+                run.Run("call AskMassKeysPopup.ShowPopup UNLOCK");
+                Assert.Contains("Send a request to " + placed.friendInfo.name + "?", run.Run("click sendGiftsButton", "show"));
+                GameRun.Popup<SmallItemPopup>().Close();
+                placed.checkbox.value = false;
+                Assert.Contains("Pick at least one friend", run.Run("click sendGiftsButton", "click ConfirmButton", "show"));
+            }
+        }
+
+        [Fact]
         public void AskingWithNoFriendOffersInvitesAndCloses()
         {
             using (GameRun run = Kakao(""))
