@@ -140,6 +140,12 @@ public class Background : MonoBehaviour
 		Init();
     }
 
+    // Back to its first place, so the next Init records that place and not the moved one.
+    void OnDisable ()
+    {
+        Revert();
+    }
+
     internal void EditorUpdate()
     {
         LateUpdate();

@@ -25,6 +25,11 @@ namespace Game.Tests
                 string shown = run.Run("add Background", "set Background.scale 0.5", "set Background.cam.orthographicSize 10",
                     "set Background.cam.transform.position 10,0,0", "wait 0.1", "show");
                 Assert.Contains("object Background at (5.0, 0.0, 0.0)", shown);
+                // Turned off and on again, it keeps its place.
+                Background background = Object.FindObjectOfType<Background>();
+                background.gameObject.SetActive(false);
+                background.gameObject.SetActive(true);
+                Assert.Contains("object Background at (5.0, 0.0, 0.0)", run.Run("wait 0.1", "show"));
                 // The camera is 0.78125 of the way across the layer's range.
                 Assert.Equal(0.4375f, Object.FindObjectOfType<Background>().flare.brightness, 3);
             }
