@@ -82,7 +82,7 @@ public class AskMassGiftPopup : IngamePopup {
                 );
             } else {
                 SmallItemPopup.ShowPopup(IconsHelper.Get(Icons.Gift, IconSize.Normal), Localization.Get("PopupTitleConfirm"),
-                    Localization.Get("SendLifeConfirmPopupMultipleFriends"), Localization.Get("ConfirmButtonSend"), doOnOK, Localization.Get("ConfirmButtonCancel"), null
+                    Localization.Get("RequestConfirmPopupMultipleFriends"), Localization.Get("ConfirmButtonSend"), doOnOK, Localization.Get("ConfirmButtonCancel"), null
                 );
             }
         } else if (doOnOK != null) {

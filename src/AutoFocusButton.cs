@@ -110,7 +110,7 @@ public class AutoFocusButton : MonoBehaviour
 
                     UIEventListener uiEvent = autoFocusButton.GetComponent<UIEventListener>();
 
-                    if (uiEvent != null)
+                    if (uiEvent != null && uiEvent.onClick != null)
                     {
                         uiEvent.onClick(autoFocusButton);
                     }

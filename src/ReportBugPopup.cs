@@ -24,15 +24,15 @@ public class ReportBugPopup : IngamePopup
         }
         else
         {
-            // Passes client uid, device, OS, OS release and game version as query parameters. They
-            // are not URL-encoded.
+            // Passes client uid, device, OS, OS release and game version as query parameters,
+            // URL-encoded.
             Application.OpenURL(The.config.faqUrl + string.Format("?consultCn={0}&consultUserPinId=&device={1}&osType={2}&osVersion={3}&gameVersion={4}", new object[]
 	        {
-		        Auth.GetClientUid(),
-		        SystemInfo.deviceModel,
-		        SystemInfo.operatingSystem,
-		        GetSDKLevel(),
-		        The.config.FullVersion
+		        Uri.EscapeDataString(Auth.GetClientUid()),
+		        Uri.EscapeDataString(SystemInfo.deviceModel),
+		        Uri.EscapeDataString(SystemInfo.operatingSystem),
+		        Uri.EscapeDataString(GetSDKLevel()),
+		        Uri.EscapeDataString(The.config.FullVersion)
 	        }));
         }
     }

@@ -42,12 +42,12 @@ public class SmallItemPopup:IngamePopup
             {
                 NGUITools.SetActive(HeaderPanel.gameObject, false);
             }
-            NGUITools.SetActive(PopupName.gameObject, false);
+            if (PopupName != null) NGUITools.SetActive(PopupName.gameObject, false);
         }
         else
         {
             if (HeaderPanel != null) NGUITools.SetActive(HeaderPanel.gameObject, true);
-            NGUITools.SetActive(PopupName.gameObject, true);
+            if (PopupName != null) NGUITools.SetActive(PopupName.gameObject, true);
         }
 
         if (PopupName != null) PopupName.text = popupHeader;

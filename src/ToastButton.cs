@@ -44,7 +44,11 @@ public class ToastButton : SimpleButton
 			if (www.error != null) {
 				Debug.Log (www.error);
 				Disable ();
+				www.Dispose ();
 			} else {
+				if (mTex != null) {
+					Destroy (mTex);
+				}
 				mTex = www.texture;
 				if (mTex != null) {
 					SetTexture();
