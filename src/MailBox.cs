@@ -27,9 +27,9 @@ public class MailBox
 
     public static void CleanAll()
     {
-        // Clears only the stored prefs; the cached list is left as is, so reads in this session
-        // still return the old items.
+        // Clears the stored prefs and the cached list, which is read again from the empty prefs.
         Prefs.SetString(PrefsKind.mailbox_prefs, string.Empty);
+        items = null;
     }
 
     /// <summary>

@@ -55,8 +55,11 @@ namespace Game.Tests
             run.Start();
             Assert.Equal("new", MailBox.GetItems()[0].id);
             MailBox.CleanAll();
-            run.Start();
             Assert.Equal(0, MailBox.Count());
+            // A gift added after the clean comes back alone.
+            MailBox.Add(new GiftResponse { id = "later", uid = "friend" });
+            run.Start();
+            Assert.Equal("later", Assert.Single(MailBox.GetItems()).id);
         }
     }
 }
