@@ -11,11 +11,11 @@ public class RewardHelper
     public static void Process(BonusResponse bonus)
     {
         // The booster and artifact kinds are only read when the reward type needs them, so other
-        // rewards never touch those getters; hours is passed as 0, so a bonus can't carry a timed
-        // reward this way.
+        // rewards never touch those getters; an unlimited-lives bonus gives its amount in hours.
         Process(bonus.rewardType, bonus.amount, 
                 bonus.rewardType == RewardType.BOOSTER? bonus.GetSpellKind() : SpellKind.None,
-                bonus.rewardType == RewardType.ITEM ? bonus.GetArtifactKind() : ArtifactKind.None, 0);   
+                bonus.rewardType == RewardType.ITEM ? bonus.GetArtifactKind() : ArtifactKind.None,
+                bonus.rewardType == RewardType.UNLIMITED_LIVES ? bonus.amount : 0);   
     }
 
     public static void Process(FriendEventConfig friendEventConfig)
@@ -71,6 +71,7 @@ public class RewardHelper
             case RewardType.GOLD:
             case RewardType.LIFE:
             case RewardType.STARS:
+            case RewardType.UNLIMITED_LIVES:
                 if (!icons) return  bonus.amount + " " + Localization.Get(bonus.rewardType.ToString());
                 return bonus.amount + " " + GetFontIcon(bonus.rewardType) + string.Empty;
             case RewardType.ITEM:
@@ -100,6 +101,7 @@ public class RewardHelper
             case RewardType.GOLD:
             case RewardType.LIFE:
             case RewardType.STARS:
+            case RewardType.UNLIMITED_LIVES:
                 return bonus.amount.ToString();
             case RewardType.ITEM:
             case RewardType.BOOSTER:
@@ -227,7 +229,7 @@ public class RewardHelper
         }
         else
         {
-            Process(type, amount, boosterType1, artifactKind, 0);
+            Process(type, amount, boosterType1, artifactKind, type == RewardType.UNLIMITED_LIVES ? amount : 0);
         }
     }
 }

@@ -44,6 +44,11 @@ namespace Game.Tests
                 string shown = run.Run("call RewardHelper.ShowPopup {\"_t\":\"BonusResponse\",\"id\":\"b1\",\"bonusType\":\"ONE_TIME\",\"rewardType\":\"RUBIES\",\"amount\":5} null", "show");
                 Assert.Contains("popup BonusPopupRuby", shown);
                 Assert.Contains("5 [ruby]", shown);
+                // An unlimited-lives bonus names its hours and lasts them.
+                Auth.loginData.bonuses.Add(Bonus(BonusType.ONE_TIME, RewardType.UNLIMITED_LIVES, 3));
+                GlobalLogic.ShowGiftsAndBonusesPopup();
+                Assert.Contains("PopupDescr label=\"3 hours of unlimited lives\"", run.Run("show"));
+                Assert.True(Wealth.IsUnlimitedLives());
             }
         }
 
