@@ -158,8 +158,12 @@ public class MailBoxPopup : IngamePopup
 	{
 		foreach (BonusItem bonusItem in item.items)
 		{
-			// Enum.Parse throws if the bonus type string does not match a RewardType name.
-			RewardHelper.Process((RewardType)System.Enum.Parse(typeof(RewardType), bonusItem.type), bonusItem.amount, bonusItem.item, bonusItem.item);
+			// A bonus type that is not a RewardType name is skipped; the other rewards are still given.
+			RewardType rewardType;
+			if (System.Enum.TryParse(bonusItem.type, out rewardType))
+			{
+				RewardHelper.Process(rewardType, bonusItem.amount, bonusItem.item, bonusItem.item);
+			}
 		}
 	}
 }

@@ -132,7 +132,7 @@ namespace Game.Tests
                 Wealth.Consume(WealthType.LIVES, 2, TransactionType.LifeGift);
                 MailBox.Add(new GiftResponse { id = "g1", uid = "friend-1", type = GiftType.LIFE });
                 MailBox.Add(new GiftResponse { id = "g2", uid = "friend-2", type = GiftType.GIFT });
-                MailBox.Add(new GiftResponse { id = "g3", uid = "friend-1", type = GiftType.MESSAGE, data = "{\"items\":[{\"type\":\"RUBIES\",\"amount\":3,\"item\":\"\"}]}" });
+                MailBox.Add(new GiftResponse { id = "g3", uid = "friend-1", type = GiftType.MESSAGE, data = "{\"items\":[{\"type\":\"KEYS\",\"amount\":1},{\"type\":\"RUBIES\",\"amount\":3,\"item\":\"\"},{\"type\":\"UNLIMITED_LIVES\",\"amount\":2}]}" });
                 string shown = run.Run("call MailBoxPopup.ShowPopup", "show");
                 Assert.Contains("label=\"+1\"", shown);
                 Assert.Contains("Please send me a life", shown);
@@ -140,6 +140,7 @@ namespace Game.Tests
                 run.Run("click CloseButton", "toggle selectAllButton", "click acceptButton", "wait 0.2");
                 Assert.Equal(4, Wealth.Get(WealthType.LIVES));
                 Assert.Equal(23, Wealth.Get(WealthType.RUBIES));
+                Assert.True(Wealth.IsUnlimitedLives());
                 Assert.Equal(0, MailBox.Count());
                 Assert.Empty(IngamePopup.popups);
                 Assert.Equal("LIFE", (string)GiftsFor(run, "friend-2")[0]["type"]);
