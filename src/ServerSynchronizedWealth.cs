@@ -51,8 +51,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
                 ret.Resources = new DictionaryFixed<WealthType, pint>();
                 foreach (KeyValuePair<string, JSONValue> p in t)
                 {
-                    // Keys that fail to parse become RUBIES, so a bad key can overwrite the RUBIES
-                    // entry.
+                    // An empty key becomes RUBIES; a key naming no WealthType is skipped.
                     WealthType k = WealthType.RUBIES;
                     try
                     {
@@ -65,6 +64,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
                     catch (Exception e)
                     {
                         Debug.LogError("Enum parse error " + e);
+                        continue;
                     }
                     PintHelper.PushMemberName(k.ToString());
                     pint v = pint.Parse(p.Value);
@@ -94,6 +94,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
                     catch (Exception e)
                     {
                         Debug.LogError("Enum parse error " + e);
+                        continue;
                     }
                     PintHelper.PushMemberName(k.ToString());
                     WealthEnchant v = WealthEnchant.DeserializeJson(p.Value.Obj);

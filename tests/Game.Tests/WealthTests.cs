@@ -1,4 +1,5 @@
 using System;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -18,6 +19,12 @@ namespace Game.Tests
             Assert.Contains("= 27", run.Run("call Wealth.Get RUBIES"));
             Assert.Equal(3, Wealth.Get(WealthType.LIVES));
             Assert.True(Wealth.IsUnlimitedLives());
+            // A resource this game does not know, saved after the rubies, leaves them as they are.
+            JObject saved = JObject.Parse(PlayerPrefs.GetString("wealth"));
+            saved["Resources"]["TICKETS"] = saved["Resources"]["LIVES"];
+            PlayerPrefs.SetString("wealth", saved.ToString());
+            run.Start();
+            Assert.Equal(27, Wealth.Get(WealthType.RUBIES));
         }
 
         [Fact]
