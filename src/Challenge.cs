@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Boomlagoon.JSON;
 using UnityEngine;
 
@@ -60,7 +61,7 @@ public class Challenge {
 		if (source.ContainsKey("expirationDate")) {
 			if (!string.IsNullOrEmpty(source.GetString("expirationDate"))) {
 				try {
-					res.expirationDate = DateTime.Parse(source.GetString("expirationDate"));
+					res.expirationDate = DateTime.Parse(source.GetString("expirationDate"), CultureInfo.InvariantCulture);
 				} catch (FormatException) {
 					Debug.Log("Wrong date format: "+source.GetString("expirationDate"));
 				}
@@ -97,9 +98,8 @@ public class Challenge {
 		}
 		if (expirationDate.HasValue && expirationDate != default(DateTime))
 		{
-			// Written with the default culture's date format and parsed back with the same, so
-			// saves may not read correctly across locales.
-			t.Add("expirationDate", expirationDate.ToString());
+			// Written and parsed back in the invariant culture, so saves read the same across locales.
+			t.Add("expirationDate", expirationDate.Value.ToString(CultureInfo.InvariantCulture));
 		}
 		if (reward != null)
 		{

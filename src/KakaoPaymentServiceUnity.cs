@@ -345,7 +345,7 @@ public class KakaoPaymentServiceUnity : ProxyPaymentService
 				invitableFriends.Add (new FriendInfo () { uid = friend.userid, name = friend.nickname, photo = friend.profileImageUrl});
 			}
 		},(string status, string message) => {
-
+			ProcessKakaoErrorIsCritical (status, message);
 		});
 
 

@@ -160,7 +160,7 @@ public abstract class LevelConfigAbstract : MonoBehaviour
 		// 16 bytes, each written as two hex digits, give a 32-character id.
 		for (int i = 0; i < 16; i++)
 		{
-			array[i] = (byte)UnityEngine.Random.Range(0, 255);
+			array[i] = (byte)UnityEngine.Random.Range(0, 256);
 			text += array[i].ToString("x").PadLeft(2, '0');
 		}
 		this.id = text;

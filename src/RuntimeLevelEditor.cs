@@ -218,9 +218,9 @@ public class RuntimeLevelEditor : MonoBehaviour
         int i;
         if (!levelSlot.TryGetValue(level, out i))
         {
-            i = levelSlot.Count;
+            i = PlayerPrefs.GetInt("LevelCount");
             levelSlot[level] = i;
-            PlayerPrefs.SetInt("LevelCount", levelSlot.Count);
+            PlayerPrefs.SetInt("LevelCount", i + 1);
         }
 
         var levelKey = GetLevelKey(i);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using System.Security.Cryptography;
@@ -110,7 +111,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
             {
                 try
                 {
-                    ret.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"));
+                    ret.lastHeartIncrease = DateTime.Parse(source.GetString("lastHeartIncrease"), CultureInfo.InvariantCulture);
                 }
                 catch (FormatException)
                 {
@@ -128,7 +129,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 			{
 				try
 				{
-					ret.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"));
+					ret.LastHeartIncrease = DateTime.Parse(source.GetString("LastHeartIncrease"), CultureInfo.InvariantCulture);
 				}
 				catch (FormatException)
 				{
@@ -198,9 +199,9 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
         {
             if (lastHeartIncrease != default(DateTime))
             {
-                // The time is stored with the default DateTime.ToString, which depends on the
-                // current culture, and read back with DateTime.Parse.
-                sb.Add("lastHeartIncrease", new JSONValue(lastHeartIncrease.ToString()));
+                // The time is stored and read back in the invariant culture, so a save reads the same
+                // under every device culture.
+                sb.Add("lastHeartIncrease", new JSONValue(lastHeartIncrease.ToString(CultureInfo.InvariantCulture)));
             }
         }
         PintHelper.PopMemberName();
@@ -209,7 +210,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 		{
 			if (LastHeartIncrease != default(DateTime))
 			{
-				sb.Add("LastHeartIncrease", new JSONValue(LastHeartIncrease.ToString()));
+				sb.Add("LastHeartIncrease", new JSONValue(LastHeartIncrease.ToString(CultureInfo.InvariantCulture)));
 			}
 		}
 		PintHelper.PopMemberName();

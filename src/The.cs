@@ -148,7 +148,7 @@ public class CampaignSetup : CampaignSetupAbstract
                                 new Curve(76, 100, 5f),
                                 new Curve(101, 125, 8f),
                                 new Curve(126, 150, 10f),
-                                new Curve(150, 200, 15f)
+                                new Curve(151, 200, 15f)
                             }).GetValue(index);
                 }
 
