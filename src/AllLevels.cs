@@ -207,9 +207,10 @@ public class AllLevels : MonoBehaviour
 
         LevelConfigAbstract levelOverride = GlobalLogic.CreateLevelFromJson(json);
 
-        string calculatedHash = GetLevelHash(levelOverride, json);
+        // Stored JSON that no longer reads as a level counts as broken.
+        string calculatedHash = levelOverride != null ? GetLevelHash(levelOverride, json) : null;
 
-        string hash = PlayerPrefs.GetString(GetLevelHashKey(levelOverride));
+        string hash = PlayerPrefs.GetString(GetLevelHashKey(levelConfig));
         if (calculatedHash != hash)
         {
             Debug.LogError("Cached level " + levelConfig.IndexTotal + " is broken");

@@ -103,6 +103,11 @@ namespace Game.Tests
                 Assert.Contains("Error: Cached level 2 is broken\nlevelsVersion 0\n", run.output.ToString().Replace("\r", ""));
                 Assert.Equal(2, PlayerPrefs.GetInt("levelsVersion"));
                 Assert.Equal(2500, Level(2).TargetScore);
+                // So is a cached level that no longer reads as JSON.
+                PlayerPrefs.SetString("level2", "{broken");
+                run.Start();
+                Assert.Contains("Error: Cached level 2 is broken\nlevelsVersion 0\n", run.output.ToString().Replace("\r", ""));
+                Assert.Equal(2500, Level(2).TargetScore);
             }
         }
 
