@@ -40,11 +40,15 @@ public class MailBoxPopup : IngamePopup
 	{
 		// The template button stays hidden; only its clones are shown.
 		NGUITools.SetActiveSelf(buttonPrefab.gameObject, false);
+		// The list is rebuilt on each Init, once the buttons of an earlier opening are gone.
+		foreach (MailBoxButton item in items)
+		{
+			NGUITools.Destroy(item.gameObject);
+		}
+		items.Clear();
 		if (MailBox.Count() > 0)
 		{
 			int index = 0;
-			// The list is rebuilt on each Init; buttons from an earlier opening are not destroyed
-			// here.
 			items = new List<MailBoxButton>();
 			foreach (MailboxItem mailboxItem in MailBox.GetItems())
 			{

@@ -133,9 +133,10 @@ namespace Game.Tests
                 MailBox.Add(new GiftResponse { id = "g1", uid = "friend-1", type = GiftType.LIFE });
                 MailBox.Add(new GiftResponse { id = "g2", uid = "friend-2", type = GiftType.GIFT });
                 MailBox.Add(new GiftResponse { id = "g3", uid = "friend-1", type = GiftType.MESSAGE, data = "{\"items\":[{\"type\":\"KEYS\",\"amount\":1},{\"type\":\"RUBIES\",\"amount\":3,\"item\":\"\"},{\"type\":\"UNLIMITED_LIVES\",\"amount\":2}]}" });
-                string shown = run.Run("call MailBoxPopup.ShowPopup", "show");
+                string shown = run.Run("call MailBoxPopup.ShowPopup", "click CloseButton", "call MailBoxPopup.ShowPopup", "show");
                 Assert.Contains("label=\"+1\"", shown);
-                Assert.Contains("Please send me a life", shown);
+                // Opened again, it lists each gift once.
+                Assert.Single(shown.Split('\n'), l => l.Contains("Please send me a life"));
                 Assert.Contains("Have to check at least one gift!", run.Run("click acceptButton", "show"));
                 run.Run("click CloseButton", "toggle selectAllButton", "click acceptButton", "wait 0.2");
                 Assert.Equal(4, Wealth.Get(WealthType.LIVES));
