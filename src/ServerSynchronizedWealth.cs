@@ -143,7 +143,8 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
         {
             foreach (JSONValue artifact in artifacts)
             {
-                ret.artifacts.Add((ArtifactKind)Enum.Parse(typeof(ArtifactKind), artifact.Str));
+                ArtifactKind kind;
+                if (Enum.TryParse(artifact.Str, out kind)) ret.artifacts.Add(kind);
             }
         }
         // Runs after all fields are set.

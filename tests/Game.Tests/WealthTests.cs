@@ -19,9 +19,11 @@ namespace Game.Tests
             Assert.Contains("= 27", run.Run("call Wealth.Get RUBIES"));
             Assert.Equal(3, Wealth.Get(WealthType.LIVES));
             Assert.True(Wealth.IsUnlimitedLives());
-            // A resource this game does not know, saved after the rubies, leaves them as they are.
+            // A resource this game does not know, saved after the rubies, leaves them as they are;
+            // an unknown artifact is passed over.
             JObject saved = JObject.Parse(PlayerPrefs.GetString("wealth"));
             saved["Resources"]["TICKETS"] = saved["Resources"]["LIVES"];
+            saved["artifacts"] = new JArray("UnlockerStar");
             PlayerPrefs.SetString("wealth", saved.ToString());
             run.Start();
             Assert.Equal(27, Wealth.Get(WealthType.RUBIES));
