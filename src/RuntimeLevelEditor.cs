@@ -235,6 +235,8 @@ public class RuntimeLevelEditor : MonoBehaviour
     LevelConfigAbstract AddLoadedLevel(string json)
     {
         var l = GlobalLogic.CreateLevelFromJson(json);
+        if (l == null)
+            return null;
         int counter = 0;
         while(loadedLevels.ContainsKey(l.FullName))
         {

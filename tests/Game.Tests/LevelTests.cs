@@ -137,9 +137,11 @@ namespace Game.Tests
             {
                 run.Serve("{}");
                 string json = "{\"Campaign\":\"FirstCampaign\",\"Index\":1,\"author\":\"Ann\",\"description\":\"Ring\",\"id\":\"u1\",\"MoveLimit\":0}";
-                PlayerPrefs.SetInt("LevelCount", 2);
+                // The slot that no longer reads is left out and keeps its place.
+                PlayerPrefs.SetInt("LevelCount", 3);
                 PlayerPrefs.SetString("Level0", json);
-                PlayerPrefs.SetString("Level1", json);
+                PlayerPrefs.SetString("Level1", "{broken");
+                PlayerPrefs.SetString("Level2", json);
                 run.Start();
                 string shown = run.Run("add RuntimeLevelEditor", "gui Load", "show");
                 Assert.Contains("gui button: Ring Ann (u1)", shown);
@@ -148,11 +150,12 @@ namespace Game.Tests
                 // Loading fixes the level; saving it writes its own slot.
                 run.Run("gui Ring Ann (u1)", "gui Save");
                 Assert.Equal(1, GlobalLogic.CreateLevelFromJson(PlayerPrefs.GetString("Level0")).MoveLimit);
-                Assert.Equal(2, PlayerPrefs.GetInt("LevelCount"));
+                Assert.Equal(3, PlayerPrefs.GetInt("LevelCount"));
 
                 run.Run("gui Create", "gui Create level");
-                Assert.Equal(3, PlayerPrefs.GetInt("LevelCount"));
-                Assert.Equal(9, ((LevelConfig)GlobalLogic.CreateLevelFromJson(PlayerPrefs.GetString("Level2"))).columns);
+                Assert.Equal(4, PlayerPrefs.GetInt("LevelCount"));
+                Assert.Equal(9, ((LevelConfig)GlobalLogic.CreateLevelFromJson(PlayerPrefs.GetString("Level3"))).columns);
+                Assert.Equal(json, PlayerPrefs.GetString("Level2"));
             }
         }
 
