@@ -49,7 +49,6 @@ public class MailBoxPopup : IngamePopup
 		if (MailBox.Count() > 0)
 		{
 			int index = 0;
-			items = new List<MailBoxButton>();
 			foreach (MailboxItem mailboxItem in MailBox.GetItems())
 			{
 				MailBoxButton component = NGUITools.AddChild(panel, buttonPrefab.gameObject).GetComponent<MailBoxButton>();
