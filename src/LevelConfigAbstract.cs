@@ -74,9 +74,9 @@ public abstract class LevelConfigAbstract : MonoBehaviour
 		this.MoveLimit = Mathf.Max(0, this.MoveLimit);
 		this.TimeLimit = Mathf.Max(0, this.TimeLimit);
 		this.TargetScore = Mathf.Max(1, this.TargetScore);
-		this.author = Utils.LimitLength(this.author, 40);
-		this.authorEmail = Utils.LimitLength(this.authorEmail, 50);
-		this.description = Utils.LimitLength(this.description, 200);
+		this.author = Utils.LimitLength(this.author, AuthorMaxLength);
+		this.authorEmail = Utils.LimitLength(this.authorEmail, AuthorEmailMaxLength);
+		this.description = Utils.LimitLength(this.description, DescriptionMaxLength);
 		if (this.WinCondition == WinCondition.Default)
 		{
 			this.WinCondition = WinCondition.Scores;

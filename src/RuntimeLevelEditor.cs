@@ -291,19 +291,19 @@ public class RuntimeLevelEditor : MonoBehaviour
     {
         The.editorGui.StringField("LevelAuthor", ref author, x =>
 	    {
-	        x = Utils.LimitLength(x, 40);
+	        x = Utils.LimitLength(x, LevelConfigAbstract.AuthorMaxLength);
             return x;
 	    });
 
         The.editorGui.StringField("LevelAuthorEmail", ref authorEmail, x =>
         {
-            x = Utils.LimitLength(x, 50);
+            x = Utils.LimitLength(x, LevelConfigAbstract.AuthorEmailMaxLength);
             return x;
         });
 
         The.editorGui.StringField("LevelDescription", ref description, x =>
         {
-            x = Utils.LimitLength(x, 200);
+            x = Utils.LimitLength(x, LevelConfigAbstract.DescriptionMaxLength);
             return x;
         });
 
