@@ -117,12 +117,12 @@ public class CampaignUnlockPopup : IngamePopup
 	public void SetUnitTexture(UI2DSprite unitTexture, MonsterKind unitMonsterKind)
 	{
 		VersusImages.SetTexture(unitTexture, ref unitMonsterKind, VersusImageKind.Small);
-		TweenPosition component = unitTexture.GetComponent<TweenPosition>();
-		if (component != null)
+		TweenPosition tween = unitTexture.GetComponent<TweenPosition>();
+		if (tween != null)
 		{
-			component.tweenFactor = 0f;
-			component.PlayForward();
-			component.enabled = true;
+			tween.tweenFactor = 0f;
+			tween.PlayForward();
+			tween.enabled = true;
 		}
 	}
 
@@ -228,12 +228,12 @@ public class CampaignUnlockPopup : IngamePopup
 		else if (forced)
 		{
 			Debug.Log("Forced: Show campaitn locked Popup for campaign:" + campaign);
-			CampaignUnlockPopup campaignUnlockPopup2 = PrefabLibrary.GetPreloadedPopup(typeof(CampaignUnlockPopup)) as CampaignUnlockPopup;
-			campaignUnlockPopup2.SetCampaign(campaign);
-			campaignUnlockPopup2.onCheckBuy = onCheckBuy;
-			campaignUnlockPopup2.onClose = onClose;
-			campaignUnlockPopup2.InitButtons();
-			campaignUnlockPopup2.StartAnimation();
+			CampaignUnlockPopup campaignUnlockPopup = PrefabLibrary.GetPreloadedPopup(typeof(CampaignUnlockPopup)) as CampaignUnlockPopup;
+			campaignUnlockPopup.SetCampaign(campaign);
+			campaignUnlockPopup.onCheckBuy = onCheckBuy;
+			campaignUnlockPopup.onClose = onClose;
+			campaignUnlockPopup.InitButtons();
+			campaignUnlockPopup.StartAnimation();
 		}
 		else
 		{

@@ -10,9 +10,9 @@ public class GiftCardPopup : IngamePopup
 
     public static void ShowPopup(Action onClose = null)
     {
-        GiftCardPopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof(GiftCardPopup)) as GiftCardPopup;
-        scriptableObject.onClose = onClose;
-        scriptableObject.StartAnimation();
+        GiftCardPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(GiftCardPopup)) as GiftCardPopup;
+        popup.onClose = onClose;
+        popup.StartAnimation();
     }
 
     protected override void ManualAwake()

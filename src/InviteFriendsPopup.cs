@@ -48,10 +48,10 @@ public class InviteFriendsPopup : IngamePopup
         {
             if (Friends.IsFriendsSupported())
             {
-                InviteFriendsPopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof(InviteFriendsPopup)) as InviteFriendsPopup;
-                scriptableObject.SetFriends(friendInfos);
-                scriptableObject.onClose = onClose;
-                scriptableObject.StartAnimation();
+                InviteFriendsPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(InviteFriendsPopup)) as InviteFriendsPopup;
+                popup.SetFriends(friendInfos);
+                popup.onClose = onClose;
+                popup.StartAnimation();
             }
             else
             {

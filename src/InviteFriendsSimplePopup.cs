@@ -39,10 +39,10 @@ public class InviteFriendsSimplePopup : IngamePopup
             {
 	            if (PopupExists())
                 {
-		            InviteFriendsSimplePopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof (InviteFriendsSimplePopup)) as InviteFriendsSimplePopup;
-		            scriptableObject.onClose = onClose;
-		            scriptableObject.Init();
-		            scriptableObject.StartAnimation();
+		            InviteFriendsSimplePopup popup = PrefabLibrary.GetPreloadedPopup(typeof (InviteFriendsSimplePopup)) as InviteFriendsSimplePopup;
+		            popup.onClose = onClose;
+		            popup.Init();
+		            popup.StartAnimation();
                 }
                 else
                 {

@@ -48,10 +48,10 @@ public class LevelUnlockFitsPopup : IngamePopup
                  Debug.LogError("Dont need to show popup!");
              }
             
-             LevelUnlockFitsPopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof (LevelUnlockFitsPopup)) as LevelUnlockFitsPopup;
-             scriptableObject.SetLevel(currentLevelConfig);
-             scriptableObject.onClose = onClose;
-             scriptableObject.StartAnimation();
+             LevelUnlockFitsPopup popup = PrefabLibrary.GetPreloadedPopup(typeof (LevelUnlockFitsPopup)) as LevelUnlockFitsPopup;
+             popup.SetLevel(currentLevelConfig);
+             popup.onClose = onClose;
+             popup.StartAnimation();
          }
          else
          {

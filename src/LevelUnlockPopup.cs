@@ -117,22 +117,22 @@ public class LevelUnlockPopup : IngamePopup
             if (MustShowLockedPopup(currentLevelConfig))
             {
 		        Debug.Log("Show level locked Popup for level:" + currentLevelConfig);
-		        LevelUnlockPopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof (LevelUnlockPopup)) as LevelUnlockPopup;
-		        scriptableObject.SetLevel(currentLevelConfig);
-		        scriptableObject.onCheckBuy = onCheckBuy;
-		        scriptableObject.onClose = onClose;
-		        scriptableObject.InitButtons();
-		        scriptableObject.StartAnimation();
+		        LevelUnlockPopup popup = PrefabLibrary.GetPreloadedPopup(typeof (LevelUnlockPopup)) as LevelUnlockPopup;
+		        popup.SetLevel(currentLevelConfig);
+		        popup.onCheckBuy = onCheckBuy;
+		        popup.onClose = onClose;
+		        popup.InitButtons();
+		        popup.StartAnimation();
             }
             else if (forced)
             {
                 Debug.Log("Forced: Show campaitn locked Popup for campaign:" + currentLevelConfig);
-                LevelUnlockPopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof(LevelUnlockPopup)) as LevelUnlockPopup;
-                scriptableObject.SetLevel(currentLevelConfig);
-                scriptableObject.onCheckBuy = onCheckBuy;
-                scriptableObject.onClose = onClose;
-                scriptableObject.InitButtons();
-                scriptableObject.StartAnimation();
+                LevelUnlockPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(LevelUnlockPopup)) as LevelUnlockPopup;
+                popup.SetLevel(currentLevelConfig);
+                popup.onCheckBuy = onCheckBuy;
+                popup.onClose = onClose;
+                popup.InitButtons();
+                popup.StartAnimation();
             }
             else
             {

@@ -74,14 +74,14 @@ public class LoseLevelPopup : IngamePopup
 	public void SetUnitTexture(UI2DSprite unitTexture, MonsterKind unitMonsterKind)
 	{
 		VersusImages.SetTexture(unitTexture, ref unitMonsterKind, VersusImageKind.Small);
-		TweenPosition component = unitTexture.GetComponent<TweenPosition>();
-		if (component != null)
+		TweenPosition tween = unitTexture.GetComponent<TweenPosition>();
+		if (tween != null)
 		{
 			// Rewinding to 0 before PlayForward replays the slide in each time the reused popup
 			// opens.
-			component.tweenFactor = 0f;
-			component.PlayForward();
-			component.enabled = true;
+			tween.tweenFactor = 0f;
+			tween.PlayForward();
+			tween.enabled = true;
 		}
 	}
 

@@ -51,12 +51,12 @@ public class MailBoxPopup : IngamePopup
 			int index = 0;
 			foreach (MailboxItem mailboxItem in MailBox.GetItems())
 			{
-				MailBoxButton component = NGUITools.AddChild(panel, buttonPrefab.gameObject).GetComponent<MailBoxButton>();
-				component.SetItem(mailboxItem);
-				component.SetPosition(index, paddingY);
+				MailBoxButton button = NGUITools.AddChild(panel, buttonPrefab.gameObject).GetComponent<MailBoxButton>();
+				button.SetItem(mailboxItem);
+				button.SetPosition(index, paddingY);
 				index++;
-				NGUITools.SetActiveSelf(component.gameObject, true);
-				items.Add(component);
+				NGUITools.SetActiveSelf(button.gameObject, true);
+				items.Add(button);
 			}
 			NGUITools.SetActive(noMessagesObject, false);
 		}

@@ -123,12 +123,12 @@ public class MissionPopup : IngamePopup
 	public void SetUnitTexture(UI2DSprite unitTexture, MonsterKind unitMonsterKind)
 	{
 		VersusImages.SetTexture(unitTexture, ref unitMonsterKind, VersusImageKind.Small);
-		TweenPosition component = unitTexture.GetComponent<TweenPosition>();
-		if (component != null)
+		TweenPosition tween = unitTexture.GetComponent<TweenPosition>();
+		if (tween != null)
 		{
-			component.tweenFactor = 0f;
-			component.PlayForward();
-			component.enabled = true;
+			tween.tweenFactor = 0f;
+			tween.PlayForward();
+			tween.enabled = true;
 		}
 	}
 }

@@ -18,9 +18,9 @@ public class ReportBugPopup : IngamePopup
     {
         if (PopupExists())
         {
-            ReportBugPopup scriptableObject = PrefabLibrary.GetPreloadedPopup(typeof(ReportBugPopup)) as ReportBugPopup;
-            scriptableObject.onClose = onClose;
-            scriptableObject.StartAnimation();
+            ReportBugPopup popup = PrefabLibrary.GetPreloadedPopup(typeof(ReportBugPopup)) as ReportBugPopup;
+            popup.onClose = onClose;
+            popup.StartAnimation();
         }
         else
         {
