@@ -37,8 +37,7 @@ public static class GlobalLogic
 	{
 		// A missing key counts as enabled (default 1). Any stored value other than 1 means
 		// disabled.
-		int @int = Prefs.GetInt(PrefsKind.EnableNotifications, 1, false);
-		return @int == 1;
+		return Prefs.GetInt(PrefsKind.EnableNotifications, 1, false) == 1;
 	}
 
 	/// <summary>
@@ -60,14 +59,14 @@ public static class GlobalLogic
 			if (Auth.loginData != null && Auth.loginData.bonuses.Count > 0)
 			{
 				UnityEngine.Debug.Log("Found bonuses, size:" + Auth.loginData.bonuses.Count);
-				foreach (BonusResponse current in Auth.loginData.bonuses)
+				foreach (BonusResponse bonus in Auth.loginData.bonuses)
 				{
-					UnityEngine.Debug.Log("Bonus: " + current);
+					UnityEngine.Debug.Log("Bonus: " + bonus);
 				}
 				// The bonus is shown, applied, and then dropped from the list, so the next call
 				// moves on to the following one.
 				BonusResponse bonusResponse = Auth.loginData.bonuses[0];
-				RewardHelper.ShowPopup(bonusResponse, new Action(GlobalLogic.ShowGiftsAndBonusesPopup));
+				RewardHelper.ShowPopup(bonusResponse, GlobalLogic.ShowGiftsAndBonusesPopup);
 				GlobalLogic.ApplyBonusIfPossible(bonusResponse);
 				Auth.loginData.bonuses.RemoveAt(0);
 			}
@@ -76,7 +75,7 @@ public static class GlobalLogic
 				GiftResponse firstGift = Friends.GetFirstGift();
 				if (!MailBox.Contains(firstGift))
 				{
-					GuiBase.GiftResponsePopups(firstGift, Friends.currentGifts, new Action(GlobalLogic.ShowGiftsAndBonusesPopup));
+					GuiBase.GiftResponsePopups(firstGift, Friends.currentGifts, GlobalLogic.ShowGiftsAndBonusesPopup);
 					GuiBase.UpdateResourceListeners(ResourceType.Mail, "RemoveAt0InRecheck");
 				}
 				// The gift is removed even when it was already in the mailbox and no popup was
@@ -88,7 +87,7 @@ public static class GlobalLogic
 				// Set before showing, so the request appears at most once while this static stays
 				// true.
 				GlobalLogic.shownMassGiftRequest = true;
-				SendMassGiftPopup.ShowPopup(null, new Action(GlobalLogic.ShowGiftsAndBonusesPopup));
+				SendMassGiftPopup.ShowPopup(null, GlobalLogic.ShowGiftsAndBonusesPopup);
 			}
 		}
 	}
@@ -112,25 +111,25 @@ public static class GlobalLogic
 
 	public static ShareObject GetShareObjectWin(int starsCount, DifficultyLevel difficultyLevel)
 	{
-		DictionaryFixed<string, string> dictionaryFixed = new DictionaryFixed<string, string>();
-		dictionaryFixed.Add("levelNumber", The.levelAbstract.IndexTotal.ToString());
-		dictionaryFixed.Add("levelScore", The.gameLogicAbstract.score.ToString());
-		dictionaryFixed.Add("difficultyLevel", Localization.Get(difficultyLevel.ToString()));
-		dictionaryFixed.Add("starCount", Utils.Multiply("*", starsCount, false));
+		DictionaryFixed<string, string> values = new DictionaryFixed<string, string>();
+		values.Add("levelNumber", The.levelAbstract.IndexTotal.ToString());
+		values.Add("levelScore", The.gameLogicAbstract.score.ToString());
+		values.Add("difficultyLevel", Localization.Get(difficultyLevel.ToString()));
+		values.Add("starCount", Utils.Multiply("*", starsCount, false));
 		FriendInfo myInfo = Friends.GetMyInfo();
 		if (myInfo != null)
 		{
-			dictionaryFixed.Add("username", myInfo.name);
+			values.Add("username", myInfo.name);
 		}
 		else
 		{
-			dictionaryFixed.Add("username", Localization.Get("Username"));
+			values.Add("username", Localization.Get("Username"));
 		}
 		Campaign maxUnlockedCampaign = ProgressLogic.GetMaxUnlockedCampaign();
 		// With 3 stars this gives the image folder plus "Win/<campaign>_3.png", where the campaign
 		// part is the enum name.
-		string text = ShareFunctions.GetImageFolder() + "Win/" + maxUnlockedCampaign + "_" + starsCount + ".png";
-		ShareObject shareObject = new ShareObject(ShareActionTypes.Win, text, dictionaryFixed);
+		string imagePath = ShareFunctions.GetImageFolder() + "Win/" + maxUnlockedCampaign + "_" + starsCount + ".png";
+		ShareObject shareObject = new ShareObject(ShareActionTypes.Win, imagePath, values);
 		shareObject.CurrentLevelIndex = The.levelAbstract.Index;
 		shareObject.CurrentLevelTotalIndex = The.levelAbstract.IndexTotal;
 		UnityEngine.Debug.Log(shareObject);
@@ -268,25 +267,25 @@ public static class GlobalLogic
 		}
 	}
 
-	public static void BuyBooster(SpellKind spellKind, int i, int boosterPrice)
+	public static void BuyBooster(SpellKind spellKind, int count, int boosterPrice)
 	{
-		int num = GlobalLogic.AddBoosterCount(spellKind, i);
-		int num2 = 0;
+		int finalAmount = GlobalLogic.AddBoosterCount(spellKind, count);
+		int level = 0;
 		// Purchases are reported against the current level, else the highest unlocked level, else
 		// 0.
 		if (The.levelAbstract != null)
 		{
-			num2 = The.levelAbstract.IndexTotal;
+			level = The.levelAbstract.IndexTotal;
 		}
 		else
 		{
 			CampaignLevelIndex maxUnlockedLevelAndCampaign = ProgressLogic.GetMaxUnlockedLevelAndCampaign();
 			if (maxUnlockedLevelAndCampaign != null)
 			{
-				num2 = maxUnlockedLevelAndCampaign.GetTotalIndex();
+				level = maxUnlockedLevelAndCampaign.GetTotalIndex();
 			}
 		}
-		PurchaseItemStat.ReportPurchaseItem(spellKind.ToString(), num2, i, num, Wealth.Get(WealthType.RUBIES) + boosterPrice, -boosterPrice, Wealth.Get(WealthType.RUBIES));
+		PurchaseItemStat.ReportPurchaseItem(spellKind.ToString(), level, count, finalAmount, Wealth.Get(WealthType.RUBIES) + boosterPrice, -boosterPrice, Wealth.Get(WealthType.RUBIES));
 		ZenmerexHelper.SendEventHit("Booster", spellKind.ToString(), "Bought", 1);
 	}
 
@@ -352,14 +351,14 @@ public static class GlobalLogic
 		// take 1 from the saved count.
 		if (delta < 0 && GlobalLogic.TempBoosters.ContainsKey(spellKind))
 		{
-			int num = GlobalLogic.TempBoosters[spellKind];
-			int num2 = -delta;
-			if (-delta > num)
+			int tempCount = GlobalLogic.TempBoosters[spellKind];
+			int fromTemp = -delta;
+			if (-delta > tempCount)
 			{
-				num2 = num;
+				fromTemp = tempCount;
 			}
-			GlobalLogic.TempBoosters[spellKind] -= num2;
-			delta += num2;
+			GlobalLogic.TempBoosters[spellKind] -= fromTemp;
+			delta += fromTemp;
 		}
 		if (The.progress == null)
 		{
@@ -401,10 +400,10 @@ public static class GlobalLogic
 	{
 		// The keys are copied first so that values can be assigned during the loop. Entries are
 		// kept at zero rather than removed.
-		foreach (SpellKind current in new List<SpellKind>(GlobalLogic.TempBoosters.Keys))
+		foreach (SpellKind spellKind in new List<SpellKind>(GlobalLogic.TempBoosters.Keys))
 		{
-			GlobalLogic.TempBoosters[current] = 0;
-			IntegrationCallbacks.UpdateBoosterButton(current);
+			GlobalLogic.TempBoosters[spellKind] = 0;
+			IntegrationCallbacks.UpdateBoosterButton(spellKind);
 		}
 	}
 
@@ -434,13 +433,13 @@ public static class GlobalLogic
 		{
 			float dynamicDifficultyFailInterval = The.campaignSetup.GetDynamicDifficultyFailInterval(level.Campaign, level.Index);
 			int timesFailed = ProgressLogic.GetLevelProgress(level.Campaign, level.Index).TimesFailed;
-			if ((float)timesFailed >= dynamicDifficultyFailInterval)
+			if (timesFailed >= dynamicDifficultyFailInterval)
 			{
 				float dynamicDifficultyBonus = The.campaignSetup.GetDynamicDifficultyBonus(level.Campaign, level.Index);
 				// The limit grows by one bonus step per full fail interval, capped at 3 steps and
 				// truncated. Example: limit 20, interval 3, bonus 0.1 and 7 fails give 2 steps, so
 				// 24. From 9 fails on the result is 26.
-				return (int)((float)limit * (1f + dynamicDifficultyBonus * (float)((int)Mathf.Min((float)timesFailed / dynamicDifficultyFailInterval, 3f))));
+				return (int)(limit * (1f + dynamicDifficultyBonus * (int)Mathf.Min(timesFailed / dynamicDifficultyFailInterval, 3f)));
 			}
 		}
 		return limit;
@@ -471,9 +470,9 @@ public static class GlobalLogic
 		{
 			// Campaign value 1 maps to scene 3, value 2 to scene 4, and so on. Without the flag
 			// every campaign uses scene 3.
-			int num = 3 + (int)campaign - 1;
-			UnityEngine.Debug.Log("Going to map: " + campaign + " index:" + num);
-			return num;
+			int scene = 3 + (int)campaign - 1;
+			UnityEngine.Debug.Log("Going to map: " + campaign + " index:" + scene);
+			return scene;
 		}
 		return 3;
 	}
@@ -485,10 +484,10 @@ public static class GlobalLogic
 	public static void AssureTempBooster(SpellKind spellKind, int count)
 	{
 		int boosterCount = GlobalLogic.GetBoosterCount(spellKind);
-		int num = count - boosterCount;
-		if (num > 0)
+		int missing = count - boosterCount;
+		if (missing > 0)
 		{
-			GlobalLogic.AddTempBooster(spellKind, num);
+			GlobalLogic.AddTempBooster(spellKind, missing);
 		}
 	}
 
