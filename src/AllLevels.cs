@@ -192,8 +192,7 @@ public class AllLevels : MonoBehaviour
     static string GetLevelHash(LevelConfigAbstract level, string json)
     {
         string raw = string.Format("SALT_PLACEHOLDER{0}SALT_PLACEHOLDER{1}", json, level.IndexTotal);
-        string hash = Encryption.Sha1ToBase64(raw);
-        return hash;
+        return Encryption.Sha1ToBase64(raw);
     }
 
     LevelConfigAbstract GetLevelOverride(LevelConfigAbstract levelConfig)

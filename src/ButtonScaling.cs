@@ -21,8 +21,7 @@ public class ButtonScaling : MonoBehaviour
 		
         if (GuiSettings.UpdateButtonScale())
         {
-			GameObject ret = new GameObject(gameObject.name + "_parentScale");
-			parentScaleObject = ret.transform;
+			parentScaleObject = new GameObject(gameObject.name + "_parentScale").transform;
 			parentScaleObject.parent = transform.parent;
 			parentScaleObject.localScale = Vector3.one;
 			parentScaleObject.localPosition = Vector3.zero;

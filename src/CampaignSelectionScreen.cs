@@ -110,8 +110,7 @@ public class CampaignSelectionScreen : IngamePopup {
         }
         var divider = 1f / (campaignButtonList.Count - 1);
 
-        var value = (int)Math.Round(progress.value / divider);
-        return value;
+        return (int)Math.Round(progress.value / divider);
     }
 
     /// <summary>
@@ -123,8 +122,7 @@ public class CampaignSelectionScreen : IngamePopup {
         }
         var divider = 1f / (campaignButtonList.Count - 1);
 
-        var value = progress.value / divider;
-        return value;
+        return progress.value / divider;
     }
 
     public void ScaleNextPrevButtonsFloat() {
@@ -196,8 +194,7 @@ public class CampaignSelectionScreen : IngamePopup {
             // Stops at the first match. If no button holds currentCampaign, nothing moves.
             if (button.campaign == currentCampaign) {
                 if (progress != null) {
-                    var calcedProgress = cnt / (float)(campaignButtonList.Count - 1);
-                    progress.value = calcedProgress;
+                    progress.value = cnt / (float)(campaignButtonList.Count - 1);
                 }
                 SyncNextPrevButtons(cnt);
                 Debug.Log("Centering: " + currentCampaign, button.gameObject);

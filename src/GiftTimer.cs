@@ -15,7 +15,7 @@ public class GiftTimer : MonoBehaviour
             float time = 0;
             if (time > 0)
             {
-                counter.SetTimer((float)time, 0, hideSeconds);
+                counter.SetTimer(time, 0, hideSeconds);
                 counter.SetSyncAction(CheckGiftTimer);
                 if (onTimerFinish != null)
                 {

@@ -417,8 +417,7 @@ public class KakaoPaymentServiceUnity : ProxyPaymentService
 	public void OnFriendInvited (string uid)
 	{
 		Debug.Log ("Friend invited:" + uid);
-		DateTime st = DateTime.Now;
-		long timestamp = st.Ticks;
+		long timestamp = DateTime.Now.Ticks;
 		The.progress.InvitedFriends [uid] = new FriendInvitation (timestamp, uid);
 		Saves.SaveProgress ();
 		InviteFriendStat.ReportFriendInvited (uid, Friends.GetFriendsCount (), The.progress.InvitedFriends.Count);

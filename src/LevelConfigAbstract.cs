@@ -13,10 +13,9 @@ public abstract class LevelConfigAbstract : MonoBehaviour
 	{
 		get
 		{
-			ProjectConfig config = The.config;
 			// Index 7 gives codename + "07" + " (description)". Indexes of 100 or more print in
 			// full, and an empty description adds nothing.
-			return string.Format("{0}{1:00}{2}", config.codename, this.Index, (!string.IsNullOrEmpty(this.description)) ? (" (" + this.description + ")") : string.Empty);
+			return string.Format("{0}{1:00}{2}", The.config.codename, this.Index, (!string.IsNullOrEmpty(this.description)) ? (" (" + this.description + ")") : string.Empty);
 		}
 	}
 
@@ -97,8 +96,7 @@ public abstract class LevelConfigAbstract : MonoBehaviour
 
 	public string GetTargetText()
 	{
-		string text = string.Format(Localization.Get("TargetScore"), this.TargetScore);
-		return text.Trim();
+		return string.Format(Localization.Get("TargetScore"), this.TargetScore).Trim();
 	}
 
 	public abstract string GetLostTargetText(LostCondition lostCondition);

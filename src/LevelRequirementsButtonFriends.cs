@@ -13,7 +13,7 @@ public class LevelRequirementsButtonFriends : LevelRequirementsButton {
         // is re-bound.
         if (levelRequirements.IsFriends()) {
             if (inviteButtons == null) {
-                inviteButtons = InviteButtons.Generate(gameObject, InviteFriendsButton, new EventDelegate.Callback(Invite));
+                inviteButtons = InviteButtons.Generate(gameObject, InviteFriendsButton, Invite);
             }
             inviteButtons.SyncInviteButton(Invite);
 

@@ -13,10 +13,10 @@ public class LevelRequirementsButtonKeys : LevelRequirementsButton {
 
         if (levelRequirements.IsKeys()) {
             if (AskKeysButton != null) {
-                EventDelegate.Set(AskKeysButton.onClick, new EventDelegate.Callback(AskKeys));
+                EventDelegate.Set(AskKeysButton.onClick, AskKeys);
             }
             if (BuyKeysButton != null) {
-                EventDelegate.Set(BuyKeysButton.onClick, new EventDelegate.Callback(BuyKeys));
+                EventDelegate.Set(BuyKeysButton.onClick, BuyKeys);
             }
 
             // The price covers only the keys still missing for this level, not the full
@@ -35,8 +35,7 @@ public class LevelRequirementsButtonKeys : LevelRequirementsButton {
 
     private int GetKeysPrice() {
         // Example: with a KeyPrice of 5 and 3 keys still missing, the price is 15 rubies.
-        var price = The.rubySetup.KeyPrice * NeededKeys();
-        return price;
+        return The.rubySetup.KeyPrice * NeededKeys();
     }
 
     private int NeededKeys() {

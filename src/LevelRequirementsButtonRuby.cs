@@ -9,7 +9,7 @@ public class LevelRequirementsButtonRuby : LevelRequirementsButton {
         base.Sync(newCurrentLevelConfig);
         if (levelRequirements.IsRuby()) {
             if (RubyButton != null) {
-                EventDelegate.Set(RubyButton.onClick, new EventDelegate.Callback(Buy));
+                EventDelegate.Set(RubyButton.onClick, Buy);
             }
 
             // The format receives the player's rubies first and the required amount second.
@@ -25,8 +25,7 @@ public class LevelRequirementsButtonRuby : LevelRequirementsButton {
     /// No completion callback is passed, so the panel is not re-synced after buying.
     /// </summary>
     void Buy() {
-        System.Action action = null;
-        BuyScreenNew.ShowPopup(action);
+        BuyScreenNew.ShowPopup(null);
     }
 
 }

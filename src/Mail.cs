@@ -118,8 +118,7 @@ public class MailboxItem
             ret.items = new List<BonusItem>();
             foreach (JSONValue item in items)
             {
-                BonusItem JSONitem = BonusItem.DeserializeJson(item.Obj);
-                ret.items.Add(JSONitem);
+                ret.items.Add(BonusItem.DeserializeJson(item.Obj));
             }
         }
         ret.message = source.GetString("message");

@@ -98,9 +98,7 @@ public class MailBox
             }
         }
 
-        string s = json.ToString();
-
-        return s;
+        return json.ToString();
     }
 
     static List<MailboxItem> Deserialize(string json)
