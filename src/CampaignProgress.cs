@@ -63,16 +63,16 @@ public class CampaignProgress {
 		t.Add("_t", "CampaignProgress");
 		PintHelper.PushMemberName("levelProgress");
 		if (levelProgress != null) {
-			var m6 = new JsonObject();
-			foreach (var entry9 in levelProgress) {
-				PintHelper.PushMemberName(entry9.Key.ToString());
+			var levelProgressJson = new JsonObject();
+			foreach (var entry in levelProgress) {
+				PintHelper.PushMemberName(entry.Key.ToString());
 				// Null entries are skipped, so on reload those levels simply have no progress.
-				if (entry9.Value != null) {
-					m6.Add(entry9.Key.ToString(), entry9.Value.SerializeJson());
+				if (entry.Value != null) {
+					levelProgressJson.Add(entry.Key.ToString(), entry.Value.SerializeJson());
 				}
 				PintHelper.PopMemberName();
 			}
-			t.Add("levelProgress", m6);
+			t.Add("levelProgress", levelProgressJson);
 		}
 		PintHelper.PopMemberName();
 		PintHelper.PushMemberName("maxUnlockedLevelIndex");

@@ -6,27 +6,27 @@ using UnityEngine;
 /// </summary>
 public static class FriendEventSetup
 {
-    private static DictionaryFixed<BonusKind, FriendEventConfig> campaigns;
+    private static DictionaryFixed<BonusKind, FriendEventConfig> eventConfigs;
 
     static FriendEventSetup()
     {
-        campaigns = new DictionaryFixed<BonusKind, FriendEventConfig>();
+        eventConfigs = new DictionaryFixed<BonusKind, FriendEventConfig>();
 
         // Entries without eventRewardType keep the enum default, so their reward type depends on
         // that enum's first member.
-        campaigns.Add(BonusKind.Event10, new FriendEventConfig() { eventRewardType = RewardType.UNLIMITED_LIVES, hours = 3, friendCount = 10});
-        campaigns.Add(BonusKind.Event20, new FriendEventConfig() { eventRewardType = RewardType.UNLIMITED_LIVES, hours = 6, friendCount = 20});
-        campaigns.Add(BonusKind.Event40, new FriendEventConfig() { rewardAmount = 200, friendCount = 40});
+        eventConfigs.Add(BonusKind.Event10, new FriendEventConfig() { eventRewardType = RewardType.UNLIMITED_LIVES, hours = 3, friendCount = 10});
+        eventConfigs.Add(BonusKind.Event20, new FriendEventConfig() { eventRewardType = RewardType.UNLIMITED_LIVES, hours = 6, friendCount = 20});
+        eventConfigs.Add(BonusKind.Event40, new FriendEventConfig() { rewardAmount = 200, friendCount = 40});
         // The reward type and amount for these three entries are overwritten from bonus setup each
         // time GetEventConfig is called for them.
-        campaigns.Add(BonusKind.VipBonusRubies, new FriendEventConfig() { friendCount = 50});
-        campaigns.Add(BonusKind.ChainedBonus, new FriendEventConfig() { friendCount = 60});
-        campaigns.Add(BonusKind.RegistrationBonus, new FriendEventConfig() { friendCount = 70});
+        eventConfigs.Add(BonusKind.VipBonusRubies, new FriendEventConfig() { friendCount = 50});
+        eventConfigs.Add(BonusKind.ChainedBonus, new FriendEventConfig() { friendCount = 60});
+        eventConfigs.Add(BonusKind.RegistrationBonus, new FriendEventConfig() { friendCount = 70});
 
-        campaigns.Add(BonusKind.TestEvent1, new FriendEventConfig() {eventRewardType = RewardType.GOLD, rewardAmount = 150, friendCount = 15});
-        campaigns.Add(BonusKind.TestEvent2, new FriendEventConfig() {eventRewardType = RewardType.STARS, rewardAmount = 14, friendCount = 14});
-        campaigns.Add(BonusKind.TestEvent3, new FriendEventConfig() {eventRewardType = RewardType.BOOSTER, rewardAmount = 2, spellKind = SpellKind.Killer, friendCount = 13});
-        campaigns.Add(BonusKind.TestEvent4, new FriendEventConfig() {eventRewardType = RewardType.ITEM, artifactKind = ArtifactKind.RubyRing, rewardAmount = 2, friendCount = 13});
+        eventConfigs.Add(BonusKind.TestEvent1, new FriendEventConfig() {eventRewardType = RewardType.GOLD, rewardAmount = 150, friendCount = 15});
+        eventConfigs.Add(BonusKind.TestEvent2, new FriendEventConfig() {eventRewardType = RewardType.STARS, rewardAmount = 14, friendCount = 14});
+        eventConfigs.Add(BonusKind.TestEvent3, new FriendEventConfig() {eventRewardType = RewardType.BOOSTER, rewardAmount = 2, spellKind = SpellKind.Killer, friendCount = 13});
+        eventConfigs.Add(BonusKind.TestEvent4, new FriendEventConfig() {eventRewardType = RewardType.ITEM, artifactKind = ArtifactKind.RubyRing, rewardAmount = 2, friendCount = 13});
     }
 
     /// <summary>
@@ -34,7 +34,7 @@ public static class FriendEventSetup
     /// </summary>
     public static DictionaryFixed<BonusKind, FriendEventConfig> GetEventConfigs()
     {
-        return campaigns;
+        return eventConfigs;
     }
 
     /// <summary>
@@ -43,9 +43,9 @@ public static class FriendEventSetup
     /// </summary>
     public static FriendEventConfig GetEventConfig(BonusKind type)
     {
-        if (campaigns.ContainsKey(type))
+        if (eventConfigs.ContainsKey(type))
         {
-            FriendEventConfig config = campaigns[type];
+            FriendEventConfig config = eventConfigs[type];
             switch (type)
             {
                 case BonusKind.VipBonusRubies:

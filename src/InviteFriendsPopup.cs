@@ -217,21 +217,21 @@ public class InviteFriendsPopup : IngamePopup
 
     void AddFriendButton(int x, FriendInfo friendInfo)
     {
-        FriendButton findComp = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
-        NGUITools.SetActive(findComp.gameObject, true);
-        SetPosition(findComp, x);
-        findComp.CheckboxCallback(CheckboxCallback);       
-        findComp.InviteCallback(InviteCallback);
-        findComp.SetFriendInfo(friendInfo, MonsterKind.None, 100, 100);
+        FriendButton friendButton = NGUITools.AddChild(existingFriendsPanel, extistingFriendButtonPrefab.gameObject).GetComponent<FriendButton>();
+        NGUITools.SetActive(friendButton.gameObject, true);
+        SetPosition(friendButton, x);
+        friendButton.CheckboxCallback(CheckboxCallback);       
+        friendButton.InviteCallback(InviteCallback);
+        friendButton.SetFriendInfo(friendInfo, MonsterKind.None, 100, 100);
         // Registers the friend as checked before the checkbox is synced from checkedFriends, so
         // the button starts checked.
-        CheckboxCallback(findComp.friendInfo, true);
-        findComp.CheckboxCheck(checkedFriends);
+        CheckboxCallback(friendButton.friendInfo, true);
+        friendButton.CheckboxCheck(checkedFriends);
 
         // Lets a drag over a friend button scroll the list.
-        UIDragScrollView uidsv = findComp.gameObject.AddComponent<UIDragScrollView>();
-        uidsv.scrollView = scrollView;
-        friendButtonsList.Add(findComp);
+        UIDragScrollView dragScrollView = friendButton.gameObject.AddComponent<UIDragScrollView>();
+        dragScrollView.scrollView = scrollView;
+        friendButtonsList.Add(friendButton);
     }
 
     private void InviteCallback(FriendInfo friendInfo)

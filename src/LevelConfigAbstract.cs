@@ -153,15 +153,15 @@ public abstract class LevelConfigAbstract : MonoBehaviour
 
 	public void AssignRandomUid()
 	{
-		string text = string.Empty;
-		byte[] array = new byte[16];
+		string uid = string.Empty;
+		byte[] bytes = new byte[16];
 		// 16 bytes, each written as two hex digits, give a 32-character id.
 		for (int i = 0; i < 16; i++)
 		{
-			array[i] = (byte)UnityEngine.Random.Range(0, 256);
-			text += array[i].ToString("x").PadLeft(2, '0');
+			bytes[i] = (byte)UnityEngine.Random.Range(0, 256);
+			uid += bytes[i].ToString("x").PadLeft(2, '0');
 		}
-		this.id = text;
+		this.id = uid;
 	}
 
 	public Race GetRace()

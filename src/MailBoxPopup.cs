@@ -123,9 +123,8 @@ public class MailBoxPopup : IngamePopup
 			return;
 		}
 		FriendInfo friendInfo = Friends.GetFriendInfo(item.senderUid);
-		// A missing friend is allowed when the sender is this client or the type is the zero
-		// value.
-		if (friendInfo == null && item.senderUid != Auth.GetClientUid() && item.type != 0)
+		// A missing friend is allowed when the sender is this client or the item is a message.
+		if (friendInfo == null && item.senderUid != Auth.GetClientUid() && item.type != GiftType.MESSAGE)
 		{
 			Debug.LogError("Sender does not exist: " + item.senderUid);
 			return;

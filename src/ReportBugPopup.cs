@@ -44,9 +44,9 @@ public class ReportBugPopup : IngamePopup
     {
         IntPtr clsVersion = AndroidJNI.FindClass("android.os.Build$VERSION");
         IntPtr fieldID = AndroidJNI.GetStaticFieldID(clsVersion,"RELEASE","Ljava/lang/String;");
-        string str_value = AndroidJNI.GetStaticStringField(clsVersion, fieldID);
-        Debug.Log("RELEASE: " + str_value);
-        return str_value;
+        string release = AndroidJNI.GetStaticStringField(clsVersion, fieldID);
+        Debug.Log("RELEASE: " + release);
+        return release;
     }
 
     /// <summary>

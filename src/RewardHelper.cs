@@ -213,23 +213,23 @@ public class RewardHelper
     /// </summary>
     public static void Process(RewardType type, int amount, string boosterType, string artifact)
     {
-        SpellKind boosterType1 = SpellKind.None;
+        SpellKind spellKind = SpellKind.None;
         ArtifactKind artifactKind = ArtifactKind.None;
         if (type == RewardType.BOOSTER)
         {
-            boosterType1 = (SpellKind)Enum.Parse(typeof(SpellKind), boosterType);
-            Process(type, amount, boosterType1, artifactKind, 0);
+            spellKind = (SpellKind)Enum.Parse(typeof(SpellKind), boosterType);
+            Process(type, amount, spellKind, artifactKind, 0);
         }
         else if (type == RewardType.ITEM)
         {
             artifactKind = (ArtifactKind) Enum.Parse(typeof (ArtifactKind), artifact);
       
             // For ITEM the count is forced to 1 and amount is passed on as the hours argument.
-            Process(type, 1, boosterType1, artifactKind, amount);
+            Process(type, 1, spellKind, artifactKind, amount);
         }
         else
         {
-            Process(type, amount, boosterType1, artifactKind, type == RewardType.UNLIMITED_LIVES ? amount : 0);
+            Process(type, amount, spellKind, artifactKind, type == RewardType.UNLIMITED_LIVES ? amount : 0);
         }
     }
 }

@@ -182,17 +182,17 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
         {
             if (enchants != null)
             {
-                JsonObject Resources = new JsonObject();
+                JsonObject jsonObject = new JsonObject();
                 foreach (KeyValuePair<WealthType, WealthEnchant> item in enchants)
                 {
                     PintHelper.PushMemberName(item.Key.ToString());
                     if (item.Value != null)
                     {
-                        Resources.Add(item.Key.ToString(), item.Value.SerializeJson());
+                        jsonObject.Add(item.Key.ToString(), item.Value.SerializeJson());
                     }
                     PintHelper.PopMemberName();
                 }
-                sb.Add("enchants", new JSONValue(Resources));
+                sb.Add("enchants", new JSONValue(jsonObject));
             }
         }
         PintHelper.PopMemberName();
