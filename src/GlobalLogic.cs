@@ -307,7 +307,7 @@ public static class GlobalLogic
 		{
 			GlobalLogic.TempBoosters.Add(spellKind, 0);
 		}
-		return (int)The.progress.Boosters[spellKind] + GlobalLogic.TempBoosters[spellKind];
+		return The.progress.Boosters[spellKind] + GlobalLogic.TempBoosters[spellKind];
 	}
 
 	public static bool HasTempBooster(SpellKind spellKind)
@@ -374,7 +374,7 @@ public static class GlobalLogic
 			UnityEngine.Debug.LogError("The.progress.Boosters not contains spellKind:" + spellKind);
 			The.progress.Boosters.Add(spellKind, 0);
 		}
-		The.progress.Boosters[spellKind] = (int)The.progress.Boosters[spellKind] + delta;
+		The.progress.Boosters[spellKind] = The.progress.Boosters[spellKind] + delta;
 		// Progress is saved only when the saved count actually changes, so a spend fully covered
 		// by temporary boosters is not saved.
 		if (delta != 0)
@@ -383,7 +383,7 @@ public static class GlobalLogic
 		}
 		IntegrationCallbacks.UpdateBoosterButton(spellKind);
 		// Returns only the saved count, without temporary boosters.
-		return (int)The.progress.Boosters[spellKind];
+		return The.progress.Boosters[spellKind];
 	}
 
 	public static void AddTempBooster(SpellKind spellKind, int delta)

@@ -328,7 +328,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
             Resources.Add(resourceType, 0);
         }
 
-        int newValue = (int) Resources[resourceType] + amount;
+        int newValue = Resources[resourceType] + amount;
        
         if (resourceType == WealthType.LIVES)
         {
