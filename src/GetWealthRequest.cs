@@ -32,10 +32,10 @@ using Boomlagoon.JSON;
 
         public JsonObject SerializeJson()
         {
-            JsonObject sb = new JsonObject ();
-            sb.Add("_t", new JSONValue("GetWealthRequest"));
+            JsonObject json = new JsonObject ();
+            json.Add("_t", new JSONValue("GetWealthRequest"));
 
-            return sb;
+            return json;
         }
 
         public override string url { get { return "wealth/info"; } }

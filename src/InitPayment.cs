@@ -48,22 +48,22 @@ public class InitPayment : AbstractRequest
 
     public JsonObject SerializeJson()
     {
-        JsonObject sb = new JsonObject();
-        sb.Add("_t", new JSONValue("InitPayment"));
+        JsonObject json = new JsonObject();
+        json.Add("_t", new JSONValue("InitPayment"));
 
         if (type != null)
         {
-            sb.Add("type", new JSONValue(type));
+            json.Add("type", new JSONValue(type));
         }
         if (source != null)
         {
-            sb.Add("source", new JSONValue(source));
+            json.Add("source", new JSONValue(source));
         }
         if (lang != null)
         {
-            sb.Add("lang", new JSONValue(lang));
+            json.Add("lang", new JSONValue(lang));
         }
-        return sb;
+        return json;
     }
 
     /// <summary>

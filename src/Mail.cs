@@ -134,25 +134,25 @@ public class MailboxItem
 
     public JsonObject SerializeJson()
     {
-        JsonObject sb = new JsonObject();
+        JsonObject json = new JsonObject();
 
-        sb.Add("_t", new JSONValue("MailboxItem"));
+        json.Add("_t", new JSONValue("MailboxItem"));
         if (id != null)
         {
-            sb.Add("id", new JSONValue(id));
+            json.Add("id", new JSONValue(id));
         }
-        sb.Add("type", new JSONValue(Utils.EncodeNonAsciiCharacters(type.ToString())));
+        json.Add("type", new JSONValue(Utils.EncodeNonAsciiCharacters(type.ToString())));
         if (senderUid != null)
         {
-            sb.Add("senderUid", new JSONValue(senderUid));
+            json.Add("senderUid", new JSONValue(senderUid));
         }
         if (data != null)
         {
-            sb.Add("data", new JSONValue(data));
+            json.Add("data", new JSONValue(data));
         }
         if (expires != 0)
         {
-            sb.Add("expires", new JSONValue(expires));
+            json.Add("expires", new JSONValue(expires));
         }
         if (items != null)
         {
@@ -170,17 +170,17 @@ public class MailboxItem
                     jsonItems.Add(new JSONValue((JsonObject) null));
                 }
             }
-            sb.Add("items", new JSONValue(jsonItems));
+            json.Add("items", new JSONValue(jsonItems));
         }
         if (message != null)
         {
-            sb.Add("message", new JSONValue(message));
+            json.Add("message", new JSONValue(message));
         }
         if (sender != null)
         {
-            sb.Add("sender", new JSONValue(sender));
+            json.Add("sender", new JSONValue(sender));
         }
-        return sb;
+        return json;
     }
 
 
@@ -222,24 +222,24 @@ public class BonusItem
 
     public JsonObject SerializeJson()
     {
-        JsonObject sb = new JsonObject();
-        sb.Add("_t", new JSONValue("BonusItem"));
+        JsonObject json = new JsonObject();
+        json.Add("_t", new JSONValue("BonusItem"));
 
         if (type != null)
         {
-            sb.Add("type", new JSONValue(type));
+            json.Add("type", new JSONValue(type));
         }
         if (item != null)
         {
-            sb.Add("item", new JSONValue(item));
+            json.Add("item", new JSONValue(item));
         }
         // An amount of 0 is left out of the JSON; GetLong then gives 0 for the missing key, so it
         // reads back the same.
         if (amount != 0)
         {
-            sb.Add("amount", new JSONValue(amount));
+            json.Add("amount", new JSONValue(amount));
         }
 
-        return sb;
+        return json;
     }
 }

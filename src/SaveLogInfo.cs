@@ -50,26 +50,26 @@ public class SaveLogInfo : RequestDecoder<SaveLogInfo>
 
     public JsonObject SerializeJson()
     {
-        JsonObject sb = new JsonObject();
-        sb.Add("_t", new JSONValue("SaveLogInfo"));
+        JsonObject json = new JsonObject();
+        json.Add("_t", new JSONValue("SaveLogInfo"));
 
         if (description != null)
         {
-            sb.Add("description", new JSONValue(description));
+            json.Add("description", new JSONValue(description));
         }
         if (saveHash != null)
         {
-            sb.Add("saveHash", new JSONValue(saveHash));
+            json.Add("saveHash", new JSONValue(saveHash));
         }
         if (createdAt != 0)
         {
-            sb.Add("createdAt", new JSONValue(createdAt));
+            json.Add("createdAt", new JSONValue(createdAt));
         }
         if (format != 0)
         {
-            sb.Add("format", new JSONValue(format));
+            json.Add("format", new JSONValue(format));
         }
-        return sb;
+        return json;
     }
 
     public override string ToString()

@@ -160,8 +160,8 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 
     public JsonObject SerializeJson()
     {
-        JsonObject sb = new JsonObject();
-        sb.Add("_t", new JSONValue("ServerSynchronizedWealth"));
+        JsonObject json = new JsonObject();
+        json.Add("_t", new JSONValue("ServerSynchronizedWealth"));
 
         PintHelper.PushMemberName("Resources");
         {
@@ -174,7 +174,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
                     jsonObject.Add(item.Key.ToString(), new JSONValue(item.Value.EncryptForSave()));
                     PintHelper.PopMemberName();
                 }
-                sb.Add("Resources", new JSONValue(jsonObject));
+                json.Add("Resources", new JSONValue(jsonObject));
             }
         }
         PintHelper.PopMemberName();
@@ -192,7 +192,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
                     }
                     PintHelper.PopMemberName();
                 }
-                sb.Add("enchants", new JSONValue(jsonObject));
+                json.Add("enchants", new JSONValue(jsonObject));
             }
         }
         PintHelper.PopMemberName();
@@ -202,7 +202,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
             {
                 // The time is stored and read back in the invariant culture, so a save reads the same
                 // under every device culture.
-                sb.Add("lastHeartIncrease", new JSONValue(lastHeartIncrease.ToString(CultureInfo.InvariantCulture)));
+                json.Add("lastHeartIncrease", new JSONValue(lastHeartIncrease.ToString(CultureInfo.InvariantCulture)));
             }
         }
         PintHelper.PopMemberName();
@@ -211,7 +211,7 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
 		{
 			if (LastHeartIncrease != default(DateTime))
 			{
-				sb.Add("LastHeartIncrease", new JSONValue(LastHeartIncrease.ToString(CultureInfo.InvariantCulture)));
+				json.Add("LastHeartIncrease", new JSONValue(LastHeartIncrease.ToString(CultureInfo.InvariantCulture)));
 			}
 		}
 		PintHelper.PopMemberName();
@@ -220,8 +220,8 @@ public class ServerSynchronizedWealth : RequestDecoder<ServerSynchronizedWealth>
         {
             artifactList.Add(new JSONValue(artifact.ToString()));
         }
-        sb.Add("artifacts", new JSONValue(artifactList));
-        return sb;
+        json.Add("artifacts", new JSONValue(artifactList));
+        return json;
     }
 
     public bool Fits(WealthType resourceType, int value)
@@ -404,15 +404,15 @@ public class WealthEnchant
 
     public JsonObject SerializeJson()
     {
-        JsonObject sb = new JsonObject();
-        sb.Add("_t", new JSONValue("WealthEnchant"));
+        JsonObject json = new JsonObject();
+        json.Add("_t", new JSONValue("WealthEnchant"));
 
         if (expirationTime != null && expirationTime != default(DateTime))
         {
-            sb.Add("expirationTime", new JSONValue(expirationTime.ToString()));
+            json.Add("expirationTime", new JSONValue(expirationTime.ToString()));
         }
 
-        return sb;
+        return json;
     }
 
     public bool CanExpire()
