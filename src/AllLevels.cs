@@ -69,7 +69,7 @@ public class AllLevels : MonoBehaviour
         }
     }
 
-    static Comparison<LevelConfigAbstract> lh = (LevelConfigAbstract config1, LevelConfigAbstract config2) => 
+    static Comparison<LevelConfigAbstract> levelOrder = (LevelConfigAbstract config1, LevelConfigAbstract config2) => 
     {
         if (config1 == null && config2 == null) return 0;
         if (config1 == null) return 1;
@@ -248,7 +248,7 @@ public class AllLevels : MonoBehaviour
 
     public void SortLevels()
 	{
-        Levels.Sort(lh);
+        Levels.Sort(levelOrder);
 
         int maxLevelIndex = 0;
         foreach (var level in Levels)

@@ -79,7 +79,7 @@ public class StarsWidget : MonoBehaviour {
 	/// <summary>
 	/// Picks the star-map sprite, from 0 to 4, for the level's best score.
 	/// </summary>
-	public static void SetStarCount(LevelConfigAbstract currentLevel,UISprite stars) {
+	public static void SetStarCount(LevelConfigAbstract currentLevel,UISprite starMap) {
 		if (currentLevel!=null) {
 			int bestScore = ProgressLogic.GetLevelScores (currentLevel.Campaign, currentLevel.Index);
             // A completed level whose stored best score is above 2 but below the one-star
@@ -93,21 +93,21 @@ public class StarsWidget : MonoBehaviour {
 				if (bestScore >= currentLevel.GetNeededScoreFor(2)) {
 					if (bestScore >= currentLevel.GetNeededScoreFor(3)) {
 						if (bestScore >= currentLevel.GetNeededScoreFor(4)) {
-							stars.spriteName=StarMap4;
+							starMap.spriteName=StarMap4;
 						} else {
-							stars.spriteName=StarMap3;
+							starMap.spriteName=StarMap3;
 						}
 					} else {
-						stars.spriteName=StarMap2;
+						starMap.spriteName=StarMap2;
 					}
 				} else {
-					stars.spriteName=StarMap1;
+					starMap.spriteName=StarMap1;
 				}
 			} else {
-				stars.spriteName=StarMap0;
+				starMap.spriteName=StarMap0;
 			}
 		} else {
-			stars.spriteName=StarMap0;
+			starMap.spriteName=StarMap0;
 		} 
 	}
 	
@@ -256,10 +256,10 @@ public class StarsWidget : MonoBehaviour {
 		}
 	}
 	
-	private static void SetSpriteColor(UISprite star1, Color spriteColor, string spriteName) {
-		if (star1!=null) {
-			star1.spriteName = spriteName;
-			star1.color = spriteColor;
+	private static void SetSpriteColor(UISprite star, Color spriteColor, string spriteName) {
+		if (star!=null) {
+			star.spriteName = spriteName;
+			star.color = spriteColor;
 		} else {
 			Debug.Log("No star found for: " + spriteName);
 		}
