@@ -66,7 +66,7 @@ public class InviteFriendsPopup : IngamePopup
 
     }
 
-    private static void InvitedFriendsTestReturn(List<FriendInfo> list)
+    private static void InviteFriends(List<FriendInfo> list)
     {
         Debug.Log("Inviting friends:");
         foreach (FriendInfo friendInfo in list)
@@ -114,7 +114,7 @@ public class InviteFriendsPopup : IngamePopup
 
     private void SendAllInvitations()
     {
-        InvitedFriendsTestReturn(checkedFriends);
+        InviteFriends(checkedFriends);
         Close();
     }
 
@@ -237,9 +237,9 @@ public class InviteFriendsPopup : IngamePopup
     private void InviteCallback(FriendInfo friendInfo)
     {
 
-        List<FriendInfo> testList = new List<FriendInfo>();
-        testList.Add(friendInfo);
-        InvitedFriendsTestReturn(testList);
+        List<FriendInfo> invited = new List<FriendInfo>();
+        invited.Add(friendInfo);
+        InviteFriends(invited);
     }
 
     /// <summary>

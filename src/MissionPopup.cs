@@ -66,7 +66,7 @@ public class MissionPopup : IngamePopup
 		}
 	}
 
-	public void SetText(string getShortTargetText)
+	public void SetText(string targetText)
 	{
 		if (levelName != null)
 		{
@@ -74,7 +74,7 @@ public class MissionPopup : IngamePopup
 		}
 		if (text != null)
 		{
-			text.text = getShortTargetText;
+			text.text = targetText;
 		}
 		// Bot runs shorten the auto close to 800 ms.
 		if (GlobalSetup.bot)
