@@ -274,7 +274,7 @@ public class CampaignSetup : CampaignSetupAbstract
         {
             // Star curve for the gates; GetIntValue(index) gives the star count at each gated
             // index.
-            var q = new qfloat(0, 0, new List<Curve> { new Curve(1, 400, 0, 2.6f), new Curve(101, 400, 0, 0.2f) });
+            var starCurve = new qfloat(0, 0, new List<Curve> { new Curve(1, 400, 0, 2.6f), new Curve(101, 400, 0, 0.2f) });
             switch(campaign)
             {
                 case Campaign.FirstCampaign:
@@ -286,7 +286,7 @@ public class CampaignSetup : CampaignSetupAbstract
                                      {
                                          hours = 24,
                                          keys = 3,
-                                         stars = q.GetIntValue(index),
+                                         stars = starCurve.GetIntValue(index),
                                      }
                                : new LevelRequirements();
                 case Campaign.None:
